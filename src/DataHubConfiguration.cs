@@ -1,0 +1,41 @@
+using System.Configuration;
+using System.Data.Entity;
+using PrilaRo.PPA.General.Configuration;
+using Opc.Ua;
+
+namespace PrilaRo.Mes.WebServer
+{
+    public static class DataHubConfiguration
+    {
+        private static OpcUaConnectionConfiguration Configuration;
+
+        public static OpcUaConnectionConfiguration GetDataHubConfiguration()
+        {
+            if (Configuration != null)
+            {
+                return Configuration;
+            }
+
+            var ServerUri = ConfigurationManager.AppSettings["DataHubServerUri"];
+
+            var config = new OpcUaConnectionConfiguration()
+            {
+                ServerUri = ServerUri,
+                SecurityMode = MessageSecurityMode.None,
+                SecurityPolicyName = "None",
+                UseBinaryEncoding = true,
+                AuthenticationType = UserTokenType.UserName,
+                UserName = "sa",
+                Password = "YOUR_PASSWORD",
+                PublishingInterval = 1000,
+                SessionTimeout = 600000,
+                KeepAliveErrorThreshold = 3,
+                KeepAliveInterval = 15000
+            };
+
+            Configuration = config;
+
+            return Configuration;
+        }
+    }
+}

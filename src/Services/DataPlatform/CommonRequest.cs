@@ -1,0 +1,11 @@
+using System;
+using System.Web;
+
+namespace PrilaRo.Mes.WebServer.Services.DataPlatform
+{
+    public class CommonRequest
+    {
+        public DateTime START_TIME { get; set; }
+        public DateTime END_TIME { get; set; }
+    }
+}
