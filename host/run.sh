@@ -1,0 +1,72 @@
+#!/usr/bin/env bash
+# 启动/停止/测试 MES 后端：
+#   bash host/run.sh start   MariaDB、stubs/ 的替身服务器、fastcgi-mono-server4 和 nginx
+#   bash host/run.sh stop    全部停止
+#   bash host/run.sh test    编译全部、启动、运行全部测试、停止
+set -eu
+ROOT=$(cd "$(dirname "$0")/.." && pwd)
+RUN=$ROOT/.run
+PORT=${MES_PORT:-8080}
+FCGI_PORT=9000
+DB_PORT=3307
+mkdir -p "$RUN"
+
+db_start() {
+  local data=$RUN/db
+  if [ ! -d "$data/mysql" ]; then
+    mariadb-install-db --no-defaults --user=root --datadir="$data" --auth-root-authentication-method=normal > "$RUN/db-install.log" 2>&1
+  fi
+  mariadbd --no-defaults --user=root --datadir="$data" --socket="$RUN/db.sock" --pid-file="$RUN/db.pid" \
+    --bind-address=127.0.0.1 --port=$DB_PORT --sql-mode=MSSQL \
+    --old-mode=UTF8_IS_UTF8MB3,NO_NULL_COLLATION_IDS --character-set-server=utf8mb4 \
+    > "$RUN/db.log" 2>&1 < /dev/null &
+  for i in $(seq 60); do
+    mariadb -S "$RUN/db.sock" -uroot -e "SELECT 1" > /dev/null 2>&1 && break
+    sleep 1
+  done
+  mariadb -S "$RUN/db.sock" -uroot <<SQL
+DROP DATABASE IF EXISTS MES;
+CREATE DATABASE MES;
+CREATE USER IF NOT EXISTS 'mes'@'localhost' IDENTIFIED BY 'mes';
+CREATE USER IF NOT EXISTS 'mes'@'%' IDENTIFIED BY 'mes';
+GRANT ALL ON MES.* TO 'mes'@'localhost';
+GRANT ALL ON MES.* TO 'mes'@'%';
+SQL
+  mariadb -S "$RUN/db.sock" -uroot MES < "$ROOT/src/App_Data/MES.sql"
+}
+
+start() {
+  db_start
+  sed -e "s|@RUN@|$RUN|g" -e "s|@ROOT@|$ROOT|g" -e "s|@PORT@|$PORT|g" -e "s|@FCGI_PORT@|$FCGI_PORT|g" \
+    "$ROOT/host/nginx.conf" > "$RUN/nginx.conf"
+  MONO_IOMAP=all setsid fastcgi-mono-server4 --applications=/:"$ROOT/src" \
+    --socket=tcp:127.0.0.1:$FCGI_PORT > "$RUN/fastcgi.log" 2>&1 < /dev/null &
+  echo $! > "$RUN/fastcgi.pid"
+  nginx -c "$RUN/nginx.conf" -p "$RUN"
+  for i in $(seq 60); do
+    curl -sf -m 60 -o /dev/null "http://127.0.0.1:$PORT/Services/CaAuthService.asmx" && break
+    sleep 1
+  done
+  echo "MES back end: http://127.0.0.1:$PORT/"
+}
+
+stop() {
+  [ -f "$RUN/nginx.pid" ] && nginx -c "$RUN/nginx.conf" -p "$RUN" -s stop 2> /dev/null || true
+  [ -f "$RUN/fastcgi.pid" ] && kill -- -"$(cat "$RUN/fastcgi.pid")" 2> /dev/null || true
+  [ -f "$RUN/db.pid" ] && kill "$(cat "$RUN/db.pid")" 2> /dev/null || true
+  rm -f "$RUN"/*.pid
+  sleep 2
+}
+
+case "${1:-}" in
+  start) dotnet build "$ROOT/src/PrilaRo.Mes.WebServer.csproj" -v q -nologo; stop; start ;;
+  stop) stop ;;
+  test)
+    dotnet build "$ROOT/src/PrilaRo.Mes.WebServer.csproj" -v q -nologo
+    dotnet build "$ROOT/tests/PrilaRo.Mes.WebServer.Tests.csproj" -v q -nologo
+    stop; start
+    trap stop EXIT
+    dotnet test "$ROOT/tests/PrilaRo.Mes.WebServer.Tests.csproj" --no-build
+    ;;
+  *) echo "usage: bash host/run.sh start|stop|test"; exit 2 ;;
+esac

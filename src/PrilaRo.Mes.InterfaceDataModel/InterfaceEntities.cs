@@ -1,0 +1,34 @@
+using System.Data.Entity;
+using System.Data.Entity.ModelConfiguration.Conventions;
+
+namespace PrilaRo.Mes.InterfaceDataModel
+{
+    /// <summary>
+    /// 接口数据库（PLM中间表）实体
+    /// </summary>
+    public partial class InterfaceEntities : DbContext
+    {
+        static InterfaceEntities()
+        {
+            Database.SetInitializer<InterfaceEntities>(null);
+        }
+
+        public InterfaceEntities()
+            : base("name=InterfaceEntities")
+        {
+        }
+
+        protected override void OnModelCreating(DbModelBuilder modelBuilder)
+        {
+            modelBuilder.Conventions.Remove<PluralizingTableNameConvention>();
+        }
+
+        /// <summary>
+        /// 立即执行SQL语句
+        /// </summary>
+        public int ExecuteSQL(string sql)
+        {
+            return Database.ExecuteSqlCommand(sql);
+        }
+    }
+}

@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="CaAuthService.asmx.cs" Class="PrilaRo.Mes.WebServer.Services.CaAuthService" %>

@@ -1,0 +1,45 @@
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Xml.Linq;
+using MySql.Data.MySqlClient;
+
+namespace PrilaRo.Mes.WebServer.Tests
+{
+    /// <summary>
+    /// The back end started by host/run.sh: its services over HTTP, its database over SQL.
+    /// </summary>
+    public static class MesServer
+    {
+        public static readonly string BaseUrl = "http://127.0.0.1:" + (Environment.GetEnvironmentVariable("MES_PORT") ?? "8080") + "/";
+        private const string ConnectionString = "server=127.0.0.1;port=3307;database=MES;uid=mes;pwd=mes;CharSet=utf8";
+        private static readonly HttpClient Client = new HttpClient { BaseAddress = new Uri(BaseUrl), Timeout = TimeSpan.FromMinutes(5) };
+
+        /// <summary>Calls an ASMX method by HTTP GET and returns the text of its answer.</summary>
+        public static string Get(string pathAndQuery, IDictionary<string, string> headers = null)
+        {
+            var request = new HttpRequestMessage(HttpMethod.Get, pathAndQuery);
+            if (headers != null)
+                foreach (var header in headers)
+                    request.Headers.Add(header.Key, header.Value);
+            var response = Client.SendAsync(request).Result;
+            string body = response.Content.ReadAsStringAsync().Result;
+            if (!response.IsSuccessStatusCode)
+                throw new HttpRequestException((int)response.StatusCode + ": " + body);
+            return XElement.Parse(body).Value;
+        }
+
+        /// <summary>Runs SQL against the MES database, with values as @p0, @p1, ...</summary>
+        public static void Execute(string sql, params object[] values)
+        {
+            using (var connection = new MySqlConnection(ConnectionString))
+            using (var command = new MySqlCommand(sql, connection))
+            {
+                for (int i = 0; i < values.Length; i++)
+                    command.Parameters.AddWithValue("@p" + i, values[i]);
+                connection.Open();
+                command.ExecuteNonQuery();
+            }
+        }
+    }
+}
