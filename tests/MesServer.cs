@@ -32,14 +32,28 @@ namespace PrilaRo.Mes.WebServer.Tests
         /// <summary>Runs SQL against the MES database, with values as @p0, @p1, ...</summary>
         public static void Execute(string sql, params object[] values)
         {
+            Query(sql, values);
+        }
+
+        /// <summary>Runs a query against the MES database and returns its rows.</summary>
+        public static List<object[]> Query(string sql, params object[] values)
+        {
+            var rows = new List<object[]>();
             using (var connection = new MySqlConnection(ConnectionString))
             using (var command = new MySqlCommand(sql, connection))
             {
                 for (int i = 0; i < values.Length; i++)
                     command.Parameters.AddWithValue("@p" + i, values[i]);
                 connection.Open();
-                command.ExecuteNonQuery();
+                using (var reader = command.ExecuteReader())
+                    while (reader.Read())
+                    {
+                        var row = new object[reader.FieldCount];
+                        reader.GetValues(row);
+                        rows.Add(row);
+                    }
             }
+            return rows;
         }
     }
 }
