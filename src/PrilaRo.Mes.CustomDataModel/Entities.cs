@@ -3,6 +3,68 @@ using System.ComponentModel.DataAnnotations;
 
 namespace PrilaRo.Mes.CustomDataModel
 {
+    public partial class MD_DOM_VALUE
+    {
+        [Key]
+        public decimal DOM_VAL_NO { get; set; }
+        public string DOM_ID { get; set; }
+        public short DOM_VAL_POS { get; set; }
+        public string VALUE { get; set; }
+        public string DESCRIPTION { get; set; }
+        public string VALID_YN { get; set; }
+    }
+
+    public partial class MM_BOM
+    {
+        [Key]
+        public decimal BOM_NO { get; set; }
+        public string BOM_ID { get; set; }
+        public string BOM_NAME { get; set; }
+        public decimal DEF_NO { get; set; }
+        public string VERSION { get; set; }
+        public short PRIORITY { get; set; }
+        public string BOM_TYPE { get; set; }
+        public string STATUS { get; set; }
+        public string IS_CURRENT { get; set; }
+        public string IS_LOCKED { get; set; }
+        public DateTime? CREATE_TIME { get; set; }
+        public string CREATE_USER { get; set; }
+        public DateTime? UPDATE_TIME { get; set; }
+        public string UPDATE_USER { get; set; }
+    }
+
+    public partial class MM_BOM_ITEM
+    {
+        [Key]
+        public decimal BOMI_NO { get; set; }
+        public decimal BOM_NO { get; set; }
+        public decimal DEF_NO { get; set; }
+        public decimal QUANTITY { get; set; }
+        public string UOM_ID { get; set; }
+        public decimal? PARENT_NO { get; set; }
+        public string IS_NECESSARY { get; set; }
+        public string PRD_TYPE { get; set; }
+        public string MAT_TYPE { get; set; }
+    }
+
+    public partial class MM_DEFINITION
+    {
+        [Key]
+        public decimal DEF_NO { get; set; }
+        public string DEF_ID { get; set; }
+        public string DEF_NAME { get; set; }
+        public string VERSION { get; set; }
+        public string DEF_TYPE { get; set; }
+        public string PRD_TYPE { get; set; }
+        public string STATUS { get; set; }
+        public string UOM_ID { get; set; }
+        public string DEF_SPEC { get; set; }
+        public DateTime? CREATE_TIME { get; set; }
+        public string CREATE_USER { get; set; }
+        public DateTime? UPDATE_TIME { get; set; }
+        public string UPDATE_USER { get; set; }
+    }
+
     public partial class STF_STAFF
     {
         [Key]
@@ -10,6 +72,17 @@ namespace PrilaRo.Mes.CustomDataModel
         public string STF_ID { get; set; }
         public string CITIZEN_ID { get; set; }
         public string EXT_VALUE04 { get; set; }
+    }
+
+    public partial class USER_DATATRANSFER_RECORD
+    {
+        [Key]
+        public decimal REC_NO { get; set; }
+        public string TYPE { get; set; }
+        public string RESULT { get; set; }
+        public DateTime? START_TIME { get; set; }
+        public DateTime? END_TIME { get; set; }
+        public string DESCRIPTION { get; set; }
     }
 
     public partial class USER_DEV_INTE_RECORD

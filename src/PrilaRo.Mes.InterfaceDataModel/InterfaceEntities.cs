@@ -23,6 +23,10 @@ namespace PrilaRo.Mes.InterfaceDataModel
             modelBuilder.Conventions.Remove<PluralizingTableNameConvention>();
         }
 
+        public virtual DbSet<A_BOM_INFO> A_BOM_INFO { get; set; }
+        public virtual DbSet<A_PART_INFO> A_PART_INFO { get; set; }
+        public virtual DbSet<A_PURCHASE_PART_INFO> A_PURCHASE_PART_INFO { get; set; }
+
         /// <summary>
         /// 立即执行SQL语句
         /// </summary>

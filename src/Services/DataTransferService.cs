@@ -219,11 +219,11 @@ namespace PrilaRo.Mes.WebServer.Services
                     {
                         List<A_BOM_INFO> BOMDatas_All = interfaceEntities.A_BOM_INFO.ToList().Distinct().ToList();
                         // Only rows not yet flagged 1 count toward the parent and child lists.
-                        List<string> parentIDs = BOMDatas_All.Where(p => p.MESSTATE==null||(p.MESSTATE!=null&&p.MESSTATE!=1)).Select(p => p.PARENT_NAME).ToList();//所有更新的BOM父层
+                        List<string> parentIDs = BOMDatas_All.Where(p => p.MESSTATE==null||(p.MESSTATE!=null&&p.MESSTATE!=1)).Select(p => p.PARENT_NUMBER).ToList();//所有更新的BOM父层
                         List<string> childIDs = BOMDatas_All.Where(p => p.MESSTATE == null || (p.MESSTATE != null && p.MESSTATE != 1)).Select(p => p.CHILD_NUMBER).ToList();//所有更新的BOM子层
-                        // Except also removes duplicates. For children {A, B, B} and parents {B},
-                        // the result is {A}, and each such item becomes the root of one new BOM.
-                        List<string> boms = childIDs.Except(parentIDs).ToList();//所有不是父层的子层
+                        // Except also removes duplicates. For parents {A, A, B} and children {B},
+                        // the result is {A}, and each such top part becomes the root of one new BOM.
+                        List<string> boms = parentIDs.Except(childIDs).ToList();//所有不是子层的父层
                         List<MM_BOM> newBoms=new List<MM_BOM>();
                         foreach (var item in boms)
                         {

@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="DataTransferService.cs" Class="PrilaRo.Mes.WebServer.Services.DataTransferService" %>
