@@ -17,6 +17,18 @@ namespace PrilaRo.Mes.CustomDataModel
         {
         }
 
+        public virtual DbSet<MM_DEFINITION> MM_DEFINITION { get; set; }
+        public virtual DbSet<PM_EQUIPMENT> PM_EQUIPMENT { get; set; }
+        public virtual DbSet<PM_EQP_PROPERTY> PM_EQP_PROPERTY { get; set; }
+        public virtual DbSet<PO_POS_DEPENDENCY> PO_POS_DEPENDENCY { get; set; }
+        public virtual DbSet<PO_POS_PROPERTY> PO_POS_PROPERTY { get; set; }
+        public virtual DbSet<PPA_EQP_CAL_CHANGE> PPA_EQP_CAL_CHANGE { get; set; }
+        public virtual DbSet<PPA_EQP_CALENDAR> PPA_EQP_CALENDAR { get; set; }
+        public virtual DbSet<PPA_SHIFT> PPA_SHIFT { get; set; }
+        public virtual DbSet<SP_PRODUCE_PLAN> SP_PRODUCE_PLAN { get; set; }
+        public virtual DbSet<SP_PROD_PLAN_DEPENDENCY> SP_PROD_PLAN_DEPENDENCY { get; set; }
+        public virtual DbSet<SP_PROD_PLAN_PROPERTY> SP_PROD_PLAN_PROPERTY { get; set; }
+        public virtual DbSet<SP_PROD_PLAN_SCHEDULE> SP_PROD_PLAN_SCHEDULE { get; set; }
         public virtual DbSet<STF_STAFF> STF_STAFF { get; set; }
         public virtual DbSet<USER_DEV_INTE_RECORD> USER_DEV_INTE_RECORD { get; set; }
     }

@@ -22,4 +22,120 @@ namespace PrilaRo.Mes.CustomDataModel
         public string EQP_NAME { get; set; }
         public DateTime REC_TIME { get; set; }
     }
+
+    public partial class MM_DEFINITION
+    {
+        [Key]
+        public decimal DEF_NO { get; set; }
+        public string DEF_ID { get; set; }
+        public string DEF_NAME { get; set; }
+    }
+
+    public partial class PM_EQUIPMENT
+    {
+        [Key]
+        public decimal EQP_NO { get; set; }
+        public string EQP_ID { get; set; }
+        public string EQP_NAME { get; set; }
+        public string EQP_LEVEL { get; set; }
+        public string EQP_RTID { get; set; }
+    }
+
+    public partial class PM_EQP_PROPERTY
+    {
+        [Key]
+        public decimal PROP_NO { get; set; }
+        public decimal EQP_NO { get; set; }
+        public string PAR_ID { get; set; }
+        public string LOW_VALUE { get; set; }
+    }
+
+    public partial class PO_POS_DEPENDENCY
+    {
+        [Key]
+        public decimal DEP_NO { get; set; }
+        public decimal PO_NO { get; set; }
+        public decimal SRC_POS_NO { get; set; }
+        public decimal TGT_POS_NO { get; set; }
+    }
+
+    public partial class PO_POS_PROPERTY
+    {
+        [Key]
+        public decimal PROP_NO { get; set; }
+        public decimal POS_NO { get; set; }
+        public string PAR_ID { get; set; }
+        public string STD_VALUE { get; set; }
+    }
+
+    public partial class PPA_EQP_CAL_CHANGE
+    {
+        [Key]
+        public decimal CHG_NO { get; set; }
+        public decimal EQP_NO { get; set; }
+        public string CHG_TYPE { get; set; }
+        public DateTime START_TIME { get; set; }
+        public DateTime END_TIME { get; set; }
+    }
+
+    public partial class PPA_EQP_CALENDAR
+    {
+        [Key]
+        public decimal EQP_CALD_NO { get; set; }
+        public decimal EQP_NO { get; set; }
+        public decimal CALD_NO { get; set; }
+        public DateTime START_TIME { get; set; }
+        public DateTime END_TIME { get; set; }
+    }
+
+    public partial class PPA_SHIFT
+    {
+        [Key]
+        public decimal SHIFT_NO { get; set; }
+        public decimal CALD_NO { get; set; }
+        public DateTime START_TIME { get; set; }
+        public DateTime END_TIME { get; set; }
+    }
+
+    public partial class SP_PRODUCE_PLAN
+    {
+        [Key]
+        public decimal PLAN_NO { get; set; }
+        public string PLAN_ID { get; set; }
+        public decimal DEF_NO { get; set; }
+        public decimal QUANTITY { get; set; }
+        public DateTime DUE_DATE { get; set; }
+        public short PRIORITY { get; set; }
+        public DateTime? START_TIME { get; set; }
+        public string EXT_VALUE01 { get; set; }
+        public decimal? EXT_QTY04 { get; set; }
+        public virtual MM_DEFINITION MM_DEFINITION { get; set; }
+    }
+
+    public partial class SP_PROD_PLAN_DEPENDENCY
+    {
+        [Key]
+        public decimal DEP_NO { get; set; }
+        public decimal SRC_PLAN_NO { get; set; }
+        public decimal TGT_PLAN_NO { get; set; }
+    }
+
+    public partial class SP_PROD_PLAN_PROPERTY
+    {
+        [Key]
+        public decimal PROP_NO { get; set; }
+        public decimal PLAN_NO { get; set; }
+        public string PAR_ID { get; set; }
+        public string LOW_VALUE { get; set; }
+    }
+
+    public partial class SP_PROD_PLAN_SCHEDULE
+    {
+        [Key]
+        public decimal SCHE_NO { get; set; }
+        public decimal PLAN_NO { get; set; }
+        public decimal EQP_NO { get; set; }
+        public DateTime SCHE_DATE { get; set; }
+        public decimal? WORK_HOUR { get; set; }
+    }
 }

@@ -4,18 +4,11 @@ using System.Linq;
 using System.ServiceModel.Activation;
 using System.Data.Entity;
 
-using PrilaRo.PPA.General.Common;
 using PrilaRo.Mes.Planning.Common;
 using PrilaRo.Mes.Planning.Common.Model;
 using PrilaRo.Mes.Planning.Common.Algorithms;
-using PrilaRo.Mes.Utilities;
-using PrilaRo.Mes.Model;
 using PrilaRo.Mes.Common;
-using PrilaRo.Mes.Web.Model;
-using PrilaRo.Mes.Business.Service;
-using PrilaRo.Mes.Common.Logger;
 using PrilaRo.Mes.CustomDataModel;
-using PrilaRo.Mes.DataModel;
 
 namespace PrilaRo.Mes.WebServer.Services.Planning
 {
@@ -171,7 +164,7 @@ namespace PrilaRo.Mes.WebServer.Services.Planning
                 if (querySchedules.Count() <= 0)
                     return true;
 
-                var planGroups = querySchedules.GroupBy(s => s.PLAN_NO);
+                var planGroups = querySchedules.GroupBy(s => s.PLAN_NO).ToList();
                 foreach (var schePlan in planGroups)
                 {
                     //- 载入排程计划
@@ -585,7 +578,7 @@ namespace PrilaRo.Mes.WebServer.Services.Planning
             DateTime queryEnd = endDate.Date.AddDays(1).AddHours(boundHour).ToUniversalTime();
 
             //- 加载班次日历
-            var planningCalendar = m_dbEntities.PPA_EQP_CALENDAR.Where(p => p.EQP_NO == eqpNo && p.START_TIME < queryEnd && p.END_TIME > queryStart);
+            var planningCalendar = m_dbEntities.PPA_EQP_CALENDAR.Where(p => p.EQP_NO == eqpNo && p.START_TIME < queryEnd && p.END_TIME > queryStart).ToList();
             if (planningCalendar != null && planningCalendar.Count() != 0)
             {
                 foreach (var eqpCalendar in planningCalendar)

@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="AdvancedPlanningService.asmx.cs" Class="PrilaRo.Mes.WebServer.Services.AdvancedPlanningService" %>
