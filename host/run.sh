@@ -17,7 +17,7 @@ db_start() {
     mariadb-install-db --no-defaults --user=root --datadir="$data" --auth-root-authentication-method=normal > "$RUN/db-install.log" 2>&1
   fi
   mariadbd --no-defaults --user=root --datadir="$data" --socket="$RUN/db.sock" --pid-file="$RUN/db.pid" \
-    --bind-address=127.0.0.1 --port=$DB_PORT --sql-mode=MSSQL \
+    --bind-address=127.0.0.1 --port=$DB_PORT --sql-mode=MSSQL,STRICT_TRANS_TABLES \
     --old-mode=UTF8_IS_UTF8MB3,NO_NULL_COLLATION_IDS --character-set-server=utf8mb4 \
     > "$RUN/db.log" 2>&1 < /dev/null &
   for i in $(seq 60); do

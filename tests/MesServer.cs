@@ -12,7 +12,7 @@ namespace PrilaRo.Mes.WebServer.Tests
     public static class MesServer
     {
         public static readonly string BaseUrl = "http://127.0.0.1:" + (Environment.GetEnvironmentVariable("MES_PORT") ?? "8080") + "/";
-        private const string ConnectionString = "server=127.0.0.1;port=3307;database=MES;uid=mes;pwd=mes;CharSet=utf8";
+        private const string ConnectionString = "server=127.0.0.1;port=3307;database=MES;uid=mes;pwd=mes;CharSet=utf8mb4";
         private static readonly HttpClient Client = new HttpClient { BaseAddress = new Uri(BaseUrl), Timeout = TimeSpan.FromMinutes(5) };
 
         /// <summary>Calls an ASMX method by HTTP GET and returns the text of its answer.</summary>
