@@ -17,7 +17,15 @@ namespace PrilaRo.Mes.CustomDataModel
         {
         }
 
+        public virtual DbSet<MM_LOT> MM_LOT { get; set; }
+        public virtual DbSet<PM_EQUIPMENT> PM_EQUIPMENT { get; set; }
+        public virtual DbSet<PO_PRODUCTION_ORDER> PO_PRODUCTION_ORDER { get; set; }
+        public virtual DbSet<PO_SEGMENT> PO_SEGMENT { get; set; }
+        public virtual DbSet<PP_SEGMENT_RESULT> PP_SEGMENT_RESULT { get; set; }
+        public virtual DbSet<PP_SR_PROPERTY> PP_SR_PROPERTY { get; set; }
         public virtual DbSet<STF_STAFF> STF_STAFF { get; set; }
         public virtual DbSet<USER_DEV_INTE_RECORD> USER_DEV_INTE_RECORD { get; set; }
+        public virtual DbSet<USER_DOWN_TIME_REC> USER_DOWN_TIME_REC { get; set; }
+        public virtual DbSet<USER_IF_AUTOLINE_LOG> USER_IF_AUTOLINE_LOG { get; set; }
     }
 }

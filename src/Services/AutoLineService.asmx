@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="AutoLineService.asmx.cs" Class="PrilaRo.Mes.WebServer.Services.AutoLineService" %>
