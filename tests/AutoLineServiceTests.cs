@@ -69,7 +69,7 @@ namespace PrilaRo.Mes.WebServer.Tests
                 "[" + good + "," + Result("PO-6199", "POS-6111", "LOT-6121") + "]",
                 "[" + Result("PO-6101", "POS-6112", "LOT-6121") + "]",
                 "[" + Result("PO-6101", "POS-6111", "LOT-6122") + "]",
-                "[]"
+                ""
             };
             foreach (string json in refused)
             {

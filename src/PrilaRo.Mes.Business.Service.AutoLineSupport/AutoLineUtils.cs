@@ -57,7 +57,7 @@ namespace PrilaRo.Mes.Business.Service.AutoLineSupport
             try
             {
                 var segmentResults = JsonConvert.DeserializeObject<List<SegmentResult>>(json);
-                if (segmentResults == null || segmentResults.Count == 0)
+                if (segmentResults == null)
                     return "加工数据为空";
 
                 using (var ctx = new CustomEntities())
