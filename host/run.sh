@@ -37,6 +37,12 @@ SQL
 
 start() {
   db_start
+  # 替身TIBCO总线：收到的消息存于 .run/tibco/
+  rm -rf "$RUN/tibco"
+  setsid mono "$ROOT/stubs/TibcoBus/bin/TibcoBus.exe" 8090 "$RUN/tibco" \
+    "$(sed -n 's/.*key="TIBCO_ERP_FUNC_ID" value="\([^"]*\)".*/\1/p' "$ROOT/src/Web.config")" \
+    > "$RUN/tibco.log" 2>&1 < /dev/null &
+  echo $! > "$RUN/tibco.pid"
   sed -e "s|@RUN@|$RUN|g" -e "s|@ROOT@|$ROOT|g" -e "s|@PORT@|$PORT|g" -e "s|@FCGI_PORT@|$FCGI_PORT|g" \
     "$ROOT/host/nginx.conf" > "$RUN/nginx.conf"
   MONO_IOMAP=all setsid fastcgi-mono-server4 --applications=/:"$ROOT/src" \
@@ -53,16 +59,21 @@ start() {
 stop() {
   [ -f "$RUN/nginx.pid" ] && nginx -c "$RUN/nginx.conf" -p "$RUN" -s stop 2> /dev/null || true
   [ -f "$RUN/fastcgi.pid" ] && kill -- -"$(cat "$RUN/fastcgi.pid")" 2> /dev/null || true
+  [ -f "$RUN/tibco.pid" ] && kill -- -"$(cat "$RUN/tibco.pid")" 2> /dev/null || true
   [ -f "$RUN/db.pid" ] && kill "$(cat "$RUN/db.pid")" 2> /dev/null || true
   rm -f "$RUN"/*.pid
   sleep 2
 }
 
 case "${1:-}" in
-  start) dotnet build "$ROOT/src/PrilaRo.Mes.WebServer.csproj" -v q -nologo; stop; start ;;
+  start)
+    dotnet build "$ROOT/src/PrilaRo.Mes.WebServer.csproj" -v q -nologo
+    dotnet build "$ROOT/stubs/TibcoBus/TibcoBus.csproj" -v q -nologo
+    stop; start ;;
   stop) stop ;;
   test)
     dotnet build "$ROOT/src/PrilaRo.Mes.WebServer.csproj" -v q -nologo
+    dotnet build "$ROOT/stubs/TibcoBus/TibcoBus.csproj" -v q -nologo
     dotnet build "$ROOT/tests/PrilaRo.Mes.WebServer.Tests.csproj" -v q -nologo
     stop; start
     trap stop EXIT
