@@ -6,6 +6,9 @@
 set -eu
 ROOT=$(cd "$(dirname "$0")/.." && pwd)
 RUN=$ROOT/.run
+# 代码里的 D:\MESProject\... 路径在 Mono 下是相对路径（整串为一个目录名），落在 $ROOT 下；
+# 不设 MONO_IOMAP：它只让 FileStream 把 \ 换成 /，与 Directory 不一致
+cd "$ROOT"
 PORT=${MES_PORT:-8080}
 FCGI_PORT=9000
 DB_PORT=3307
@@ -45,7 +48,7 @@ start() {
   echo $! > "$RUN/tibco.pid"
   sed -e "s|@RUN@|$RUN|g" -e "s|@ROOT@|$ROOT|g" -e "s|@PORT@|$PORT|g" -e "s|@FCGI_PORT@|$FCGI_PORT|g" \
     "$ROOT/host/nginx.conf" > "$RUN/nginx.conf"
-  MONO_IOMAP=all setsid fastcgi-mono-server4 --applications=/:"$ROOT/src" \
+  setsid fastcgi-mono-server4 --applications=/:"$ROOT/src" \
     --socket=tcp:127.0.0.1:$FCGI_PORT > "$RUN/fastcgi.log" 2>&1 < /dev/null &
   echo $! > "$RUN/fastcgi.pid"
   nginx -c "$RUN/nginx.conf" -p "$RUN"

@@ -17,7 +17,24 @@ namespace PrilaRo.Mes.CustomDataModel
         {
         }
 
+        public virtual DbSet<MD_PARAMETER> MD_PARAMETER { get; set; }
+        public virtual DbSet<MM_DEFINITION> MM_DEFINITION { get; set; }
+        public virtual DbSet<MM_LOT> MM_LOT { get; set; }
+        public virtual DbSet<MM_LOT_STRUCTURE_ELEMENT> MM_LOT_STRUCTURE_ELEMENT { get; set; }
+        public virtual DbSet<MM_SAMPLE> MM_SAMPLE { get; set; }
+        public virtual DbSet<MM_SMP_TR_PROPERTY> MM_SMP_TR_PROPERTY { get; set; }
+        public virtual DbSet<MM_SMP_TST_RESULT> MM_SMP_TST_RESULT { get; set; }
+        public virtual DbSet<PDM_PRODUCTION_ROUTE> PDM_PRODUCTION_ROUTE { get; set; }
+        public virtual DbSet<PM_EQUIPMENT> PM_EQUIPMENT { get; set; }
+        public virtual DbSet<PO_PRODUCTION_ORDER> PO_PRODUCTION_ORDER { get; set; }
+        public virtual DbSet<PO_SEGMENT> PO_SEGMENT { get; set; }
+        public virtual DbSet<PP_PRODUCTION_REPORT> PP_PRODUCTION_REPORT { get; set; }
+        public virtual DbSet<PP_SEGMENT_RESULT> PP_SEGMENT_RESULT { get; set; }
+        public virtual DbSet<PP_SR_PROPERTY> PP_SR_PROPERTY { get; set; }
+        public virtual DbSet<QC_INSP_ORDER> QC_INSP_ORDER { get; set; }
+        public virtual DbSet<QC_INSP_ORDER_FILE> QC_INSP_ORDER_FILE { get; set; }
         public virtual DbSet<STF_STAFF> STF_STAFF { get; set; }
         public virtual DbSet<USER_DEV_INTE_RECORD> USER_DEV_INTE_RECORD { get; set; }
+        public virtual DbSet<USER_IF_COM_SYS_LOG> USER_IF_COM_SYS_LOG { get; set; }
     }
 }

@@ -1,10 +1,6 @@
-using PrilaRo.Mes.Business.Service;
 using PrilaRo.Mes.DataModel;
-using PrilaRo.Mes.WebServer.Models;
 using PrilaRo.Mes.WebServer.Services;
 using PrilaRo.Mes.WebServer.Services.DataPlatform;
-using PrilaRo.Mes.WebServer.StreamTransferService;
-using PrilaRo.PPA.General.Common;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using PrilaRo.Mes.CustomDataModel;
 using PrilaRo.Mes.DataModel;
-using PrilaRo.Mes.Web.Core.Common;
 using log4net;
 using Newtonsoft.Json;
 using System;
@@ -520,15 +519,16 @@ namespace PrilaRo.Mes.WebServer.Services.DataPlatform
         private static string GetMesWebRootFolder()
         {
             // The configured root can be absolute or app-relative ("~/..."). An empty setting
-            // falls back to ~/Desktop/Files.
+            // falls back to ~/Desktop/Files. It is resolved from the application's physical path, as
+            // this also runs in a background task, where no request is there to map a path.
             string webRootFolder = WebConfigurationManager.AppSettings["DataServiceStreamRootFolder"];
             if (string.IsNullOrEmpty(webRootFolder))
             {
-                webRootFolder = HostingEnvironment.MapPath("~/Desktop/Files");
+                webRootFolder = Path.Combine(HostingEnvironment.ApplicationPhysicalPath, "Desktop/Files");
             }
             else if (webRootFolder.StartsWith("~/"))
             {
-                webRootFolder = HostingEnvironment.MapPath(webRootFolder);
+                webRootFolder = Path.Combine(HostingEnvironment.ApplicationPhysicalPath, webRootFolder.Substring(2));
             }
 
             if (!Directory.Exists(webRootFolder))

@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="DataPlatformWebService.asmx.cs" Class="PrilaRo.Mes.WebServer.Services.DataPlatformWebService" %>
