@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Net.Http;
 using System.Xml.Linq;
 using MySql.Data.MySqlClient;
@@ -27,6 +29,29 @@ namespace PrilaRo.Mes.WebServer.Tests
             if (!response.IsSuccessStatusCode)
                 throw new HttpRequestException((int)response.StatusCode + ": " + body);
             return XElement.Parse(body).Value;
+        }
+
+        /// <summary>The checkout's root (where host/run.sh is).</summary>
+        public static string Root { get { return FindRoot(); } }
+
+        /// <summary>
+        /// The messages the stand-in TIBCO bus received for one operation (bizOperation,
+        /// bizOperationV1, fileTransferOperation), oldest first: each the request's body element.
+        /// </summary>
+        public static List<XElement> TibcoMessages(string operation)
+        {
+            string dir = Path.Combine(Root, ".run", "tibco");
+            if (!Directory.Exists(dir)) return new List<XElement>();
+            return Directory.GetFiles(dir, "*-" + operation + ".xml").OrderBy(p => p)
+                .Select(p => XElement.Load(p)).ToList();
+        }
+
+        private static string FindRoot()
+        {
+            string dir = Path.GetDirectoryName(typeof(MesServer).Assembly.Location);
+            while (!File.Exists(Path.Combine(dir, "host", "run.sh")))
+                dir = Path.GetDirectoryName(dir);
+            return dir;
         }
 
         /// <summary>Runs SQL against the MES database, with values as @p0, @p1, ...</summary>
