@@ -14,7 +14,7 @@ namespace PrilaRo.Mes.WebServer.Tests
 
         private static void MakeOrder(int poNo, int posNo, int lotNo)
         {
-            MesServer.Execute("INSERT INTO PO_PRODUCTION_ORDER (PO_NO, PO_ID) VALUES (@p0, @p1)", poNo, "PO-" + poNo);
+            MesServer.Execute("INSERT INTO PO_PRODUCTION_ORDER (PO_NO, PO_ID, DUE_DATE) VALUES (@p0, @p1, @p2)", poNo, "PO-" + poNo, new DateTime(2026, 12, 31));
             MesServer.Execute("INSERT INTO PO_SEGMENT (POS_NO, PO_NO, POS_ID) VALUES (@p0, @p1, @p2)", posNo, poNo, "POS-" + posNo);
             MesServer.Execute("INSERT INTO MM_LOT (LOT_NO, LOT_ID, PO_NO) VALUES (@p0, @p1, @p2)", lotNo, "LOT-" + lotNo, poNo);
         }

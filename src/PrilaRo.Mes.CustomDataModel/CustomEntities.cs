@@ -18,10 +18,16 @@ namespace PrilaRo.Mes.CustomDataModel
         }
 
         public virtual DbSet<MD_DOM_VALUE> MD_DOM_VALUE { get; set; }
+        public virtual DbSet<MD_PARAMETER> MD_PARAMETER { get; set; }
         public virtual DbSet<MM_BOM> MM_BOM { get; set; }
         public virtual DbSet<MM_BOM_ITEM> MM_BOM_ITEM { get; set; }
         public virtual DbSet<MM_DEFINITION> MM_DEFINITION { get; set; }
         public virtual DbSet<MM_LOT> MM_LOT { get; set; }
+        public virtual DbSet<MM_LOT_STRUCTURE_ELEMENT> MM_LOT_STRUCTURE_ELEMENT { get; set; }
+        public virtual DbSet<MM_SAMPLE> MM_SAMPLE { get; set; }
+        public virtual DbSet<MM_SMP_TR_PROPERTY> MM_SMP_TR_PROPERTY { get; set; }
+        public virtual DbSet<MM_SMP_TST_RESULT> MM_SMP_TST_RESULT { get; set; }
+        public virtual DbSet<PDM_PRODUCTION_ROUTE> PDM_PRODUCTION_ROUTE { get; set; }
         public virtual DbSet<PM_EQP_PROPERTY> PM_EQP_PROPERTY { get; set; }
         public virtual DbSet<PM_EQUIPMENT> PM_EQUIPMENT { get; set; }
         public virtual DbSet<PO_POS_DEPENDENCY> PO_POS_DEPENDENCY { get; set; }
@@ -31,8 +37,11 @@ namespace PrilaRo.Mes.CustomDataModel
         public virtual DbSet<PPA_EQP_CALENDAR> PPA_EQP_CALENDAR { get; set; }
         public virtual DbSet<PPA_EQP_CAL_CHANGE> PPA_EQP_CAL_CHANGE { get; set; }
         public virtual DbSet<PPA_SHIFT> PPA_SHIFT { get; set; }
+        public virtual DbSet<PP_PRODUCTION_REPORT> PP_PRODUCTION_REPORT { get; set; }
         public virtual DbSet<PP_SEGMENT_RESULT> PP_SEGMENT_RESULT { get; set; }
         public virtual DbSet<PP_SR_PROPERTY> PP_SR_PROPERTY { get; set; }
+        public virtual DbSet<QC_INSP_ORDER> QC_INSP_ORDER { get; set; }
+        public virtual DbSet<QC_INSP_ORDER_FILE> QC_INSP_ORDER_FILE { get; set; }
         public virtual DbSet<SP_PRODUCE_PLAN> SP_PRODUCE_PLAN { get; set; }
         public virtual DbSet<SP_PROD_PLAN_DEPENDENCY> SP_PROD_PLAN_DEPENDENCY { get; set; }
         public virtual DbSet<SP_PROD_PLAN_PROPERTY> SP_PROD_PLAN_PROPERTY { get; set; }
@@ -42,5 +51,6 @@ namespace PrilaRo.Mes.CustomDataModel
         public virtual DbSet<USER_DEV_INTE_RECORD> USER_DEV_INTE_RECORD { get; set; }
         public virtual DbSet<USER_DOWN_TIME_REC> USER_DOWN_TIME_REC { get; set; }
         public virtual DbSet<USER_IF_AUTOLINE_LOG> USER_IF_AUTOLINE_LOG { get; set; }
+        public virtual DbSet<USER_IF_COM_SYS_LOG> USER_IF_COM_SYS_LOG { get; set; }
     }
 }
