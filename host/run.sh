@@ -1,6 +1,7 @@
 #!/usr/bin/env bash
 # 启动/停止/测试 MES 后端：
 #   bash host/run.sh start   MariaDB、stubs/ 的替身服务器、fastcgi-mono-server4 和 nginx
+#                            （药盒产线替身的设备状态在 .run/pillbox-line.txt，删去该文件即产线停机）
 #   bash host/run.sh stop    全部停止
 #   bash host/run.sh test    编译全部、启动、运行全部测试、停止
 set -eu
@@ -37,6 +38,9 @@ SQL
 
 start() {
   db_start
+  cp "$ROOT/stubs/PillBoxLine/equipment.txt" "$RUN/pillbox-line.txt"
+  setsid mono "$ROOT/stubs/PillBoxLine/bin/PillBoxLine.exe" "$RUN/pillbox-line.txt" > "$RUN/pillbox-line.log" 2>&1 < /dev/null &
+  echo $! > "$RUN/pillbox-line.pid"
   sed -e "s|@RUN@|$RUN|g" -e "s|@ROOT@|$ROOT|g" -e "s|@PORT@|$PORT|g" -e "s|@FCGI_PORT@|$FCGI_PORT|g" \
     "$ROOT/host/nginx.conf" > "$RUN/nginx.conf"
   MONO_IOMAP=all setsid fastcgi-mono-server4 --applications=/:"$ROOT/src" \
@@ -53,17 +57,23 @@ start() {
 stop() {
   [ -f "$RUN/nginx.pid" ] && nginx -c "$RUN/nginx.conf" -p "$RUN" -s stop 2> /dev/null || true
   [ -f "$RUN/fastcgi.pid" ] && kill -- -"$(cat "$RUN/fastcgi.pid")" 2> /dev/null || true
+  [ -f "$RUN/pillbox-line.pid" ] && kill -- -"$(cat "$RUN/pillbox-line.pid")" 2> /dev/null || true
   [ -f "$RUN/db.pid" ] && kill "$(cat "$RUN/db.pid")" 2> /dev/null || true
   rm -f "$RUN"/*.pid
   sleep 2
 }
 
+build_stubs() {
+  dotnet build "$ROOT/stubs/PillBoxLine/PillBoxLine.csproj" -v q -nologo
+}
+
 case "${1:-}" in
-  start) dotnet build "$ROOT/src/PrilaRo.Mes.WebServer.csproj" -v q -nologo; stop; start ;;
+  start) dotnet build "$ROOT/src/PrilaRo.Mes.WebServer.csproj" -v q -nologo; build_stubs; stop; start ;;
   stop) stop ;;
   test)
     dotnet build "$ROOT/src/PrilaRo.Mes.WebServer.csproj" -v q -nologo
     dotnet build "$ROOT/tests/PrilaRo.Mes.WebServer.Tests.csproj" -v q -nologo
+    build_stubs
     stop; start
     trap stop EXIT
     dotnet test "$ROOT/tests/PrilaRo.Mes.WebServer.Tests.csproj" --no-build

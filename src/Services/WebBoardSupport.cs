@@ -1,13 +1,8 @@
-using PrilaRo.Mes.Business.BasicDataSupport.WebBasic;
 using PrilaRo.Mes.Business.Service;
 using PrilaRo.Mes.Business.Service.AutoLineSupport;
-using PrilaRo.Mes.Business.Service.DataSynchroniSupport;
 using PrilaRo.Mes.CustomDataModel;
 using PrilaRo.Mes.DataModel;
-using PrilaRo.Mes.Web.Basic;
-using PrilaRo.Mes.Web.Core;
 using PrilaRo.Mes.WebServer.Services.WebBoardResponse;
-using PrilaRo.PPA.General.Common;
 using log4net;
 using Newtonsoft.Json;
 using System;
@@ -363,7 +358,9 @@ namespace PrilaRo.Mes.WebServer.Services
             var endTime = startTime.AddMonths(-6);
             using (CustomEntities db = new CustomEntities())
             {
-                var dataRs = db.PP_PRODUCTION_REPORT.Where(p => p.PRA_TIME < startTime && p.PRA_TIME >= endTime)
+                // The MySQL EF provider writes invalid SQL for a group key of two computed columns,
+                // so the six months of reports are grouped in memory.
+                var dataRs = db.PP_PRODUCTION_REPORT.Where(p => p.PRA_TIME < startTime && p.PRA_TIME >= endTime).AsEnumerable()
                     .GroupBy(p => new { Year = p.PRA_TIME.Year, Month = p.PRA_TIME.Month })
                     .Select(p => new { Key = p.Key, Sum = p.Sum(g => g.STF_ACT_HOUR) }).ToList();
 

@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="WebBoardService.cs" Class="PrilaRo.Mes.WebServer.Services.WebBoardService" %>
