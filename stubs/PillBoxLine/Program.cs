@@ -1,7 +1,7 @@
 /*
  * 替身：自动化药盒产线的 mesService（SOAP 1.1，http://127.0.0.1:8088/ws/mesService）。
  * 产线是设备，这里不重建它：sendEquipData 回答产线现有设备及其状态（EquipData 数组的 JSON），
- * 设备取自状态文件，每行“设备编号 状态”，每次请求时重新读取。
+ * 设备取自状态文件，每行“设备编号 状态”（# 开头的行不计），每次请求时重新读取。
  * 状态文件不存在表示产线停机：连接被断开，不作回答。
  * 用法：mono PillBoxLine.exe 状态文件 [http://127.0.0.1:8088/]
  */
@@ -61,6 +61,7 @@ namespace PillBoxLine
             else
             {
                 var equipment = File.ReadAllLines(stateFile, Encoding.UTF8)
+                    .Where(line => !line.StartsWith("#"))
                     .Select(line => line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries))
                     .Where(parts => parts.Length == 2)
                     .Select(parts => new { EQP_CODE = parts[0], STATUS = parts[1] })
