@@ -30,6 +30,7 @@ namespace PrilaRo.Mes.CustomDataModel
         public virtual DbSet<PDM_PRODUCTION_ROUTE> PDM_PRODUCTION_ROUTE { get; set; }
         public virtual DbSet<PM_EQP_PROPERTY> PM_EQP_PROPERTY { get; set; }
         public virtual DbSet<PM_EQUIPMENT> PM_EQUIPMENT { get; set; }
+        public virtual DbSet<PO_DISPATCH_ORDER> PO_DISPATCH_ORDER { get; set; }
         public virtual DbSet<PO_POS_DEPENDENCY> PO_POS_DEPENDENCY { get; set; }
         public virtual DbSet<PO_POS_PROPERTY> PO_POS_PROPERTY { get; set; }
         public virtual DbSet<PO_PRODUCTION_ORDER> PO_PRODUCTION_ORDER { get; set; }
@@ -46,11 +47,14 @@ namespace PrilaRo.Mes.CustomDataModel
         public virtual DbSet<SP_PROD_PLAN_DEPENDENCY> SP_PROD_PLAN_DEPENDENCY { get; set; }
         public virtual DbSet<SP_PROD_PLAN_PROPERTY> SP_PROD_PLAN_PROPERTY { get; set; }
         public virtual DbSet<SP_PROD_PLAN_SCHEDULE> SP_PROD_PLAN_SCHEDULE { get; set; }
+        public virtual DbSet<STF_DEPARTMENT> STF_DEPARTMENT { get; set; }
         public virtual DbSet<STF_STAFF> STF_STAFF { get; set; }
         public virtual DbSet<USER_DATATRANSFER_RECORD> USER_DATATRANSFER_RECORD { get; set; }
         public virtual DbSet<USER_DEV_INTE_RECORD> USER_DEV_INTE_RECORD { get; set; }
         public virtual DbSet<USER_DOWN_TIME_REC> USER_DOWN_TIME_REC { get; set; }
         public virtual DbSet<USER_IF_AUTOLINE_LOG> USER_IF_AUTOLINE_LOG { get; set; }
         public virtual DbSet<USER_IF_COM_SYS_LOG> USER_IF_COM_SYS_LOG { get; set; }
+        public virtual DbSet<USER_PRD_MAT_HANDOVER> USER_PRD_MAT_HANDOVER { get; set; }
+        public virtual DbSet<USER_PRD_MAT_HAND_ITEM> USER_PRD_MAT_HAND_ITEM { get; set; }
     }
 }

@@ -66,6 +66,7 @@ namespace PrilaRo.Mes.CustomDataModel
         public string UPDATE_USER { get; set; }
         public string PDW_ID { get; set; }
         public string EXT_VALUE01 { get; set; }
+        public string MODEL_ID { get; set; }
     }
 
     public partial class STF_STAFF
@@ -222,6 +223,8 @@ namespace PrilaRo.Mes.CustomDataModel
         public virtual MM_DEFINITION MM_DEFINITION { get; set; }
         [ForeignKey("PO_NO")]
         public virtual PO_PRODUCTION_ORDER PO_PRODUCTION_ORDER { get; set; }
+        public decimal? PCK_NO { get; set; }
+        public DateTime? CREATE_TIME { get; set; }
     }
 
     public partial class PO_PRODUCTION_ORDER
@@ -249,7 +252,7 @@ namespace PrilaRo.Mes.CustomDataModel
     {
         [Key]
         public decimal POS_NO { get; set; }
-        public decimal? PO_NO { get; set; }
+        public decimal PO_NO { get; set; }
         public string POS_ID { get; set; }
         public string POS_NAME { get; set; }
         public string PS_CODE { get; set; }
@@ -408,6 +411,7 @@ namespace PrilaRo.Mes.CustomDataModel
         public virtual PO_SEGMENT PO_SEGMENT { get; set; }
         [ForeignKey("EQP_NO")]
         public virtual PM_EQUIPMENT PM_EQUIPMENT { get; set; }
+        public decimal? DGRADE_QTY { get; set; }
     }
 
     public partial class QC_INSP_ORDER
@@ -458,5 +462,41 @@ namespace PrilaRo.Mes.CustomDataModel
         public string REQUEST_JSON { get; set; }
         public string RESPONSE_JSON { get; set; }
         public string ERROR_MSG { get; set; }
+    }
+
+    public partial class PO_DISPATCH_ORDER
+    {
+        [Key]
+        public decimal DISP_NO { get; set; }
+        public decimal POS_NO { get; set; }
+        public decimal QUANTITY { get; set; }
+        public DateTime DISP_TIME { get; set; }
+        [ForeignKey("POS_NO")]
+        public virtual PO_SEGMENT PO_SEGMENT { get; set; }
+    }
+
+    public partial class STF_DEPARTMENT
+    {
+        [Key]
+        public decimal DEPT_NO { get; set; }
+        public string DEPT_ID { get; set; }
+        public string DEPT_NAME { get; set; }
+        public string EXT_TYPE01 { get; set; }
+    }
+
+    public partial class USER_PRD_MAT_HAND_ITEM
+    {
+        [Key]
+        public decimal ITEM_NO { get; set; }
+        public decimal HDO_NO { get; set; }
+        public decimal SEND_QTY { get; set; }
+    }
+
+    public partial class USER_PRD_MAT_HANDOVER
+    {
+        [Key]
+        public decimal HDO_NO { get; set; }
+        public decimal? PO_NO { get; set; }
+        public string EXT_VALUE01 { get; set; }
     }
 }
