@@ -35,8 +35,18 @@ SQL
   mariadb -S "$RUN/db.sock" -uroot MES < "$ROOT/src/App_Data/MES.sql"
 }
 
+# DataHub OPC UA服务器的替身（stubs/OpcUa），地址取自 Web.config 的 DataHubServerUri
+datahub_start() {
+  local uri
+  uri=$(sed -n 's/.*key="DataHubServerUri" value="\([^"]*\)".*/\1/p' "$ROOT/src/Web.config")
+  [ -n "$uri" ] || return 0
+  setsid mono "$ROOT/stubs/OpcUa/DataHubServer/bin/Debug/net48/DataHubServer.exe" "$uri" > "$RUN/datahub.log" 2>&1 < /dev/null &
+  echo $! > "$RUN/datahub.pid"
+}
+
 start() {
   db_start
+  datahub_start
   sed -e "s|@RUN@|$RUN|g" -e "s|@ROOT@|$ROOT|g" -e "s|@PORT@|$PORT|g" -e "s|@FCGI_PORT@|$FCGI_PORT|g" \
     "$ROOT/host/nginx.conf" > "$RUN/nginx.conf"
   MONO_IOMAP=all setsid fastcgi-mono-server4 --applications=/:"$ROOT/src" \
@@ -54,6 +64,7 @@ stop() {
   [ -f "$RUN/nginx.pid" ] && nginx -c "$RUN/nginx.conf" -p "$RUN" -s stop 2> /dev/null || true
   [ -f "$RUN/fastcgi.pid" ] && kill -- -"$(cat "$RUN/fastcgi.pid")" 2> /dev/null || true
   [ -f "$RUN/db.pid" ] && kill "$(cat "$RUN/db.pid")" 2> /dev/null || true
+  [ -f "$RUN/datahub.pid" ] && kill "$(cat "$RUN/datahub.pid")" 2> /dev/null || true
   rm -f "$RUN"/*.pid
   sleep 2
 }

@@ -29,6 +29,12 @@ namespace PrilaRo.Mes.WebServer.Tests
             return XElement.Parse(body).Value;
         }
 
+        /// <summary>Sends a request as it is and returns the answer.</summary>
+        public static HttpResponseMessage Send(HttpRequestMessage request)
+        {
+            return Client.SendAsync(request).Result;
+        }
+
         /// <summary>Runs SQL against the MES database, with values as @p0, @p1, ...</summary>
         public static void Execute(string sql, params object[] values)
         {

@@ -23,6 +23,8 @@ namespace PrilaRo.Mes.InterfaceDataModel
             modelBuilder.Conventions.Remove<PluralizingTableNameConvention>();
         }
 
+        public virtual DbSet<INTF_SPC_DATA> INTF_SPC_DATA { get; set; }
+
         /// <summary>
         /// 立即执行SQL语句
         /// </summary>
