@@ -1,0 +1,1 @@
+<%@ Application Codebehind="Global.asax.cs" Inherits="PrilaRo.Mes.WebServer.Global" Language="C#" %>
