@@ -39,6 +39,15 @@ SQL
   mariadb -S "$RUN/db.sock" -uroot MES < "$ROOT/src/App_Data/MES.sql"
 }
 
+# DataHub OPC UA服务器的替身（stubs/OpcUa），地址取自 Web.config 的 DataHubServerUri
+datahub_start() {
+  local uri
+  uri=$(sed -n 's/.*key="DataHubServerUri" value="\([^"]*\)".*/\1/p' "$ROOT/src/Web.config")
+  [ -n "$uri" ] || return 0
+  setsid mono "$ROOT/stubs/OpcUa/DataHubServer/bin/Debug/net48/DataHubServer.exe" "$uri" > "$RUN/datahub.log" 2>&1 < /dev/null &
+  echo $! > "$RUN/datahub.pid"
+}
+
 start() {
   db_start
   # 替身TIBCO总线：收到的消息存于 .run/tibco/
@@ -50,6 +59,7 @@ start() {
   cp "$ROOT/stubs/PillBoxLine/equipment.txt" "$RUN/pillbox-line.txt"
   setsid mono "$ROOT/stubs/PillBoxLine/bin/PillBoxLine.exe" "$RUN/pillbox-line.txt" > "$RUN/pillbox-line.log" 2>&1 < /dev/null &
   echo $! > "$RUN/pillbox-line.pid"
+  datahub_start
   sed -e "s|@RUN@|$RUN|g" -e "s|@ROOT@|$ROOT|g" -e "s|@PORT@|$PORT|g" -e "s|@FCGI_PORT@|$FCGI_PORT|g" \
     "$ROOT/host/nginx.conf" > "$RUN/nginx.conf"
   setsid fastcgi-mono-server4 --applications=/:"$ROOT/src" \
@@ -69,6 +79,7 @@ stop() {
   [ -f "$RUN/tibco.pid" ] && kill -- -"$(cat "$RUN/tibco.pid")" 2> /dev/null || true
   [ -f "$RUN/pillbox-line.pid" ] && kill -- -"$(cat "$RUN/pillbox-line.pid")" 2> /dev/null || true
   [ -f "$RUN/db.pid" ] && kill "$(cat "$RUN/db.pid")" 2> /dev/null || true
+  [ -f "$RUN/datahub.pid" ] && kill "$(cat "$RUN/datahub.pid")" 2> /dev/null || true
   rm -f "$RUN"/*.pid
   sleep 2
 }

@@ -342,6 +342,7 @@ namespace PrilaRo.Mes.CustomDataModel
         [Key]
         public decimal SMP_NO { get; set; }
         public decimal? INSP_ORDER_NO { get; set; }
+        public virtual QC_INSP_ORDER QC_INSP_ORDER { get; set; }
     }
 
     public partial class MM_SMP_TR_PROPERTY
@@ -437,6 +438,7 @@ namespace PrilaRo.Mes.CustomDataModel
         public virtual PO_PRODUCTION_ORDER PO_PRODUCTION_ORDER { get; set; }
         [ForeignKey("POS_NO")]
         public virtual PO_SEGMENT PO_SEGMENT { get; set; }
+        public string TEST_TYPE { get; set; }
     }
 
     public partial class QC_INSP_ORDER_FILE

@@ -26,6 +26,7 @@ namespace PrilaRo.Mes.InterfaceDataModel
         public virtual DbSet<A_BOM_INFO> A_BOM_INFO { get; set; }
         public virtual DbSet<A_PART_INFO> A_PART_INFO { get; set; }
         public virtual DbSet<A_PURCHASE_PART_INFO> A_PURCHASE_PART_INFO { get; set; }
+        public virtual DbSet<INTF_SPC_DATA> INTF_SPC_DATA { get; set; }
 
         /// <summary>
         /// 立即执行SQL语句
