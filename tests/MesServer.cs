@@ -29,6 +29,18 @@ namespace PrilaRo.Mes.WebServer.Tests
             return XElement.Parse(body).Value;
         }
 
+        /// <summary>Sends a request (e.g. to a data service) and returns the answer, whatever its status.</summary>
+        public static HttpResponseMessage Send(HttpMethod method, string pathAndQuery, byte[] body = null, IDictionary<string, string> headers = null)
+        {
+            var request = new HttpRequestMessage(method, pathAndQuery);
+            if (body != null)
+                request.Content = new ByteArrayContent(body);
+            if (headers != null)
+                foreach (var header in headers)
+                    request.Headers.Add(header.Key, header.Value);
+            return Client.SendAsync(request).Result;
+        }
+
         /// <summary>Runs SQL against the MES database, with values as @p0, @p1, ...</summary>
         public static void Execute(string sql, params object[] values)
         {

@@ -19,5 +19,6 @@ namespace PrilaRo.Mes.CustomDataModel
 
         public virtual DbSet<STF_STAFF> STF_STAFF { get; set; }
         public virtual DbSet<USER_DEV_INTE_RECORD> USER_DEV_INTE_RECORD { get; set; }
+        public virtual DbSet<USER_PP_SR_FILE> USER_PP_SR_FILE { get; set; }
     }
 }

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+using System.Data.Services.Common;
 
 namespace PrilaRo.Mes.CustomDataModel
 {
@@ -21,5 +24,21 @@ namespace PrilaRo.Mes.CustomDataModel
         public string PAR_NAME { get; set; }
         public string EQP_NAME { get; set; }
         public DateTime REC_TIME { get; set; }
+    }
+
+    [HasStream]
+    public partial class USER_PP_SR_FILE : IEntityHasStream
+    {
+        [Key]
+        public decimal FILE_NO { get; set; }
+        public string FILE_ID { get; set; }
+        public string PATH { get; set; }
+        public decimal SR_NO { get; set; }
+
+        [NotMapped]
+        public IEnumerable<string> RequiredFields
+        {
+            get { return new[] { "FILE_NO", "FILE_ID", "SR_NO" }; }
+        }
     }
 }

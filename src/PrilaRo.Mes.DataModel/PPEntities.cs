@@ -16,5 +16,7 @@ namespace PrilaRo.Mes.DataModel
             : base("name=PPEntities")
         {
         }
+
+        public virtual DbSet<CODE_RULE> CODE_RULE { get; set; }
     }
 }

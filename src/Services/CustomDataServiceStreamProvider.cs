@@ -9,7 +9,7 @@
  */
 using System;
 using System.Collections.Generic;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using System.Linq;
 using System.Reflection;
 using System.Text;
@@ -96,7 +96,7 @@ namespace PrilaRo.Mes.WebServer.Services
                 // only then is the upload moved into place, overwriting any file already at that
                 // path. For example, PATH "a.png" on an ORDER_FILE entity copies the temp file to
                 // root\ORDER_FILE\a.png.
-                if (state.State == System.Data.EntityState.Unchanged)
+                if (state.State == System.Data.Entity.EntityState.Unchanged)
                 {
                     File.Copy(m_tempFilePath, filePath, true);
                     File.Delete(m_tempFilePath);
@@ -271,7 +271,7 @@ namespace PrilaRo.Mes.WebServer.Services
             }
 
             // Entity has been stored already with an ObjectStateEntry state set to EntityState.Unchanged
-            return new FileStream(GetEntityFilePath(filableEntity), FileMode.OpenOrCreate, FileAccess.Write, FileShare.ReadWrite);
+            return new FileStream(GetEntityFilePath(filableEntity), FileMode.Create, FileAccess.Write, FileShare.ReadWrite);
         }
 
         /// <summary>

@@ -9,7 +9,6 @@ using System.Data.Services.Common;
 using System.ServiceModel.Web;
 using System.Linq.Expressions;
 
-using PrilaRo.Mes.Web.Core.Data;
 using PrilaRo.Mes.CustomDataModel;
 using PrilaRo.Mes.DataModel;
 
@@ -378,7 +377,7 @@ namespace PrilaRo.Mes.WebServer.Services
         [WebGet]
         public string DeepCleanData(string tableName, string F_PK_Column, decimal No)
         {
-            return string.Empty;
+            return Common.DeepCleanData.CleanData(tableName, F_PK_Column, No);
         }
 
         //================================================================================
