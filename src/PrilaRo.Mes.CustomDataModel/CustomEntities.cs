@@ -54,6 +54,7 @@ namespace PrilaRo.Mes.CustomDataModel
         public virtual DbSet<USER_DOWN_TIME_REC> USER_DOWN_TIME_REC { get; set; }
         public virtual DbSet<USER_IF_AUTOLINE_LOG> USER_IF_AUTOLINE_LOG { get; set; }
         public virtual DbSet<USER_IF_COM_SYS_LOG> USER_IF_COM_SYS_LOG { get; set; }
+        public virtual DbSet<USER_PP_SR_FILE> USER_PP_SR_FILE { get; set; }
         public virtual DbSet<USER_PRD_MAT_HANDOVER> USER_PRD_MAT_HANDOVER { get; set; }
         public virtual DbSet<USER_PRD_MAT_HAND_ITEM> USER_PRD_MAT_HAND_ITEM { get; set; }
     }

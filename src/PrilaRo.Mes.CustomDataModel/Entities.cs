@@ -1,3 +1,5 @@
+using System.Data.Services.Common;
+using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
 using System;
 using System.ComponentModel.DataAnnotations;
@@ -500,5 +502,21 @@ namespace PrilaRo.Mes.CustomDataModel
         public decimal HDO_NO { get; set; }
         public decimal? PO_NO { get; set; }
         public string EXT_VALUE01 { get; set; }
+    }
+
+    [HasStream]
+    public partial class USER_PP_SR_FILE : IEntityHasStream
+    {
+        [Key]
+        public decimal FILE_NO { get; set; }
+        public string FILE_ID { get; set; }
+        public string PATH { get; set; }
+        public decimal SR_NO { get; set; }
+
+        [NotMapped]
+        public IEnumerable<string> RequiredFields
+        {
+            get { return new[] { "FILE_NO", "FILE_ID", "SR_NO" }; }
+        }
     }
 }
