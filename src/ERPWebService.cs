@@ -38,7 +38,7 @@ namespace PrilaRo.Mes.WebServer
 
                 //3. 处理成功，返回成功，并记录接口日志
                 var resultText = ERPDataUtils.GenerateSuccessResult();                
-                ERPDataUtils.AddInterfaceLog("PLAN", "R", "F", requestObj, resultText);
+                ERPDataUtils.AddInterfaceLog("PLAN", "R", "F", requestObj, resultText, string.Empty);
 
                 //3. 将响应参数写入日志，返回成功响应参数
                 log.Info(string.Format("[{0}]调用方法：{1}，响应结果：{2}", s_tracePlanHeader, "ReleaseProductionPlan", resultText));
@@ -76,7 +76,7 @@ namespace PrilaRo.Mes.WebServer
                 var tiboFunctionID = DataPlatformUtils.TIBCO_FUNC_ID_ERP_PLAN;
                 //2. 发送数据到TIBCO
                 var responseResult = TibcoUtils.TibcoPostDataPlatform(tiboFunctionID, requestObj, string.Empty);
-                DataPlatformUtils.AddInterfaceLog("PLAN", "S", "F", requestObj, responseResult);
+                DataPlatformUtils.AddInterfaceLog("PLAN", "S", "F", requestObj, responseResult, string.Empty);
 
                 //3. 将响应参数写入日志，返回成功响应参数
                 log.Info(string.Format("[{0}]调用方法：{1}，响应结果：{2}", s_traceDataPlatform, "ReleaseProductionPlan", responseResult));

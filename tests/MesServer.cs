@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Text;
 using System.Xml.Linq;
 using MySql.Data.MySqlClient;
 
@@ -29,6 +30,27 @@ namespace PrilaRo.Mes.WebServer.Tests
             if (!response.IsSuccessStatusCode)
                 throw new HttpRequestException((int)response.StatusCode + ": " + body);
             return XElement.Parse(body).Value;
+        }
+
+        /// <summary>
+        /// Calls an ASMX method by SOAP 1.1 (namespace http://tempuri.org/) and returns the text of
+        /// its result (XML in a parameter passes here, not by GET: request validation refuses it).
+        /// </summary>
+        public static string Soap(string path, string method, IDictionary<string, string> parameters)
+        {
+            XNamespace soap = "http://schemas.xmlsoap.org/soap/envelope/", ns = "http://tempuri.org/";
+            var envelope = new XElement(soap + "Envelope", new XElement(soap + "Body",
+                new XElement(ns + method, parameters.Select(p => new XElement(ns + p.Key, p.Value)))));
+            var request = new HttpRequestMessage(HttpMethod.Post, path)
+            {
+                Content = new StringContent(envelope.ToString(), Encoding.UTF8, "text/xml")
+            };
+            request.Headers.Add("SOAPAction", "\"" + ns + method + "\"");
+            var response = Client.SendAsync(request).Result;
+            string body = response.Content.ReadAsStringAsync().Result;
+            if (!response.IsSuccessStatusCode)
+                throw new HttpRequestException((int)response.StatusCode + ": " + body);
+            return XElement.Parse(body).Descendants(ns + method + "Result").Single().Value;
         }
 
         /// <summary>The checkout's root (where host/run.sh is).</summary>

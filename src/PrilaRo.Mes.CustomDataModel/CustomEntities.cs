@@ -17,6 +17,8 @@ namespace PrilaRo.Mes.CustomDataModel
         {
         }
 
+        public virtual DbSet<IF_ERP_SIMP_LOG> IF_ERP_SIMP_LOG { get; set; }
+        public virtual DbSet<IF_ERP_SIMP_PLAN> IF_ERP_SIMP_PLAN { get; set; }
         public virtual DbSet<MD_DOM_VALUE> MD_DOM_VALUE { get; set; }
         public virtual DbSet<MD_PARAMETER> MD_PARAMETER { get; set; }
         public virtual DbSet<MM_BOM> MM_BOM { get; set; }
@@ -30,6 +32,7 @@ namespace PrilaRo.Mes.CustomDataModel
         public virtual DbSet<PDM_PRODUCTION_ROUTE> PDM_PRODUCTION_ROUTE { get; set; }
         public virtual DbSet<PM_EQP_PROPERTY> PM_EQP_PROPERTY { get; set; }
         public virtual DbSet<PM_EQUIPMENT> PM_EQUIPMENT { get; set; }
+        public virtual DbSet<PO_PO_STATUS_RECORD> PO_PO_STATUS_RECORD { get; set; }
         public virtual DbSet<PO_POS_DEPENDENCY> PO_POS_DEPENDENCY { get; set; }
         public virtual DbSet<PO_POS_PROPERTY> PO_POS_PROPERTY { get; set; }
         public virtual DbSet<PO_PRODUCTION_ORDER> PO_PRODUCTION_ORDER { get; set; }

@@ -238,6 +238,7 @@ namespace PrilaRo.Mes.CustomDataModel
         public string STATUS { get; set; }
         public string EXT_VALUE02 { get; set; }
         public string EXT_VALUE03 { get; set; }
+        public decimal? EXT_QTY01 { get; set; }
         public string REMARK { get; set; }
         [ForeignKey("DEF_NO")]
         public virtual MM_DEFINITION MM_DEFINITION { get; set; }
@@ -453,6 +454,62 @@ namespace PrilaRo.Mes.CustomDataModel
         public string SYS_ID { get; set; }
         public string LOG_TYPE { get; set; }
         public string BIZ_TYPE { get; set; }
+        public string DIRECTION { get; set; }
+        public string STATUS { get; set; }
+        public string REQUEST_JSON { get; set; }
+        public string RESPONSE_JSON { get; set; }
+        public string ERROR_MSG { get; set; }
+    }
+
+    public partial class PO_PO_STATUS_RECORD
+    {
+        [Key]
+        public decimal REC_NO { get; set; }
+        public decimal PO_NO { get; set; }
+        public string PRED_STATUS { get; set; }
+        public string SUCC_STATUS { get; set; }
+        public DateTime? UPDATE_TIME { get; set; }
+        public string UPDATE_USER { get; set; }
+    }
+
+    public partial class IF_ERP_SIMP_PLAN
+    {
+        [Key]
+        public decimal PLAN_NO { get; set; }
+        public string PLAN_ID { get; set; }
+        public string PSPID { get; set; }
+        public string ZPOST { get; set; }
+        public string PISID { get; set; }
+        public string POST1 { get; set; }
+        public string AUFPL { get; set; }
+        public string KTEXT { get; set; }
+        public string APLZL { get; set; }
+        public string LTXA1 { get; set; }
+        public string ZWCBZ { get; set; }
+        public string ZJFW { get; set; }
+        public string NTANF { get; set; }
+        public string NTEND { get; set; }
+        public string ARBPL { get; set; }
+        public string ZZCDDW { get; set; }
+        public string USR00 { get; set; }
+        public string VBKZ { get; set; }
+        public string STATUS { get; set; }
+        public decimal? PRD_QTY { get; set; }
+        public DateTime? START_TIME { get; set; }
+        public DateTime? END_TIME { get; set; }
+        public string REMARK { get; set; }
+        public DateTime? CREATE_TIME { get; set; }
+        public string CREATE_USER { get; set; }
+        public DateTime? UPDATE_TIME { get; set; }
+        public string UPDATE_USER { get; set; }
+    }
+
+    public partial class IF_ERP_SIMP_LOG
+    {
+        [Key]
+        public decimal LOG_NO { get; set; }
+        public DateTime? LOG_TIME { get; set; }
+        public string TYPE { get; set; }
         public string DIRECTION { get; set; }
         public string STATUS { get; set; }
         public string REQUEST_JSON { get; set; }

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Web;
 using System.Web.Configuration;
 using PrilaRo.Mes.CustomDataModel;
-using PrilaRo.Mes.Web.Common;
 using System.Reflection;
 using System.Xml.Serialization;
 

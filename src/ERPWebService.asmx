@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="ERPWebService.cs" Class="PrilaRo.Mes.WebServer.ERPWebService" %>
