@@ -17,6 +17,8 @@ namespace PrilaRo.Mes.CustomDataModel
         {
         }
 
+        public virtual DbSet<IF_ERP_SIMP_LOG> IF_ERP_SIMP_LOG { get; set; }
+        public virtual DbSet<IF_ERP_SIMP_PLAN> IF_ERP_SIMP_PLAN { get; set; }
         public virtual DbSet<MD_DOM_VALUE> MD_DOM_VALUE { get; set; }
         public virtual DbSet<MD_PARAMETER> MD_PARAMETER { get; set; }
         public virtual DbSet<MM_BOM> MM_BOM { get; set; }
@@ -33,6 +35,7 @@ namespace PrilaRo.Mes.CustomDataModel
         public virtual DbSet<PO_DISPATCH_ORDER> PO_DISPATCH_ORDER { get; set; }
         public virtual DbSet<PO_POS_DEPENDENCY> PO_POS_DEPENDENCY { get; set; }
         public virtual DbSet<PO_POS_PROPERTY> PO_POS_PROPERTY { get; set; }
+        public virtual DbSet<PO_PO_STATUS_RECORD> PO_PO_STATUS_RECORD { get; set; }
         public virtual DbSet<PO_PRODUCTION_ORDER> PO_PRODUCTION_ORDER { get; set; }
         public virtual DbSet<PO_SEGMENT> PO_SEGMENT { get; set; }
         public virtual DbSet<PPA_EQP_CALENDAR> PPA_EQP_CALENDAR { get; set; }
