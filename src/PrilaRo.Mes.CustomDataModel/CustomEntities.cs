@@ -17,6 +17,7 @@ namespace PrilaRo.Mes.CustomDataModel
         {
         }
 
+        public virtual DbSet<IF_PDM_NOTIFY_MESSAGE> IF_PDM_NOTIFY_MESSAGE { get; set; }
         public virtual DbSet<MD_DOM_VALUE> MD_DOM_VALUE { get; set; }
         public virtual DbSet<MD_PARAMETER> MD_PARAMETER { get; set; }
         public virtual DbSet<MM_BOM> MM_BOM { get; set; }
@@ -27,7 +28,16 @@ namespace PrilaRo.Mes.CustomDataModel
         public virtual DbSet<MM_SAMPLE> MM_SAMPLE { get; set; }
         public virtual DbSet<MM_SMP_TR_PROPERTY> MM_SMP_TR_PROPERTY { get; set; }
         public virtual DbSet<MM_SMP_TST_RESULT> MM_SMP_TST_RESULT { get; set; }
+        public virtual DbSet<PDM_PPR_DEF> PDM_PPR_DEF { get; set; }
+        public virtual DbSet<PDM_PPR_FILE> PDM_PPR_FILE { get; set; }
+        public virtual DbSet<PDM_PRODUCT_SEGMENT> PDM_PRODUCT_SEGMENT { get; set; }
         public virtual DbSet<PDM_PRODUCTION_ROUTE> PDM_PRODUCTION_ROUTE { get; set; }
+        public virtual DbSet<PDM_PS_EQUIPMENT> PDM_PS_EQUIPMENT { get; set; }
+        public virtual DbSet<PDM_PS_FILE> PDM_PS_FILE { get; set; }
+        public virtual DbSet<PDM_PS_MATERIAL> PDM_PS_MATERIAL { get; set; }
+        public virtual DbSet<PDM_PS_OP_PARAMETER> PDM_PS_OP_PARAMETER { get; set; }
+        public virtual DbSet<PDM_PS_OPERATION> PDM_PS_OPERATION { get; set; }
+        public virtual DbSet<PDM_PS_PARAMETER> PDM_PS_PARAMETER { get; set; }
         public virtual DbSet<PM_EQP_PROPERTY> PM_EQP_PROPERTY { get; set; }
         public virtual DbSet<PM_EQUIPMENT> PM_EQUIPMENT { get; set; }
         public virtual DbSet<PO_POS_DEPENDENCY> PO_POS_DEPENDENCY { get; set; }

@@ -32,6 +32,8 @@ namespace PrilaRo.Mes.CustomDataModel
         public string CREATE_USER { get; set; }
         public DateTime? UPDATE_TIME { get; set; }
         public string UPDATE_USER { get; set; }
+        [ForeignKey("DEF_NO")]
+        public virtual MM_DEFINITION MM_DEFINITION { get; set; }
     }
 
     public partial class MM_BOM_ITEM
@@ -46,6 +48,16 @@ namespace PrilaRo.Mes.CustomDataModel
         public string IS_NECESSARY { get; set; }
         public string PRD_TYPE { get; set; }
         public string MAT_TYPE { get; set; }
+        [ForeignKey("BOM_NO")]
+        public virtual MM_BOM MM_BOM { get; set; }
+        [ForeignKey("DEF_NO")]
+        public virtual MM_DEFINITION MM_DEFINITION { get; set; }
+    }
+
+    public partial class MM_CLASS
+    {
+        [Key]
+        public decimal CLS_NO { get; set; }
     }
 
     public partial class MM_DEFINITION
@@ -205,6 +217,18 @@ namespace PrilaRo.Mes.CustomDataModel
         public decimal EQP_NO { get; set; }
         public DateTime SCHE_DATE { get; set; }
         public decimal? WORK_HOUR { get; set; }
+    }
+
+    public partial class IF_PDM_NOTIFY_MESSAGE
+    {
+        [Key]
+        public decimal MSG_NO { get; set; }
+        public DateTime MSG_TIME { get; set; }
+        public string MSG_ID { get; set; }
+        public string MSG_TYPE { get; set; }
+        public string MSG_STATUS { get; set; }
+        public string CONTENT { get; set; }
+        public string PROC_YN { get; set; }
     }
 
     public partial class MM_LOT
@@ -378,6 +402,165 @@ namespace PrilaRo.Mes.CustomDataModel
         public string PPR_ID { get; set; }
         public string PPR_NAME { get; set; }
         public string VERSION { get; set; }
+        public string STATUS { get; set; }
+        public string DESCRIPTION { get; set; }
+        public string IS_CURRENT { get; set; }
+        public DateTime? CREATE_TIME { get; set; }
+        public string CREATE_USER { get; set; }
+        public DateTime? UPDATE_TIME { get; set; }
+        public string UPDATE_USER { get; set; }
+    }
+
+    public partial class PDM_PPR_DEF
+    {
+        [Key]
+        public decimal PPR_DEF_NO { get; set; }
+        public decimal PPR_NO { get; set; }
+        public decimal DEF_NO { get; set; }
+        public short PRIORITY { get; set; }
+        [ForeignKey("PPR_NO")]
+        public virtual PDM_PRODUCTION_ROUTE PDM_PRODUCTION_ROUTE { get; set; }
+        [ForeignKey("DEF_NO")]
+        public virtual MM_DEFINITION MM_DEFINITION { get; set; }
+    }
+
+    public partial class PDM_PPR_FILE
+    {
+        [Key]
+        public decimal FILE_NO { get; set; }
+        public decimal PPR_NO { get; set; }
+        public string FILE_ID { get; set; }
+        public string FILE_NAME { get; set; }
+        public string EXTENSION { get; set; }
+        public string PATH { get; set; }
+        public DateTime? CREATE_TIME { get; set; }
+        public string CREATE_USER { get; set; }
+        [ForeignKey("PPR_NO")]
+        public virtual PDM_PRODUCTION_ROUTE PDM_PRODUCTION_ROUTE { get; set; }
+    }
+
+    public partial class PDM_PRODUCT_SEGMENT
+    {
+        [Key]
+        public decimal PS_NO { get; set; }
+        public decimal PPR_NO { get; set; }
+        public string PS_ID { get; set; }
+        public string PS_NAME { get; set; }
+        public string PS_CODE { get; set; }
+        public short PS_POS { get; set; }
+        public string PS_TYPE { get; set; }
+        public string STATUS { get; set; }
+        public string WORK_CENTER { get; set; }
+        public decimal? STD_HOUR { get; set; }
+        public string STD_HOUR_UOM { get; set; }
+        public string IS_KEY_SEG { get; set; }
+        public string DESCRIPTION { get; set; }
+        public string EXT_VALUE01 { get; set; }
+        public DateTime? CREATE_TIME { get; set; }
+        public string CREATE_USER { get; set; }
+        public DateTime? UPDATE_TIME { get; set; }
+        public string UPDATE_USER { get; set; }
+        [ForeignKey("PPR_NO")]
+        public virtual PDM_PRODUCTION_ROUTE PDM_PRODUCTION_ROUTE { get; set; }
+    }
+
+    public partial class PDM_PS_EQUIPMENT
+    {
+        [Key]
+        public decimal PS_EQP_NO { get; set; }
+        public decimal PS_NO { get; set; }
+        public string PS_EQP_ID { get; set; }
+        public decimal? EQP_NO { get; set; }
+        public string EQP_CAT_ID { get; set; }
+        public string VALID_YN { get; set; }
+        public string EXT_VALUE01 { get; set; }
+        [ForeignKey("PS_NO")]
+        public virtual PDM_PRODUCT_SEGMENT PDM_PRODUCT_SEGMENT { get; set; }
+    }
+
+    public partial class PDM_PS_FILE
+    {
+        [Key]
+        public decimal FILE_NO { get; set; }
+        public decimal PS_NO { get; set; }
+        public string FILE_ID { get; set; }
+        public string FILE_NAME { get; set; }
+        public string FILE_TYPE { get; set; }
+        public string EXTENSION { get; set; }
+        public string PATH { get; set; }
+        public DateTime? CREATE_TIME { get; set; }
+        public string CREATE_USER { get; set; }
+        public string REMARK { get; set; }
+        [ForeignKey("PS_NO")]
+        public virtual PDM_PRODUCT_SEGMENT PDM_PRODUCT_SEGMENT { get; set; }
+    }
+
+    public partial class PDM_PS_MATERIAL
+    {
+        [Key]
+        public decimal PS_MAT_NO { get; set; }
+        public decimal PS_NO { get; set; }
+        public string PS_MAT_ID { get; set; }
+        public string DIRECTION { get; set; }
+        public decimal? MAT_DEF_NO { get; set; }
+        public decimal? QUANTITY { get; set; }
+        public string UOM_ID { get; set; }
+        public string EXT_VALUE01 { get; set; }
+        public string EXT_VALUE02 { get; set; }
+        public decimal? EXT_QTY01 { get; set; }
+        public decimal? EXT_QTY02 { get; set; }
+        [ForeignKey("PS_NO")]
+        public virtual PDM_PRODUCT_SEGMENT PDM_PRODUCT_SEGMENT { get; set; }
+        [ForeignKey("MAT_DEF_NO")]
+        public virtual MM_DEFINITION MM_DEFINITION { get; set; }
+    }
+
+    public partial class PDM_PS_OPERATION
+    {
+        [Key]
+        public decimal PS_OP_NO { get; set; }
+        public decimal PS_NO { get; set; }
+        public string PS_OP_ID { get; set; }
+        public string OP_NAME { get; set; }
+        public short OP_POS { get; set; }
+        public string DESCRIPTION { get; set; }
+        public string EXT_VALUE01 { get; set; }
+        [ForeignKey("PS_NO")]
+        public virtual PDM_PRODUCT_SEGMENT PDM_PRODUCT_SEGMENT { get; set; }
+    }
+
+    public partial class PDM_PS_OP_PARAMETER
+    {
+        [Key]
+        public decimal PAR_NO { get; set; }
+        public decimal PS_OP_NO { get; set; }
+        public string PAR_ID { get; set; }
+        public short PAR_POS { get; set; }
+        public string PAR_TYPE { get; set; }
+        public string STD_VALUE { get; set; }
+        public string HIGH_VALUE { get; set; }
+        public string LOW_VALUE { get; set; }
+        public string RANGE_TYPE { get; set; }
+        public string PRP_TYPE { get; set; }
+        public string REC_RULE { get; set; }
+        public string REMARK { get; set; }
+        [ForeignKey("PS_OP_NO")]
+        public virtual PDM_PS_OPERATION PDM_PS_OPERATION { get; set; }
+    }
+
+    public partial class PDM_PS_PARAMETER
+    {
+        [Key]
+        public decimal PAR_NO { get; set; }
+        public decimal PS_NO { get; set; }
+        public string PAR_ID { get; set; }
+        public short PAR_POS { get; set; }
+        public string PAR_TYPE { get; set; }
+        public string STD_VALUE { get; set; }
+        public string REC_RULE { get; set; }
+        public string REMARK { get; set; }
+        [ForeignKey("PS_NO")]
+        public virtual PDM_PRODUCT_SEGMENT PDM_PRODUCT_SEGMENT { get; set; }
     }
 
     public partial class PP_PRODUCTION_REPORT

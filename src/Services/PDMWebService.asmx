@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="PDMWebService.cs" Class="PrilaRo.Mes.WebServer.Services.PDMWebService" %>
