@@ -33,6 +33,7 @@ GRANT ALL ON MES.* TO 'mes'@'localhost';
 GRANT ALL ON MES.* TO 'mes'@'%';
 SQL
   mariadb -S "$RUN/db.sock" -uroot MES < "$ROOT/src/App_Data/MES.sql"
+  mariadb -S "$RUN/db.sock" -uroot MES < "$ROOT/stubs/SqlServerCatalog/SqlServerCatalog.sql"
 }
 
 start() {

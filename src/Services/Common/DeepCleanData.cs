@@ -25,6 +25,11 @@ namespace PrilaRo.Mes.WebServer.Services.Common
 
         public static string CleanData(string tableName, string F_PK_Column, decimal No)
         {
+            return CleanData(tableName, F_PK_Column, new List<decimal> { No });
+        }
+
+        public static string CleanData(string tableName, string F_PK_Column, List<decimal> Nos)
+        {
             Msg = string.Empty;
             var dbEnity = new CustomEntities();
             var tableClass = new TableClass();
@@ -34,7 +39,7 @@ namespace PrilaRo.Mes.WebServer.Services.Common
 
             try
             {
-                Recursion(tableClass, new List<decimal> { No }, dbEnity);
+                Recursion(tableClass, Nos, dbEnity);
 
                 var responseResult = new { STATUS = "Y", ERROR_MSG = Msg };
 
@@ -111,7 +116,7 @@ namespace PrilaRo.Mes.WebServer.Services.Common
         {
             string sqlnos = GetJoinNos(nos);
 
-            string deletesql = string.Format(@"delete from MES.{0} where {1} in ({2});", QuoteName(tableClass.Ftable), QuoteName(tableClass.Fcolumn), sqlnos);
+            string deletesql = string.Format(@"delete from MES.{0} where {1} in ({2});", QuoteName(tableClass.Ftable), QuoteName(tableClass.F_PK_column), sqlnos);
 
             try
             {

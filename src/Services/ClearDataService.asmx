@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="ClearDataService.asmx.cs" Class="PrilaRo.Mes.WebServer.Services.ClearDataService" %>

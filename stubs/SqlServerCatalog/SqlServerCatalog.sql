@@ -1,0 +1,41 @@
+-- 替身：SQL Server 的系统目录（sysobjects、syscolumns、sysforeignkeys、OBJECT_NAME()、
+-- information_schema.table_constraints、information_schema.constraint_column_usage），
+-- 建在 MariaDB 自己的 information_schema 之上，让 DeepCleanData 的 SQL 原样运行。
+-- host/run.sh 在 MES.sql 之后把它载入 MES 库。对象号取表名的 CRC32；
+-- 主键约束在 MariaDB 中都叫 PRIMARY，这里按 SQL Server 的习惯每表一个名字（PK_表名）。
+-- 查询结果中的名字转成 utf8mb4（MySql.Data 6.9 不认 information_schema 的 utf8mb3）。
+
+CREATE VIEW sysobjects AS
+SELECT CRC32(TABLE_NAME) AS id, TABLE_NAME AS name
+FROM information_schema.TABLES
+WHERE TABLE_SCHEMA = DATABASE() AND TABLE_TYPE = 'BASE TABLE';
+
+CREATE VIEW syscolumns AS
+SELECT CRC32(TABLE_NAME) AS id, CONVERT(COLUMN_NAME USING utf8mb4) AS name, ORDINAL_POSITION AS colorder
+FROM information_schema.COLUMNS
+WHERE TABLE_SCHEMA = DATABASE();
+
+CREATE VIEW sysforeignkeys AS
+SELECT CRC32(k.TABLE_NAME) AS fkeyid, f.ORDINAL_POSITION AS fkey,
+       CRC32(k.REFERENCED_TABLE_NAME) AS rkeyid, r.ORDINAL_POSITION AS rkey
+FROM information_schema.KEY_COLUMN_USAGE k
+JOIN information_schema.COLUMNS f
+  ON f.TABLE_SCHEMA = k.TABLE_SCHEMA AND f.TABLE_NAME = k.TABLE_NAME AND f.COLUMN_NAME = k.COLUMN_NAME
+JOIN information_schema.COLUMNS r
+  ON r.TABLE_SCHEMA = k.REFERENCED_TABLE_SCHEMA AND r.TABLE_NAME = k.REFERENCED_TABLE_NAME AND r.COLUMN_NAME = k.REFERENCED_COLUMN_NAME
+WHERE k.TABLE_SCHEMA = DATABASE() AND k.REFERENCED_TABLE_NAME IS NOT NULL;
+
+CREATE FUNCTION OBJECT_NAME(object_id BIGINT) RETURNS VARCHAR(64)
+RETURN (SELECT name FROM sysobjects WHERE id = object_id);
+
+CREATE VIEW table_constraints AS
+SELECT IF(CONSTRAINT_TYPE = 'PRIMARY KEY', CONCAT('PK_', TABLE_NAME), CONSTRAINT_NAME) AS CONSTRAINT_NAME,
+       TABLE_NAME, CONSTRAINT_TYPE
+FROM information_schema.TABLE_CONSTRAINTS
+WHERE CONSTRAINT_SCHEMA = DATABASE();
+
+CREATE VIEW constraint_column_usage AS
+SELECT TABLE_NAME, CONVERT(COLUMN_NAME USING utf8mb4) AS COLUMN_NAME,
+       IF(CONSTRAINT_NAME = 'PRIMARY', CONCAT('PK_', TABLE_NAME), CONSTRAINT_NAME) AS CONSTRAINT_NAME
+FROM information_schema.KEY_COLUMN_USAGE
+WHERE TABLE_SCHEMA = DATABASE();
