@@ -37,6 +37,7 @@ GRANT ALL ON MES.* TO 'mes'@'localhost';
 GRANT ALL ON MES.* TO 'mes'@'%';
 SQL
   mariadb -S "$RUN/db.sock" -uroot MES < "$ROOT/src/App_Data/MES.sql"
+  mariadb -S "$RUN/db.sock" -uroot MES < "$ROOT/stubs/SqlServerCatalog/SqlServerCatalog.sql"
 }
 
 # DataHub OPC UA服务器的替身（stubs/OpcUa），地址取自 Web.config 的 DataHubServerUri
