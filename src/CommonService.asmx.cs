@@ -6,14 +6,7 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.Services;
-using PrilaRo.Mes.Common.Utility;
-using PrilaRo.Mes.Common.BusinessException;
-using PrilaRo.Mes.Common.ErrorCode;
-using PrilaRo.Mes.BusinessEntity.ExchangeModel;
-using PrilaRo.Mes.BusinessEntity;
 using PrilaRo.Mes.WebServer.Services.Interafce;
-using PrilaRo.Mes.BusinessService;
-using PrilaRo.Mes.WebServer.Models;
 using PrilaRo.Mes.WebServer.Services;
 using System.Transactions;
 using log4net;
@@ -44,7 +37,7 @@ namespace PrilaRo.Mes.WebServer
         [WebMethod]
         public string GetLotSegment(string taskID, string productCode, string pdwID, string defName, string defID, string lotID, string lotName, string posName, string posCode, string poID, string batchID, string isExist, string startTimeStr, string endTimestr, string segmentType, int pageIndex, int pageSize)
         {
-            return InterfaceSupport.GetLotSegment(taskID, productCode, pdwID, defName, defID, lotID, lotName, posName, posCode, poID, batchID, isExist, startTimeStr, endTimestr, segmentType, pageIndex, pageSize);
+            return InterfaceSupport.GetLotSegment(taskID, productCode, pdwID, defName, defID, lotID, batchID, lotName, posName, posCode, poID, isExist, startTimeStr, endTimestr, segmentType, pageIndex, pageSize);
         }
 
         /// <summary>

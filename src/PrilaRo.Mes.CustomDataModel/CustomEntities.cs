@@ -30,6 +30,7 @@ namespace PrilaRo.Mes.CustomDataModel
         public virtual DbSet<PDM_PRODUCTION_ROUTE> PDM_PRODUCTION_ROUTE { get; set; }
         public virtual DbSet<PM_EQP_PROPERTY> PM_EQP_PROPERTY { get; set; }
         public virtual DbSet<PM_EQUIPMENT> PM_EQUIPMENT { get; set; }
+        public virtual DbSet<PO_DISPATCH_ORDER> PO_DISPATCH_ORDER { get; set; }
         public virtual DbSet<PO_POS_DEPENDENCY> PO_POS_DEPENDENCY { get; set; }
         public virtual DbSet<PO_POS_PROPERTY> PO_POS_PROPERTY { get; set; }
         public virtual DbSet<PO_PRODUCTION_ORDER> PO_PRODUCTION_ORDER { get; set; }
@@ -42,6 +43,8 @@ namespace PrilaRo.Mes.CustomDataModel
         public virtual DbSet<PP_SR_PROPERTY> PP_SR_PROPERTY { get; set; }
         public virtual DbSet<QC_INSP_ORDER> QC_INSP_ORDER { get; set; }
         public virtual DbSet<QC_INSP_ORDER_FILE> QC_INSP_ORDER_FILE { get; set; }
+        public virtual DbSet<QC_INSP_ORDER_TEST> QC_INSP_ORDER_TEST { get; set; }
+        public virtual DbSet<QC_INSP_ORDER_TEST_PROPERTY> QC_INSP_ORDER_TEST_PROPERTY { get; set; }
         public virtual DbSet<SP_PRODUCE_PLAN> SP_PRODUCE_PLAN { get; set; }
         public virtual DbSet<SP_PROD_PLAN_DEPENDENCY> SP_PROD_PLAN_DEPENDENCY { get; set; }
         public virtual DbSet<SP_PROD_PLAN_PROPERTY> SP_PROD_PLAN_PROPERTY { get; set; }
@@ -52,5 +55,13 @@ namespace PrilaRo.Mes.CustomDataModel
         public virtual DbSet<USER_DOWN_TIME_REC> USER_DOWN_TIME_REC { get; set; }
         public virtual DbSet<USER_IF_AUTOLINE_LOG> USER_IF_AUTOLINE_LOG { get; set; }
         public virtual DbSet<USER_IF_COM_SYS_LOG> USER_IF_COM_SYS_LOG { get; set; }
+        public virtual DbSet<USER_PP_SR_FILE> USER_PP_SR_FILE { get; set; }
+        public virtual DbSet<USER_UNIT_TASK> USER_UNIT_TASK { get; set; }
+        public virtual DbSet<USER_UNIT_TASK_FILE> USER_UNIT_TASK_FILE { get; set; }
+        public virtual DbSet<USER_UNIT_TASK_PAR> USER_UNIT_TASK_PAR { get; set; }
+        public virtual DbSet<USER_UNIT_TASK_RESULT> USER_UNIT_TASK_RESULT { get; set; }
+        public virtual DbSet<USER_UNIT_TASK_RST_FILE> USER_UNIT_TASK_RST_FILE { get; set; }
+        public virtual DbSet<USER_UNIT_TASK_RST_PAR> USER_UNIT_TASK_RST_PAR { get; set; }
+        public virtual DbSet<USER_UT_OP_RECORD> USER_UT_OP_RECORD { get; set; }
     }
 }

@@ -1,5 +1,6 @@
 using System.ComponentModel.DataAnnotations.Schema;
 using System;
+using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 
 namespace PrilaRo.Mes.CustomDataModel
@@ -218,6 +219,11 @@ namespace PrilaRo.Mes.CustomDataModel
         public decimal QUANTITY { get; set; }
         public string UOM_ID { get; set; }
         public string REMARK { get; set; }
+        public decimal? POS_NO { get; set; }
+        public decimal? TGT_POS_NO { get; set; }
+        public string STATUS { get; set; }
+        public string QC_STATUS { get; set; }
+        public DateTime? CREATE_TIME { get; set; }
         [ForeignKey("DEF_NO")]
         public virtual MM_DEFINITION MM_DEFINITION { get; set; }
         [ForeignKey("PO_NO")]
@@ -239,6 +245,7 @@ namespace PrilaRo.Mes.CustomDataModel
         public string EXT_VALUE02 { get; set; }
         public string EXT_VALUE03 { get; set; }
         public string REMARK { get; set; }
+        public decimal? PRD_QTY { get; set; }
         [ForeignKey("DEF_NO")]
         public virtual MM_DEFINITION MM_DEFINITION { get; set; }
         [ForeignKey("PPR_NO")]
@@ -256,6 +263,23 @@ namespace PrilaRo.Mes.CustomDataModel
         public string WORK_CENTER { get; set; }
         public decimal? STD_HOUR { get; set; }
         public string REMARK { get; set; }
+        public decimal? PS_POS { get; set; }
+        public string PS_TYPE { get; set; }
+        public string STATUS { get; set; }
+        public string RP_STATUS { get; set; }
+        public string EXT_TYPE02 { get; set; }
+        [ForeignKey("PO_NO")]
+        public virtual PO_PRODUCTION_ORDER PO_PRODUCTION_ORDER { get; set; }
+    }
+
+    public partial class PO_DISPATCH_ORDER
+    {
+        [Key]
+        public decimal DSPO_NO { get; set; }
+        public decimal QUANTITY { get; set; }
+        public decimal? EXT_QTY01 { get; set; }
+        public string STATUS { get; set; }
+        public DateTime? END_TIME { get; set; }
     }
 
     public partial class PP_SEGMENT_RESULT
@@ -269,6 +293,7 @@ namespace PrilaRo.Mes.CustomDataModel
         public DateTime? ACT_END { get; set; }
         public string USER_ID { get; set; }
         public string REMARK { get; set; }
+        public decimal? EXT_QTY01 { get; set; }
         [ForeignKey("LOT_NO")]
         public virtual MM_LOT MM_LOT { get; set; }
         [ForeignKey("POS_NO")]
@@ -398,6 +423,7 @@ namespace PrilaRo.Mes.CustomDataModel
         public decimal? STF_ACT_HOUR { get; set; }
         public string PR_USER { get; set; }
         public string REMARK { get; set; }
+        public string PR_TYPE { get; set; }
         [ForeignKey("DEF_NO")]
         public virtual MM_DEFINITION MM_DEFINITION { get; set; }
         [ForeignKey("LOT_NO")]
@@ -425,6 +451,7 @@ namespace PrilaRo.Mes.CustomDataModel
         public string RESULT { get; set; }
         public string INSP_USER { get; set; }
         public string REMARK { get; set; }
+        public string TEST_TYPE { get; set; }
         [ForeignKey("DEF_NO")]
         public virtual MM_DEFINITION MM_DEFINITION { get; set; }
         [ForeignKey("LOT_NO")]
@@ -433,6 +460,24 @@ namespace PrilaRo.Mes.CustomDataModel
         public virtual PO_PRODUCTION_ORDER PO_PRODUCTION_ORDER { get; set; }
         [ForeignKey("POS_NO")]
         public virtual PO_SEGMENT PO_SEGMENT { get; set; }
+    }
+
+    public partial class QC_INSP_ORDER_TEST
+    {
+        [Key]
+        public decimal TEST_NO { get; set; }
+        public decimal? INSP_ORDER_NO { get; set; }
+        [ForeignKey("INSP_ORDER_NO")]
+        public virtual QC_INSP_ORDER QC_INSP_ORDER { get; set; }
+    }
+
+    public partial class QC_INSP_ORDER_TEST_PROPERTY
+    {
+        [Key]
+        public decimal PRP_NO { get; set; }
+        public decimal? TEST_NO { get; set; }
+        [ForeignKey("TEST_NO")]
+        public virtual QC_INSP_ORDER_TEST QC_INSP_ORDER_TEST { get; set; }
     }
 
     public partial class QC_INSP_ORDER_FILE
@@ -458,5 +503,78 @@ namespace PrilaRo.Mes.CustomDataModel
         public string REQUEST_JSON { get; set; }
         public string RESPONSE_JSON { get; set; }
         public string ERROR_MSG { get; set; }
+    }
+
+    public partial class USER_PP_SR_FILE : IEntityHasStream
+    {
+        [Key]
+        public decimal FILE_NO { get; set; }
+        public string FILE_ID { get; set; }
+        public string PATH { get; set; }
+        public decimal SR_NO { get; set; }
+
+        [NotMapped]
+        public IEnumerable<string> RequiredFields
+        {
+            get { return new[] { "FILE_NO", "FILE_ID", "SR_NO" }; }
+        }
+    }
+
+    public partial class USER_UNIT_TASK
+    {
+        [Key]
+        public decimal TASK_NO { get; set; }
+        public string TASK_NUM { get; set; }
+        public decimal? LOT_NO { get; set; }
+        public decimal? POS_NO { get; set; }
+        public decimal? PR_NO { get; set; }
+        [ForeignKey("PR_NO")]
+        public virtual PP_PRODUCTION_REPORT PP_PRODUCTION_REPORT { get; set; }
+    }
+
+    public partial class USER_UNIT_TASK_PAR
+    {
+        [Key]
+        public decimal PAR_NO { get; set; }
+    }
+
+    public partial class USER_UNIT_TASK_FILE
+    {
+        [Key]
+        public decimal FILE_NO { get; set; }
+        public decimal? TASK_NO { get; set; }
+        public string FILE_NAME { get; set; }
+    }
+
+    public partial class USER_UNIT_TASK_RESULT
+    {
+        [Key]
+        public decimal RST_NO { get; set; }
+        public string TASK_NUM { get; set; }
+    }
+
+    public partial class USER_UNIT_TASK_RST_PAR
+    {
+        [Key]
+        public decimal PAR_NO { get; set; }
+        public decimal? RST_NO { get; set; }
+        [ForeignKey("RST_NO")]
+        public virtual USER_UNIT_TASK_RESULT USER_UNIT_TASK_RESULT { get; set; }
+    }
+
+    public partial class USER_UNIT_TASK_RST_FILE
+    {
+        [Key]
+        public decimal FILE_NO { get; set; }
+        public decimal? RST_NO { get; set; }
+        public string FILE_NAME { get; set; }
+        [ForeignKey("RST_NO")]
+        public virtual USER_UNIT_TASK_RESULT USER_UNIT_TASK_RESULT { get; set; }
+    }
+
+    public partial class USER_UT_OP_RECORD
+    {
+        [Key]
+        public decimal REC_NO { get; set; }
     }
 }

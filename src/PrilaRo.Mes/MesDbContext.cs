@@ -11,6 +11,11 @@ namespace PrilaRo.Mes
     /// </summary>
     public abstract class MesDbContext : DbContext
     {
+        static MesDbContext()
+        {
+            System.Data.Entity.Infrastructure.Interception.DbInterception.Add(new LikeParameterInterceptor());
+        }
+
         protected MesDbContext(string nameOrConnectionString)
             : base(nameOrConnectionString)
         {

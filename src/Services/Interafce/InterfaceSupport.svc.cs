@@ -95,14 +95,10 @@ namespace PrilaRo.Mes.WebServer.Services.Interafce
                     else
                     {
                         var exist = from p in ce.USER_UNIT_TASK select new { LOT_NO = p.LOT_NO.Value, POS_NO = p.POS_NO.Value };
-                        var q = from p in query select new { LOT_NO = p.lot.LOT_NO, POS_NO = p.segment.POS_NO };
-                        // Except works on sets of (lot, segment) number pairs, so it yields each
-                        // pair with no unit task once. The join below maps those pairs back to
-                        // their full lot and segment rows.
-                        var except = q.Except(exist);
+                        // Keeps each (lot, segment) pair that has no unit task (the MySQL provider
+                        // has no EXCEPT, so this is a NOT EXISTS).
                         query = from lotSegment in query
-                                join exist1 in except
-                                    on new { LOT_NO = lotSegment.lot.LOT_NO, POS_NO = lotSegment.segment.POS_NO } equals new { LOT_NO = exist1.LOT_NO, POS_NO = exist1.POS_NO }
+                                where !exist.Any(exist1 => exist1.LOT_NO == lotSegment.lot.LOT_NO && exist1.POS_NO == lotSegment.segment.POS_NO)
                                 select lotSegment;
                     }
                 }
@@ -171,7 +167,7 @@ namespace PrilaRo.Mes.WebServer.Services.Interafce
                     var currentOrder = ce.PO_PRODUCTION_ORDER.Where(p => p.PO_NO == poNO).FirstOrDefault();
                     var currentSegment = ce.PO_SEGMENT.Where(p => p.POS_NO == posNO).FirstOrDefault();
                     var reportLot = ce.MM_LOT.Where(p => p.LOT_NO == lotNO).FirstOrDefault();
-                    var currentSR = ce.PP_SEGMENT_RESULT.Where(p => p.POS_NO == posNO).FirstOrDefault();
+                    var currentSR = ce.PP_SEGMENT_RESULT.Where(p => p.POS_NO == posNO && p.LOT_NO == lotNO).FirstOrDefault();
                     // Nothing has been changed yet at this point, so returning here leaves every
                     // record untouched.
                     if (currentSR == null)

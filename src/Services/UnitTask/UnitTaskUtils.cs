@@ -9,7 +9,6 @@ using PrilaRo.Mes.Business.Service;
 using log4net;
 using System.Reflection;
 using System.Security.Cryptography;
-using PrilaRo.Mes.Web.Basic;
 
 namespace PrilaRo.Mes.WebServer.Services.UnitTask
 {
@@ -34,7 +33,7 @@ namespace PrilaRo.Mes.WebServer.Services.UnitTask
 
                 var task = XmlSerializeUtil.Deserialize(typeof(UnitTask), xmlData) as UnitTask;
 
-                var taskFolder = HostingEnvironment.MapPath("~/Desktop/Files/USER_UNIT_TASK_RST_FILE");
+                var taskFolder = HostingEnvironment.MapPath("~/Desktop/Files/USER_UNIT_TASK_FILE");
                 var resultFolder = HostingEnvironment.MapPath("~/Desktop/Files/USER_UNIT_TASK_RST_FILE");
 
                 if (task != null)
@@ -58,11 +57,8 @@ namespace PrilaRo.Mes.WebServer.Services.UnitTask
                         foreach (var taskFile in task.TaskFiles)
                         {
                             var tranfileName = CombineInFolder(s_tibcoTaskFileFolder, taskFile.FILE_NAME);
-                            var destfileName = CombineInFolder(resultFolder, taskFile.FILE_NAME);
-                            // The task file is matched on TASK_NO, so once any file row exists for
-                            // a task, further files of that task are not added, though their files
-                            // are still copied.
-                            var existTaskFile = lc.USER_UNIT_TASK_FILE.FirstOrDefault(p => p.TASK_NO == taskFile.TASK_NO);
+                            var destfileName = CombineInFolder(taskFolder, taskFile.FILE_NAME);
+                            var existTaskFile = lc.USER_UNIT_TASK_FILE.FirstOrDefault(p => p.FILE_NO == taskFile.FILE_NO);
                             if (existTaskFile == null)
                                 lc.USER_UNIT_TASK_FILE.Add(taskFile);
                             //如果待接收的文件在MES目的目录不存在且在中间目录存在则执行复制，确保不会复制已经被测试程序取走的任务文件
