@@ -31,6 +31,21 @@ namespace PrilaRo.Mes.WebServer.Tests
             return XElement.Parse(body).Value;
         }
 
+        /// <summary>Calls an ASMX method by SOAP 1.1 (namespace http://tempuri.org/) and returns its result's text.</summary>
+        public static string Soap(string path, string method, params KeyValuePair<string, string>[] parameters)
+        {
+            XNamespace soap = "http://schemas.xmlsoap.org/soap/envelope/", ns = "http://tempuri.org/";
+            var envelope = new XElement(soap + "Envelope", new XElement(soap + "Body",
+                new XElement(ns + method, parameters.Select(p => new XElement(ns + p.Key, p.Value)))));
+            var request = new HttpRequestMessage(HttpMethod.Post, path) { Content = new StringContent(envelope.ToString(), System.Text.Encoding.UTF8, "text/xml") };
+            request.Headers.Add("SOAPAction", "\"http://tempuri.org/" + method + "\"");
+            var response = Client.SendAsync(request).Result;
+            string body = response.Content.ReadAsStringAsync().Result;
+            if (!response.IsSuccessStatusCode)
+                throw new HttpRequestException((int)response.StatusCode + ": " + body);
+            return (string)XElement.Parse(body).Descendants(ns + method + "Result").Single();
+        }
+
         /// <summary>The checkout's root (where host/run.sh is).</summary>
         public static string Root { get { return FindRoot(); } }
 
