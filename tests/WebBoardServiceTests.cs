@@ -93,7 +93,7 @@ namespace PrilaRo.Mes.WebServer.Tests
             MesServer.Execute("INSERT INTO STF_DEPARTMENT (DEPT_NO, DEPT_ID, DEPT_NAME, EXT_TYPE01) VALUES (12001, 'WC12A', '一车间12', 'Y'), (12002, 'WC12B', '二车间12', 'N')");
             Order(12001, null, "R", 30);
             MesServer.Execute("INSERT INTO PO_SEGMENT (POS_NO, PO_NO, PS_CODE, WORK_CENTER) VALUES (12001, 12001, 'OP10', 'WC12A'), (12002, 12001, 'OP20', 'WC12B')");
-            MesServer.Execute("INSERT INTO PO_DISPATCH_ORDER (DISP_NO, POS_NO, QUANTITY, DISP_TIME) VALUES (12001, 12001, 10, @p0), (12002, 12001, 5, @p0), (12003, 12001, 7, @p1), (12004, 12002, 9, @p0)",
+            MesServer.Execute("INSERT INTO PO_DISPATCH_ORDER (DSPO_NO, POS_NO, QUANTITY, DISP_TIME) VALUES (12001, 12001, 10, @p0), (12002, 12001, 5, @p0), (12003, 12001, 7, @p1), (12004, 12002, 9, @p0)",
                 Now, Now.AddMonths(-8));
             Report(12001, Now, posNo: 12001, prdQty: 8);
 

@@ -56,6 +56,8 @@ namespace PrilaRo.Mes.CustomDataModel
         public virtual DbSet<PP_SR_PROPERTY> PP_SR_PROPERTY { get; set; }
         public virtual DbSet<QC_INSP_ORDER> QC_INSP_ORDER { get; set; }
         public virtual DbSet<QC_INSP_ORDER_FILE> QC_INSP_ORDER_FILE { get; set; }
+        public virtual DbSet<QC_INSP_ORDER_TEST> QC_INSP_ORDER_TEST { get; set; }
+        public virtual DbSet<QC_INSP_ORDER_TEST_PROPERTY> QC_INSP_ORDER_TEST_PROPERTY { get; set; }
         public virtual DbSet<SP_PRODUCE_PLAN> SP_PRODUCE_PLAN { get; set; }
         public virtual DbSet<SP_PROD_PLAN_DEPENDENCY> SP_PROD_PLAN_DEPENDENCY { get; set; }
         public virtual DbSet<SP_PROD_PLAN_PROPERTY> SP_PROD_PLAN_PROPERTY { get; set; }
@@ -70,5 +72,12 @@ namespace PrilaRo.Mes.CustomDataModel
         public virtual DbSet<USER_PP_SR_FILE> USER_PP_SR_FILE { get; set; }
         public virtual DbSet<USER_PRD_MAT_HANDOVER> USER_PRD_MAT_HANDOVER { get; set; }
         public virtual DbSet<USER_PRD_MAT_HAND_ITEM> USER_PRD_MAT_HAND_ITEM { get; set; }
+        public virtual DbSet<USER_UNIT_TASK> USER_UNIT_TASK { get; set; }
+        public virtual DbSet<USER_UNIT_TASK_FILE> USER_UNIT_TASK_FILE { get; set; }
+        public virtual DbSet<USER_UNIT_TASK_PAR> USER_UNIT_TASK_PAR { get; set; }
+        public virtual DbSet<USER_UNIT_TASK_RESULT> USER_UNIT_TASK_RESULT { get; set; }
+        public virtual DbSet<USER_UNIT_TASK_RST_FILE> USER_UNIT_TASK_RST_FILE { get; set; }
+        public virtual DbSet<USER_UNIT_TASK_RST_PAR> USER_UNIT_TASK_RST_PAR { get; set; }
+        public virtual DbSet<USER_UT_OP_RECORD> USER_UT_OP_RECORD { get; set; }
     }
 }

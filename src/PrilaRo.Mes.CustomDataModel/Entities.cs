@@ -233,6 +233,10 @@ namespace PrilaRo.Mes.CustomDataModel
         public virtual PO_PRODUCTION_ORDER PO_PRODUCTION_ORDER { get; set; }
         public decimal? PCK_NO { get; set; }
         public DateTime? CREATE_TIME { get; set; }
+        public decimal? POS_NO { get; set; }
+        public decimal? TGT_POS_NO { get; set; }
+        public string STATUS { get; set; }
+        public string QC_STATUS { get; set; }
     }
 
     public partial class PO_PRODUCTION_ORDER
@@ -255,6 +259,7 @@ namespace PrilaRo.Mes.CustomDataModel
         [ForeignKey("PPR_NO")]
         public virtual PDM_PRODUCTION_ROUTE PDM_PRODUCTION_ROUTE { get; set; }
         public decimal? EXT_QTY01 { get; set; }
+        public decimal? PRD_QTY { get; set; }
     }
 
     public partial class PO_SEGMENT
@@ -268,6 +273,13 @@ namespace PrilaRo.Mes.CustomDataModel
         public string WORK_CENTER { get; set; }
         public decimal? STD_HOUR { get; set; }
         public string REMARK { get; set; }
+        public decimal? PS_POS { get; set; }
+        public string PS_TYPE { get; set; }
+        public string STATUS { get; set; }
+        public string RP_STATUS { get; set; }
+        public string EXT_TYPE02 { get; set; }
+        [ForeignKey("PO_NO")]
+        public virtual PO_PRODUCTION_ORDER PO_PRODUCTION_ORDER { get; set; }
     }
 
     public partial class PP_SEGMENT_RESULT
@@ -287,6 +299,7 @@ namespace PrilaRo.Mes.CustomDataModel
         public virtual PO_SEGMENT PO_SEGMENT { get; set; }
         [ForeignKey("EQP_NO")]
         public virtual PM_EQUIPMENT PM_EQUIPMENT { get; set; }
+        public decimal? EXT_QTY01 { get; set; }
     }
 
     public partial class PP_SR_PROPERTY
@@ -429,6 +442,7 @@ namespace PrilaRo.Mes.CustomDataModel
         [ForeignKey("EQP_NO")]
         public virtual PM_EQUIPMENT PM_EQUIPMENT { get; set; }
         public decimal? DGRADE_QTY { get; set; }
+        public string PR_TYPE { get; set; }
     }
 
     public partial class QC_INSP_ORDER
@@ -485,12 +499,15 @@ namespace PrilaRo.Mes.CustomDataModel
     public partial class PO_DISPATCH_ORDER
     {
         [Key]
-        public decimal DISP_NO { get; set; }
-        public decimal POS_NO { get; set; }
+        public decimal DSPO_NO { get; set; }
+        public decimal? POS_NO { get; set; }
         public decimal QUANTITY { get; set; }
-        public DateTime DISP_TIME { get; set; }
+        public DateTime? DISP_TIME { get; set; }
         [ForeignKey("POS_NO")]
         public virtual PO_SEGMENT PO_SEGMENT { get; set; }
+        public decimal? EXT_QTY01 { get; set; }
+        public string STATUS { get; set; }
+        public DateTime? END_TIME { get; set; }
     }
 
     public partial class STF_DEPARTMENT
@@ -758,5 +775,81 @@ namespace PrilaRo.Mes.CustomDataModel
         public string REMARK { get; set; }
         [ForeignKey("PS_NO")]
         public virtual PDM_PRODUCT_SEGMENT PDM_PRODUCT_SEGMENT { get; set; }
+    }
+
+    public partial class QC_INSP_ORDER_TEST
+    {
+        [Key]
+        public decimal TEST_NO { get; set; }
+        public decimal? INSP_ORDER_NO { get; set; }
+        [ForeignKey("INSP_ORDER_NO")]
+        public virtual QC_INSP_ORDER QC_INSP_ORDER { get; set; }
+    }
+
+    public partial class QC_INSP_ORDER_TEST_PROPERTY
+    {
+        [Key]
+        public decimal PRP_NO { get; set; }
+        public decimal? TEST_NO { get; set; }
+        [ForeignKey("TEST_NO")]
+        public virtual QC_INSP_ORDER_TEST QC_INSP_ORDER_TEST { get; set; }
+    }
+
+    public partial class USER_UNIT_TASK
+    {
+        [Key]
+        public decimal TASK_NO { get; set; }
+        public string TASK_NUM { get; set; }
+        public decimal? LOT_NO { get; set; }
+        public decimal? POS_NO { get; set; }
+        public decimal? PR_NO { get; set; }
+        [ForeignKey("PR_NO")]
+        public virtual PP_PRODUCTION_REPORT PP_PRODUCTION_REPORT { get; set; }
+    }
+
+    public partial class USER_UNIT_TASK_PAR
+    {
+        [Key]
+        public decimal PAR_NO { get; set; }
+    }
+
+    public partial class USER_UNIT_TASK_FILE
+    {
+        [Key]
+        public decimal FILE_NO { get; set; }
+        public decimal? TASK_NO { get; set; }
+        public string FILE_NAME { get; set; }
+    }
+
+    public partial class USER_UNIT_TASK_RESULT
+    {
+        [Key]
+        public decimal RST_NO { get; set; }
+        public string TASK_NUM { get; set; }
+    }
+
+    public partial class USER_UNIT_TASK_RST_PAR
+    {
+        [Key]
+        public decimal PAR_NO { get; set; }
+        public decimal? RST_NO { get; set; }
+        [ForeignKey("RST_NO")]
+        public virtual USER_UNIT_TASK_RESULT USER_UNIT_TASK_RESULT { get; set; }
+    }
+
+    public partial class USER_UNIT_TASK_RST_FILE
+    {
+        [Key]
+        public decimal FILE_NO { get; set; }
+        public decimal? RST_NO { get; set; }
+        public string FILE_NAME { get; set; }
+        [ForeignKey("RST_NO")]
+        public virtual USER_UNIT_TASK_RESULT USER_UNIT_TASK_RESULT { get; set; }
+    }
+
+    public partial class USER_UT_OP_RECORD
+    {
+        [Key]
+        public decimal REC_NO { get; set; }
     }
 }
