@@ -22,9 +22,9 @@ namespace PrilaRo.Mes.WebServer.Tests
         public void CleanDataByNosDeletesTheRoutesWithTheirSegmentsAndParameters()
         {
             MesServer.Execute("INSERT INTO PDM_PRODUCTION_ROUTE (PPR_NO) VALUES (9001), (9002), (9003)");
-            MesServer.Execute("INSERT INTO PDM_PRODUCT_SEGMENT (PS_NO, PPR_NO) VALUES (9011, 9001), (9012, 9002), (9013, 9003)");
+            MesServer.Execute("INSERT INTO PDM_PRODUCT_SEGMENT (PS_NO, PPR_NO, PS_POS) VALUES (9011, 9001, 1), (9012, 9002, 1), (9013, 9003, 1)");
             // 参数9013的主键与另一路线的工序9013相同：只能按主键删除
-            MesServer.Execute("INSERT INTO PDM_PS_PARAMETER (PAR_NO, PS_NO) VALUES (9013, 9011), (9022, 9012), (9023, 9013)");
+            MesServer.Execute("INSERT INTO PDM_PS_PARAMETER (PAR_NO, PS_NO, PAR_POS) VALUES (9013, 9011, 1), (9022, 9012, 1), (9023, 9013, 1)");
 
             Assert.Equal("9001,x转成decimal类型时出错", MesServer.Get("Services/ClearDataService.asmx/CleanDataByNos?tableName=PDM_PRODUCTION_ROUTE&F_PK_Column=PPR_NO&nos=9001,x"));
             var answer = JObject.Parse(MesServer.Get("Services/ClearDataService.asmx/CleanDataByNos?tableName=PDM_PRODUCTION_ROUTE&F_PK_Column=PPR_NO&nos=9001,9002"));
@@ -44,7 +44,7 @@ namespace PrilaRo.Mes.WebServer.Tests
         public void CleanDataDeletesTheRangeInBatchesOfAHundred()
         {
             MesServer.Execute("INSERT INTO PDM_PRODUCTION_ROUTE (PPR_NO) VALUES (9100), (9250), (9300), (9301)");
-            MesServer.Execute("INSERT INTO PDM_PRODUCT_SEGMENT (PS_NO, PPR_NO) VALUES (9260, 9250), (9311, 9301)");
+            MesServer.Execute("INSERT INTO PDM_PRODUCT_SEGMENT (PS_NO, PPR_NO, PS_POS) VALUES (9260, 9250, 1), (9311, 9301, 1)");
 
             string answer = MesServer.Get("Services/ClearDataService.asmx/CleanData?tableName=PDM_PRODUCTION_ROUTE&F_PK_Column=PPR_NO&min=9100&max=9300");
 
@@ -54,6 +54,21 @@ namespace PrilaRo.Mes.WebServer.Tests
             Assert.Contains("delete from MES.[PDM_PRODUCT_SEGMENT] where [PS_NO] in (9260);执行成功", (string)batches[1]["ERROR_MSG"]);
             Assert.Equal(new[] { "9301" }, Column("SELECT PPR_NO FROM PDM_PRODUCTION_ROUTE WHERE PPR_NO BETWEEN 9100 AND 9399"));
             Assert.Equal(new[] { "9311" }, Column("SELECT PS_NO FROM PDM_PRODUCT_SEGMENT WHERE PS_NO BETWEEN 9100 AND 9399"));
+        }
+
+        [Fact]
+        public void PdmCleanDataDeletesOneRouteWithItsRows()
+        {
+            MesServer.Execute("INSERT INTO PDM_PRODUCTION_ROUTE (PPR_NO) VALUES (9401), (9402)");
+            MesServer.Execute("INSERT INTO PDM_PRODUCT_SEGMENT (PS_NO, PPR_NO, PS_POS) VALUES (9411, 9401, 1), (9412, 9402, 1)");
+            MesServer.Execute("INSERT INTO PDM_PS_PARAMETER (PAR_NO, PS_NO, PAR_POS) VALUES (9421, 9411, 1), (9422, 9412, 1)");
+
+            var answer = JObject.Parse(MesServer.Get("Services/PDMWebService.asmx/CleanData?tableName=PDM_PRODUCTION_ROUTE&F_PK_Column=PPR_NO&No=9401"));
+
+            Assert.Equal("Y", (string)answer["STATUS"]);
+            Assert.Equal(new[] { "9402" }, Column("SELECT PPR_NO FROM PDM_PRODUCTION_ROUTE WHERE PPR_NO BETWEEN 9401 AND 9402"));
+            Assert.Equal(new[] { "9412" }, Column("SELECT PS_NO FROM PDM_PRODUCT_SEGMENT WHERE PS_NO BETWEEN 9411 AND 9412"));
+            Assert.Equal(new[] { "9422" }, Column("SELECT PAR_NO FROM PDM_PS_PARAMETER WHERE PAR_NO BETWEEN 9421 AND 9422"));
         }
     }
 }

@@ -2,11 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
 using System.Threading;
 using System.Xml.Linq;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using PrilaRo.Mes.WebServer.Services.ERPSupport;
 using Xunit;
 
 namespace PrilaRo.Mes.WebServer.Tests
@@ -140,33 +139,11 @@ namespace PrilaRo.Mes.WebServer.Tests
             return message.Elements().Where(p => p.Name.LocalName == name).Select(p => p.Value).FirstOrDefault();
         }
 
-        /// <summary>
-        /// PostProductionReport has no HTTP entry yet: it runs in-process, in one domain set up like
-        /// the web application (its bin folder and Web.config; Mono crashes on unloading it), and
-        /// answers as that entry will (JSON).
-        /// </summary>
-        private static readonly Lazy<ReportCaller> Caller = new Lazy<ReportCaller>(() =>
-        {
-            string web = Path.Combine(MesServer.Root, "src");
-            AppDomain domain = AppDomain.CreateDomain("MES", null, new AppDomainSetup
-            {
-                ApplicationBase = Path.Combine(web, "bin"),
-                ConfigurationFile = Path.Combine(web, "Web.config")
-            });
-            return (ReportCaller)domain.CreateInstanceFromAndUnwrap(typeof(ReportCaller).Assembly.Location, typeof(ReportCaller).FullName);
-        });
-
+        // PostProductionReport over its HTTP entry, CustomEntitiesDataService.PostERPProductionReport.
         private static JObject PostProductionReport(decimal planNumber)
         {
-            return JObject.Parse(Caller.Value.Post(planNumber));
-        }
-
-        public class ReportCaller : MarshalByRefObject
-        {
-            public string Post(decimal planNumber)
-            {
-                return JsonConvert.SerializeObject(ERPDataUtils.PostProductionReport(planNumber));
-            }
+            var response = MesServer.Send(HttpMethod.Get, "Services/CustomEntitiesDataService.svc/PostERPProductionReport?planNumber=" + planNumber + "M");
+            return JObject.Parse((string)JObject.Parse(response.Content.ReadAsStringAsync().Result)["d"]["PostERPProductionReport"]);
         }
     }
 }
