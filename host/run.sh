@@ -23,12 +23,15 @@ db_start() {
   mariadbd --no-defaults --user=root --datadir="$data" --socket="$RUN/db.sock" --pid-file="$RUN/db.pid" \
     --bind-address=127.0.0.1 --port=$DB_PORT --sql-mode=MSSQL,STRICT_TRANS_TABLES \
     --old-mode=UTF8_IS_UTF8MB3,NO_NULL_COLLATION_IDS --character-set-server=utf8mb4 \
+    --innodb-flush-log-at-trx-commit=2 --innodb-doublewrite=0 \
     > "$RUN/db.log" 2>&1 < /dev/null &
   for i in $(seq 60); do
     mariadb -S "$RUN/db.sock" -uroot -e "SELECT 1" > /dev/null 2>&1 && break
     sleep 1
   done
+  # 不计 Note（如时间的小数秒被截去）：MySql.Data 6.9 读不了 MariaDB 的 utf8mb3 警告文本
   mariadb -S "$RUN/db.sock" -uroot <<SQL
+SET GLOBAL sql_notes = 0;
 DROP DATABASE IF EXISTS MES;
 CREATE DATABASE MES;
 CREATE USER IF NOT EXISTS 'mes'@'localhost' IDENTIFIED BY 'mes';
