@@ -59,11 +59,13 @@ namespace PrilaRo.Mes.CustomDataModel
         public virtual DbSet<QC_INSP_ORDER_TEST> QC_INSP_ORDER_TEST { get; set; }
         public virtual DbSet<QC_INSP_ORDER_TEST_PROPERTY> QC_INSP_ORDER_TEST_PROPERTY { get; set; }
         public virtual DbSet<SP_PRODUCE_PLAN> SP_PRODUCE_PLAN { get; set; }
+        public virtual DbSet<SP_PROD_PLAN_SET> SP_PROD_PLAN_SET { get; set; }
         public virtual DbSet<SP_PROD_PLAN_DEPENDENCY> SP_PROD_PLAN_DEPENDENCY { get; set; }
         public virtual DbSet<SP_PROD_PLAN_PROPERTY> SP_PROD_PLAN_PROPERTY { get; set; }
         public virtual DbSet<SP_PROD_PLAN_SCHEDULE> SP_PROD_PLAN_SCHEDULE { get; set; }
         public virtual DbSet<STF_DEPARTMENT> STF_DEPARTMENT { get; set; }
         public virtual DbSet<STF_STAFF> STF_STAFF { get; set; }
+        public virtual DbSet<USER_DATA_FERRY_LOG> USER_DATA_FERRY_LOG { get; set; }
         public virtual DbSet<USER_DATATRANSFER_RECORD> USER_DATATRANSFER_RECORD { get; set; }
         public virtual DbSet<USER_DEV_INTE_RECORD> USER_DEV_INTE_RECORD { get; set; }
         public virtual DbSet<USER_DOWN_TIME_REC> USER_DOWN_TIME_REC { get; set; }

@@ -34,6 +34,27 @@ namespace PrilaRo.Mes.CustomDataModel
         public string CREATE_USER { get; set; }
         public DateTime? UPDATE_TIME { get; set; }
         public string UPDATE_USER { get; set; }
+        public string REMARK { get; set; }
+        public string EXT_TYPE01 { get; set; }
+        public string EXT_TYPE02 { get; set; }
+        public string EXT_TYPE03 { get; set; }
+        public string EXT_VALUE01 { get; set; }
+        public string EXT_VALUE02 { get; set; }
+        public string EXT_VALUE03 { get; set; }
+        public string EXT_VALUE04 { get; set; }
+        public string EXT_VALUE05 { get; set; }
+        public string EXT_VALUE06 { get; set; }
+        public string EXT_VALUE07 { get; set; }
+        public string EXT_VALUE08 { get; set; }
+        public string EXT_VALUE09 { get; set; }
+        public string EXT_VALUE10 { get; set; }
+        public decimal? EXT_QTY01 { get; set; }
+        public decimal? EXT_QTY02 { get; set; }
+        public decimal? EXT_QTY03 { get; set; }
+        public decimal? EXT_QTY04 { get; set; }
+        public DateTime? EXT_TIME01 { get; set; }
+        public DateTime? EXT_TIME02 { get; set; }
+        public DateTime? EXT_TIME03 { get; set; }
         [ForeignKey("DEF_NO")]
         public virtual MM_DEFINITION MM_DEFINITION { get; set; }
     }
@@ -50,6 +71,27 @@ namespace PrilaRo.Mes.CustomDataModel
         public string IS_NECESSARY { get; set; }
         public string PRD_TYPE { get; set; }
         public string MAT_TYPE { get; set; }
+        public string REMARK { get; set; }
+        public string EXT_TYPE01 { get; set; }
+        public string EXT_TYPE02 { get; set; }
+        public string EXT_TYPE03 { get; set; }
+        public string EXT_VALUE01 { get; set; }
+        public string EXT_VALUE02 { get; set; }
+        public string EXT_VALUE03 { get; set; }
+        public string EXT_VALUE04 { get; set; }
+        public string EXT_VALUE05 { get; set; }
+        public string EXT_VALUE06 { get; set; }
+        public string EXT_VALUE07 { get; set; }
+        public string EXT_VALUE08 { get; set; }
+        public string EXT_VALUE09 { get; set; }
+        public string EXT_VALUE10 { get; set; }
+        public decimal? EXT_QTY01 { get; set; }
+        public decimal? EXT_QTY02 { get; set; }
+        public decimal? EXT_QTY03 { get; set; }
+        public decimal? EXT_QTY04 { get; set; }
+        public DateTime? EXT_TIME01 { get; set; }
+        public DateTime? EXT_TIME02 { get; set; }
+        public DateTime? EXT_TIME03 { get; set; }
         [ForeignKey("BOM_NO")]
         public virtual MM_BOM MM_BOM { get; set; }
         [ForeignKey("DEF_NO")]
@@ -75,6 +117,32 @@ namespace PrilaRo.Mes.CustomDataModel
         public string PDW_ID { get; set; }
         public string EXT_VALUE01 { get; set; }
         public string MODEL_ID { get; set; }
+        public decimal? SAFE_QTY { get; set; }
+        public decimal? QGP_HOUR { get; set; }
+        public DateTime? EFFECTIVE_FR { get; set; }
+        public DateTime? EFFECTIVE_TO { get; set; }
+        public string IS_CURRENT { get; set; }
+        public string IS_LOCKED { get; set; }
+        public string REMARK { get; set; }
+        public string EXT_TYPE01 { get; set; }
+        public string EXT_TYPE02 { get; set; }
+        public string EXT_TYPE03 { get; set; }
+        public string EXT_VALUE02 { get; set; }
+        public string EXT_VALUE03 { get; set; }
+        public string EXT_VALUE04 { get; set; }
+        public string EXT_VALUE05 { get; set; }
+        public string EXT_VALUE06 { get; set; }
+        public string EXT_VALUE07 { get; set; }
+        public string EXT_VALUE08 { get; set; }
+        public string EXT_VALUE09 { get; set; }
+        public string EXT_VALUE10 { get; set; }
+        public decimal? EXT_QTY01 { get; set; }
+        public decimal? EXT_QTY02 { get; set; }
+        public decimal? EXT_QTY03 { get; set; }
+        public decimal? EXT_QTY04 { get; set; }
+        public DateTime? EXT_TIME01 { get; set; }
+        public DateTime? EXT_TIME02 { get; set; }
+        public DateTime? EXT_TIME03 { get; set; }
     }
 
     public partial class STF_STAFF
@@ -186,6 +254,35 @@ namespace PrilaRo.Mes.CustomDataModel
         public DateTime? START_TIME { get; set; }
         public string EXT_VALUE01 { get; set; }
         public decimal? EXT_QTY04 { get; set; }
+        public decimal? PSET_NO { get; set; }
+        public string PLAN_TYPE { get; set; }
+        public string UOM_ID { get; set; }
+        public string SRC_TYPE { get; set; }
+        public string PRD_TYPE { get; set; }
+        public string LVL_TYPE { get; set; }
+        public string STATUS { get; set; }
+        public string PLANT_ID { get; set; }
+        public DateTime? PLAN_START_TIME { get; set; }
+        public DateTime? PLAN_END_TIME { get; set; }
+        public string REMARK { get; set; }
+        public string EXT_TYPE01 { get; set; }
+        public string EXT_TYPE02 { get; set; }
+        public string EXT_TYPE03 { get; set; }
+        public string EXT_VALUE02 { get; set; }
+        public string EXT_VALUE03 { get; set; }
+        public string EXT_VALUE04 { get; set; }
+        public string EXT_VALUE05 { get; set; }
+        public string EXT_VALUE06 { get; set; }
+        public string EXT_VALUE07 { get; set; }
+        public string EXT_VALUE08 { get; set; }
+        public string EXT_VALUE09 { get; set; }
+        public string EXT_VALUE10 { get; set; }
+        public decimal? EXT_QTY01 { get; set; }
+        public decimal? EXT_QTY02 { get; set; }
+        public decimal? EXT_QTY03 { get; set; }
+        public DateTime? EXT_TIME01 { get; set; }
+        public DateTime? EXT_TIME02 { get; set; }
+        public DateTime? EXT_TIME03 { get; set; }
         public virtual MM_DEFINITION MM_DEFINITION { get; set; }
     }
 
@@ -851,5 +948,63 @@ namespace PrilaRo.Mes.CustomDataModel
     {
         [Key]
         public decimal REC_NO { get; set; }
+    }
+
+    public partial class SP_PROD_PLAN_SET
+    {
+        [Key]
+        public decimal PSET_NO { get; set; }
+        public string PSET_ID { get; set; }
+        public string PSET_TYPE { get; set; }
+        public string SRC_TYPE { get; set; }
+        public short? PRIORITY { get; set; }
+        public string STATUS { get; set; }
+        public string PRD_TYPE { get; set; }
+        public string PLANT_ID { get; set; }
+        public DateTime? DUE_DATE { get; set; }
+        public DateTime? PLAN_START_TIME { get; set; }
+        public DateTime? PLAN_END_TIME { get; set; }
+        public DateTime? START_TIME { get; set; }
+        public DateTime? END_TIME { get; set; }
+        public DateTime? CREATE_TIME { get; set; }
+        public string CREATE_USER { get; set; }
+        public DateTime? UPDATE_TIME { get; set; }
+        public string UPDATE_USER { get; set; }
+        public string REMARK { get; set; }
+        public string EXT_TYPE01 { get; set; }
+        public string EXT_TYPE02 { get; set; }
+        public string EXT_TYPE03 { get; set; }
+        public string EXT_VALUE01 { get; set; }
+        public string EXT_VALUE02 { get; set; }
+        public string EXT_VALUE03 { get; set; }
+        public string EXT_VALUE04 { get; set; }
+        public string EXT_VALUE05 { get; set; }
+        public string EXT_VALUE06 { get; set; }
+        public string EXT_VALUE07 { get; set; }
+        public string EXT_VALUE08 { get; set; }
+        public string EXT_VALUE09 { get; set; }
+        public string EXT_VALUE10 { get; set; }
+        public decimal? EXT_QTY01 { get; set; }
+        public decimal? EXT_QTY02 { get; set; }
+        public decimal? EXT_QTY03 { get; set; }
+        public decimal? EXT_QTY04 { get; set; }
+        public DateTime? EXT_TIME01 { get; set; }
+        public DateTime? EXT_TIME02 { get; set; }
+        public DateTime? EXT_TIME03 { get; set; }
+    }
+
+    public partial class USER_DATA_FERRY_LOG
+    {
+        [Key]
+        public decimal LOG_NO { get; set; }
+        public DateTime LOG_TIME { get; set; }
+        public string INTF_TYPE { get; set; }
+        public string OPER_TYPE { get; set; }
+        public string STATUS { get; set; }
+        public string REQUEST_USER { get; set; }
+        public string FILE_NAME { get; set; }
+        public string FILE_PATH { get; set; }
+        public string RESPONSE_JSON { get; set; }
+        public string ERROR_MSG { get; set; }
     }
 }

@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="DataFerryService.asmx.cs" Class="PrilaRo.Mes.WebServer.Services.DataFerryService" %>
