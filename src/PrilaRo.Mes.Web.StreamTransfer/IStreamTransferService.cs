@@ -40,8 +40,9 @@ namespace PrilaRo.Mes.Web.StreamTransfer
         [MessageHeader(Namespace = StreamTransferNamespace.Value)]
         public string ErrorMessage;
 
+        // 失败响应不带文件：流式消息体不能为null，默认空流
         [MessageBodyMember(Namespace = StreamTransferNamespace.Value, Order = 0)]
-        public Stream Stream;
+        public Stream Stream = Stream.Null;
     }
 
     [MessageContract(WrapperName = "StreamUploadRequest", WrapperNamespace = StreamTransferNamespace.Value, IsWrapped = true)]
