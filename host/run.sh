@@ -49,6 +49,20 @@ datahub_start() {
   echo $! > "$RUN/datahub.pid"
 }
 
+# 双网摆渡中"Web服务器"一侧（DBServerEnable=true）的第二个实例：只含 StreamTransferService，
+# 端口 PORT+1，工作目录 .run/webserver；数据库备份从本机实例（数据库服务器一侧）取得
+webserver_start() {
+  local web=$RUN/webserver
+  rm -rf "$web"; mkdir -p "$web/Services"
+  ln -s "$ROOT/src/bin" "$web/bin"
+  ln -s "$ROOT/src/Services/StreamTransferService.svc" "$web/Services/StreamTransferService.svc"
+  sed -e 's|key="DBServerEnable" value="[^"]*"|key="DBServerEnable" value="true"|' \
+    -e "s|127.0.0.1:8080/Services/StreamTransferService.svc|127.0.0.1:$PORT/Services/StreamTransferService.svc|" \
+    "$ROOT/src/Web.config" > "$web/Web.config"
+  (cd "$web" && setsid fastcgi-mono-server4 --applications=/:"$web" --socket=tcp:127.0.0.1:$((FCGI_PORT + 1)) \
+    > "$RUN/fastcgi-webserver.log" 2>&1 < /dev/null & echo $! > "$RUN/fastcgi-webserver.pid")
+}
+
 start() {
   db_start
   # 文件库中单元任务文件与结果文件的目录
@@ -64,10 +78,12 @@ start() {
   echo $! > "$RUN/pillbox-line.pid"
   datahub_start
   sed -e "s|@RUN@|$RUN|g" -e "s|@ROOT@|$ROOT|g" -e "s|@PORT@|$PORT|g" -e "s|@FCGI_PORT@|$FCGI_PORT|g" \
+    -e "s|@WEB_PORT@|$((PORT + 1))|g" -e "s|@WEB_FCGI_PORT@|$((FCGI_PORT + 1))|g" \
     "$ROOT/host/nginx.conf" > "$RUN/nginx.conf"
   setsid fastcgi-mono-server4 --applications=/:"$ROOT/src" \
     --socket=tcp:127.0.0.1:$FCGI_PORT > "$RUN/fastcgi.log" 2>&1 < /dev/null &
   echo $! > "$RUN/fastcgi.pid"
+  webserver_start
   nginx -c "$RUN/nginx.conf" -p "$RUN"
   for i in $(seq 60); do
     curl -sf -m 60 -o /dev/null "http://127.0.0.1:$PORT/Services/CaAuthService.asmx" && break
@@ -79,6 +95,7 @@ start() {
 stop() {
   [ -f "$RUN/nginx.pid" ] && nginx -c "$RUN/nginx.conf" -p "$RUN" -s stop 2> /dev/null || true
   [ -f "$RUN/fastcgi.pid" ] && kill -- -"$(cat "$RUN/fastcgi.pid")" 2> /dev/null || true
+  [ -f "$RUN/fastcgi-webserver.pid" ] && kill -- -"$(cat "$RUN/fastcgi-webserver.pid")" 2> /dev/null || true
   [ -f "$RUN/tibco.pid" ] && kill -- -"$(cat "$RUN/tibco.pid")" 2> /dev/null || true
   [ -f "$RUN/pillbox-line.pid" ] && kill -- -"$(cat "$RUN/pillbox-line.pid")" 2> /dev/null || true
   [ -f "$RUN/db.pid" ] && kill "$(cat "$RUN/db.pid")" 2> /dev/null || true

@@ -30,6 +30,20 @@ namespace PrilaRo.Mes.WebServer.Tests
         }
 
         [Fact]
+        public void AWebServerWithDBServerEnableFetchesTheBackupFromTheDatabaseServer()
+        {
+            Ferry("GenerateDatabaseBackup", "{\"BackupFileName\":\"backup13040.sql\",\"RequestUser\":\"U13040\"}");
+
+            // host/run.sh starts the web server side (DBServerEnable true) on the next port, in .run/webserver
+            XElement answer = Transfer("DownloadStreamObject", "backup13040.sql", "DBBACK", null, new Uri(MesServer.BaseUrl).Port + 1);
+
+            Assert.Equal("true", (string)answer.Descendants(Mes + "AResult").Single());
+            byte[] backup = File.ReadAllBytes(Path.Combine(MesServer.Root, "D:\\MESProject\\INTF_DB\\DbBackupFile", "backup13040.sql"));
+            Assert.Equal(backup, Convert.FromBase64String((string)answer.Descendants(Mes + "Stream").Single()));
+            Assert.Equal(backup, File.ReadAllBytes(Path.Combine(MesServer.Root, ".run", "webserver", "D:\\MESProject\\INTF_DB\\DbBackupFile", "backup13040.sql")));
+        }
+
+        [Fact]
         public void UploadedDataPackageImportsMaterialsBomsPlansAndRoutes()
         {
             XElement uploaded = Transfer("UploadStreamObject", "package13010.zip", "DATAPCK", Package("13010", "M13011"));
@@ -84,13 +98,14 @@ namespace PrilaRo.Mes.WebServer.Tests
         }
 
         /// <summary>Calls StreamTransferService by SOAP: file name and type in the headers, the stream (if any) in the body.</summary>
-        private static XElement Transfer(string operation, string fileName, string fileType, byte[] stream)
+        private static XElement Transfer(string operation, string fileName, string fileType, byte[] stream, int port = 0)
         {
             string wrapper = operation == "UploadStreamObject" ? "StreamUploadRequest" : "StreamDownloadRequest";
             var envelope = new XElement(Soap + "Envelope",
                 new XElement(Soap + "Header", new XElement(Mes + "FileName", fileName), new XElement(Mes + "FileType", fileType)),
                 new XElement(Soap + "Body", new XElement(Mes + wrapper, stream == null ? null : new XElement(Mes + "Stream", Convert.ToBase64String(stream)))));
-            var request = new HttpRequestMessage(HttpMethod.Post, "Services/StreamTransferService.svc")
+            var request = new HttpRequestMessage(HttpMethod.Post, port == 0 ? new Uri(MesServer.BaseUrl + "Services/StreamTransferService.svc")
+                : new Uri("http://127.0.0.1:" + port + "/Services/StreamTransferService.svc"))
             {
                 Content = new StringContent(envelope.ToString(), Encoding.UTF8, "text/xml")
             };
