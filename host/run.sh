@@ -62,8 +62,11 @@ webserver_start() {
   sed -e 's|key="DBServerEnable" value="[^"]*"|key="DBServerEnable" value="true"|' \
     -e "s|127.0.0.1:8080/Services/StreamTransferService.svc|127.0.0.1:$PORT/Services/StreamTransferService.svc|" \
     "$ROOT/src/Web.config" > "$web/Web.config"
-  (cd "$web" && setsid fastcgi-mono-server4 --applications=/:"$web" --socket=tcp:127.0.0.1:$((FCGI_PORT + 1)) \
-    > "$RUN/fastcgi-webserver.log" 2>&1 < /dev/null & echo $! > "$RUN/fastcgi-webserver.pid")
+  cd "$web"
+  setsid fastcgi-mono-server4 --applications=/:"$web" --socket=tcp:127.0.0.1:$((FCGI_PORT + 1)) \
+    > "$RUN/fastcgi-webserver.log" 2>&1 < /dev/null &
+  echo $! > "$RUN/fastcgi-webserver.pid"
+  cd "$ROOT"
 }
 
 start() {
