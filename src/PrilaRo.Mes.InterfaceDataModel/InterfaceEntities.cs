@@ -16,6 +16,8 @@ namespace PrilaRo.Mes.InterfaceDataModel
         public InterfaceEntities()
             : base("name=InterfaceEntities")
         {
+            // 同 MesDbContext：不加入 Mono 留在线程上的环境事务
+            System.Transactions.Transaction.Current = null;
         }
 
         protected override void OnModelCreating(DbModelBuilder modelBuilder)

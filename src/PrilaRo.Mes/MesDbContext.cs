@@ -19,6 +19,8 @@ namespace PrilaRo.Mes
         protected MesDbContext(string nameOrConnectionString)
             : base(nameOrConnectionString)
         {
+            // Mono 6.8 会在线程池线程上留下环境事务，EF 会让本上下文的连接加入它，写入便永不提交
+            System.Transactions.Transaction.Current = null;
         }
 
         protected override void OnModelCreating(DbModelBuilder modelBuilder)
