@@ -6,7 +6,7 @@ using System.Web.Hosting;
 using System.Data.Services;
 using System.Data.Services.Providers;
 using System.Linq;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using System.Data.Entity.Infrastructure;
 using System.Reflection;
 using PrilaRo.Mes.DataModel;
@@ -43,7 +43,7 @@ namespace PrilaRo.Mes.WebServer.Services
                 string tmpEntityFilePath = GetEntityFilePath(m_cachedEntity);
                 ObjectStateEntry tmpCachedEntityObjectStateEntry =
                     m_objectContext.ObjectStateManager.GetObjectStateEntry(m_cachedEntity);
-                if (tmpCachedEntityObjectStateEntry.State == System.Data.EntityState.Unchanged)
+                if (tmpCachedEntityObjectStateEntry.State == System.Data.Entity.EntityState.Unchanged)
                 {
                     File.Copy(m_tempFilePath, tmpEntityFilePath, true);
                     File.Delete(m_tempFilePath);
@@ -159,7 +159,7 @@ namespace PrilaRo.Mes.WebServer.Services
             else
             {
                 return new FileStream(GetEntityFilePath(tmpEntityHasStream),
-                    FileMode.OpenOrCreate, FileAccess.Write, FileShare.ReadWrite);
+                    FileMode.Create, FileAccess.Write, FileShare.ReadWrite);
             }
         }
 

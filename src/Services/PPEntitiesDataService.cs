@@ -380,54 +380,54 @@ namespace PrilaRo.Mes.WebServer.Services
         [WebGet]
         public String GetProductionOrderProgress(String productionOrderID)
         {
-            return Support.Business.BusinessUtils.GetProductionOrderProgress(CurrentDataSource, productionOrderID);
+            return PrilaRo.Mes.WebServer.Support.Business.BusinessUtils.GetProductionOrderProgress(CurrentDataSource, productionOrderID);
         }
 
         [WebGet]
         public String GetProductionOrderSegmentProgress(String orderSegmentID)
         {
-            return Support.Business.BusinessUtils.GetProductionOrderSegmentProgress(CurrentDataSource, orderSegmentID);
+            return PrilaRo.Mes.WebServer.Support.Business.BusinessUtils.GetProductionOrderSegmentProgress(CurrentDataSource, orderSegmentID);
         }
 
         [WebGet]
         public string CopyPDM_PRODUCT_ROUTE(string routeJson)
         {
-            var result = Support.CopyUtils.CopyPDM_PRODUCT_ROUTE(CurrentDataSource, routeJson);
+            var result = PrilaRo.Mes.WebServer.Support.CopyUtils.CopyPDM_PRODUCT_ROUTE(CurrentDataSource, routeJson);
             return result;
         }
 
         [WebGet]
         public string CopyPDM_PRODUCT_SEGMENT(string routeJson)
         {
-            var result = Support.CopyUtils.CopyPDM_PRODUCT_SEGMENT(CurrentDataSource, routeJson);
+            var result = PrilaRo.Mes.WebServer.Support.CopyUtils.CopyPDM_PRODUCT_SEGMENT(CurrentDataSource, routeJson);
             return result;
         }
 
         [WebGet]
         public string CopyMM_DEFINITION(string routeJson)
         {
-            var result = Support.CopyUtils.CopyMM_DEFINITION(CurrentDataSource, routeJson);
+            var result = PrilaRo.Mes.WebServer.Support.CopyUtils.CopyMM_DEFINITION(CurrentDataSource, routeJson);
             return result;
         }
 
         [WebGet]
         public string CopyMM_BOM(string routeJson)
         {
-            var result = Support.CopyUtils.CopyMM_BOM(CurrentDataSource, routeJson);
+            var result = PrilaRo.Mes.WebServer.Support.CopyUtils.CopyMM_BOM(CurrentDataSource, routeJson);
             return result;
         }
 
         [WebGet]
         public string CopyMM_RECIPE(string routeJson)
         {
-            var result = Support.CopyUtils.CopyMM_RECIPE(CurrentDataSource, routeJson);
+            var result = PrilaRo.Mes.WebServer.Support.CopyUtils.CopyMM_RECIPE(CurrentDataSource, routeJson);
             return result;
         }
 
         [WebGet]
         public string CopyPM_PROCESS_SEGMENT(string routeJson)
         {
-            var result = Support.CopyUtils.CopyPM_PROCESS_SEGMENT(CurrentDataSource, routeJson);
+            var result = PrilaRo.Mes.WebServer.Support.CopyUtils.CopyPM_PROCESS_SEGMENT(CurrentDataSource, routeJson);
             return result;
         }
 

@@ -1,5 +1,4 @@
 using PrilaRo.Mes.CustomDataModel;
-using PrilaRo.Mes.DataModel;
 using log4net;
 using Newtonsoft.Json;
 using System;

@@ -1,0 +1,196 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Text;
+using System.Xml.Linq;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace PrilaRo.Mes.WebServer.Tests
+{
+    public class PPEntitiesDataServiceTests
+    {
+        private const string Service = "Services/PPEntitiesDataService.svc/";
+        private static readonly XNamespace Mes = "http://www.vendor.example/MES";
+
+        private static (HttpStatusCode Status, string Body) Call(HttpMethod method, string path, string body = null, string slug = null)
+        {
+            var headers = slug == null ? null : new Dictionary<string, string> { { "Slug", slug } };
+            var response = MesServer.Send(method, Service + path, body == null ? null : Encoding.UTF8.GetBytes(body), headers);
+            return (response.StatusCode, response.Content.ReadAsStringAsync().Result);
+        }
+
+        // The value a service operation answers with 200 OK.
+        private static JToken Operation(string name, string query)
+        {
+            var answer = Call(HttpMethod.Get, name + "?" + query);
+            Assert.True(answer.Status == HttpStatusCode.OK, answer.Body);
+            JToken d = JObject.Parse(answer.Body)["d"];
+            return d is JObject ? d[name] : d;
+        }
+
+        private static string ErrorMessage(string body)
+        {
+            return (string)JObject.Parse(body)["error"]["message"]["value"];
+        }
+
+        private static long Count(string table, string column, decimal key)
+        {
+            return Convert.ToInt64(MesServer.Query("SELECT COUNT(*) FROM " + table + " WHERE " + column + " = @p0", key).Single()[0]);
+        }
+
+        // Calls a cascade, checks it answered STATUS Y and that the rows (table, key column, key) are gone.
+        private static void AssertCascadeDeletes(string operation, string query, params (string Table, string Column, decimal Key)[] rows)
+        {
+            Assert.All(rows, r => Assert.Equal(1, Count(r.Table, r.Column, r.Key)));
+            JObject answer = JObject.Parse((string)Operation(operation, query));
+            Assert.Equal("Y", (string)answer["STATUS"]);
+            Assert.All(rows, r => Assert.Equal(0, Count(r.Table, r.Column, r.Key)));
+        }
+
+        [Fact]
+        public void SequencesAndCodeValuesAreDrawn()
+        {
+            decimal first = (decimal)Operation("GetSequenceNextValue", "sequenceName='PO_SEQ_NO'");
+            var next = Operation("GetSequenceNextValues", "sequenceName='PO_SEQ_NO'&count=2").Select(v => (decimal)v).ToList();
+            Assert.Equal(2, next.Distinct().Count());
+            Assert.True(next.Min() > first);
+
+            MesServer.Execute("INSERT INTO CODE_RULE (CODE_RULE_NO, CODE_RULE_ID, PREFIX, DATE_FORMAT, SERIAL_LENGTH, LAST_SERIAL) VALUES (@p0, @p1, @p2, @p3, @p4, @p5)",
+                15001, "T15001", "PO-", "yyyy", 3, 7);
+            Assert.Equal("PO-" + DateTime.Now.Year + "008", (string)Operation("GenerateCodeValue", "codeRuleId='T15001'&bizContext=''"));
+
+            Assert.Equal(HttpStatusCode.InternalServerError, Call(HttpMethod.Get, "GetSequenceNextValues?sequenceName='PO_SEQ_NO'&count=0").Status);
+        }
+    
+        [Fact]
+        public void DeletePO_SEGMENTDeletesTheSegmentWithItsPropertiesDependenciesAndDispatches()
+        {
+            MesServer.Execute("INSERT INTO PO_PRODUCTION_ORDER (PO_NO, PO_ID, QUANTITY, DUE_DATE) VALUES (@p0, @p1, 10, @p2)", 15010, "PO15010", DateTime.Today);
+            MesServer.Execute("INSERT INTO PO_SEGMENT (POS_NO, PO_NO) VALUES (@p0, @p2), (@p1, @p2)", 15011, 15012, 15010);
+            MesServer.Execute("INSERT INTO PO_POS_PROPERTY (PROP_NO, POS_NO) VALUES (@p0, @p1)", 15013, 15011);
+            MesServer.Execute("INSERT INTO PO_POS_DEPENDENCY (DEP_NO, PO_NO, SRC_POS_NO, TGT_POS_NO) VALUES (@p0, @p1, @p2, @p3)", 15014, 15010, 15012, 15011);
+            MesServer.Execute("INSERT INTO PO_DISPATCH_ORDER (DSPO_NO, POS_NO, QUANTITY) VALUES (@p0, @p1, 5)", 15015, 15011);
+
+            AssertCascadeDeletes("DeletePO_SEGMENT", "segmentNumber=15011M", ("PO_SEGMENT", "POS_NO", 15011), ("PO_POS_PROPERTY", "PROP_NO", 15013),
+                ("PO_POS_DEPENDENCY", "DEP_NO", 15014), ("PO_DISPATCH_ORDER", "DSPO_NO", 15015));
+            Assert.Equal(1, Count("PO_SEGMENT", "POS_NO", 15012));
+            Assert.Equal(1, Count("PO_PRODUCTION_ORDER", "PO_NO", 15010));
+        }
+
+        [Fact]
+        public void DeletePPA_CALENDARDeletesTheCalendarWithItsShiftsAndEquipmentCalendars()
+        {
+            MesServer.Execute("INSERT INTO PM_EQUIPMENT (EQP_NO) VALUES (@p0)", 15020);
+            MesServer.Execute("INSERT INTO PPA_CALENDAR (CALD_NO) VALUES (@p0), (@p1)", 15021, 15022);
+            MesServer.Execute("INSERT INTO PPA_SHIFT (SHIFT_NO, CALD_NO, START_TIME, END_TIME) VALUES (@p0, @p1, @p3, @p3), (@p2, @p4, @p3, @p3)", 15023, 15021, 15024, DateTime.Today, 15022);
+            MesServer.Execute("INSERT INTO PPA_EQP_CALENDAR (EQP_CALD_NO, EQP_NO, CALD_NO, START_TIME, END_TIME) VALUES (@p0, @p1, @p2, @p3, @p3)", 15025, 15020, 15021, DateTime.Today);
+
+            AssertCascadeDeletes("DeletePPA_CALENDAR", "calendarNumber=15021M", ("PPA_CALENDAR", "CALD_NO", 15021), ("PPA_SHIFT", "SHIFT_NO", 15023), ("PPA_EQP_CALENDAR", "EQP_CALD_NO", 15025));
+            Assert.Equal(1, Count("PPA_SHIFT", "SHIFT_NO", 15024));
+        }
+
+        [Fact]
+        public void DeleteQC_STANDARDDeletesTheStandardWithItsItems()
+        {
+            MesServer.Execute("INSERT INTO QC_STANDARD (STD_NO) VALUES (@p0)", 15030);
+            MesServer.Execute("INSERT INTO QC_STANDARD_ITEM (STDI_NO, STD_NO) VALUES (@p0, @p1)", 15031, 15030);
+
+            AssertCascadeDeletes("DeleteQC_STANDARD", "standardNumber=15030M", ("QC_STANDARD", "STD_NO", 15030), ("QC_STANDARD_ITEM", "STDI_NO", 15031));
+        }
+
+        [Fact]
+        public void DeleteQC_INSP_ORDERDeletesTheOrderWithItsTestsTheirPropertiesAndFiles()
+        {
+            MesServer.Execute("INSERT INTO QC_INSP_ORDER (INSP_ORDER_NO) VALUES (@p0), (@p1)", 15040, 15049);
+            MesServer.Execute("INSERT INTO QC_INSP_ORDER_TEST (TEST_NO, INSP_ORDER_NO) VALUES (@p0, @p1), (@p2, @p3)", 15041, 15040, 15048, 15049);
+            MesServer.Execute("INSERT INTO QC_INSP_ORDER_TEST_PROPERTY (PRP_NO, TEST_NO) VALUES (@p0, @p1), (@p2, @p3)", 15042, 15041, 15047, 15048);
+            MesServer.Execute("INSERT INTO QC_INSP_ORDER_FILE (FILE_NO, INSP_ORDER_NO) VALUES (@p0, @p1)", 15043, 15040);
+
+            AssertCascadeDeletes("DeleteQC_INSP_ORDER", "orderNumber=15040M", ("QC_INSP_ORDER", "INSP_ORDER_NO", 15040), ("QC_INSP_ORDER_TEST", "TEST_NO", 15041),
+                ("QC_INSP_ORDER_TEST_PROPERTY", "PRP_NO", 15042), ("QC_INSP_ORDER_FILE", "FILE_NO", 15043));
+            Assert.Equal(1, Count("QC_INSP_ORDER_TEST_PROPERTY", "PRP_NO", 15047));
+        }
+
+        [Fact]
+        public void DeleteSTF_STAFFDeletesTheStaffWithItsDepartmentBelongings()
+        {
+            MesServer.Execute("INSERT INTO STF_DEPARTMENT (DEPT_NO) VALUES (@p0)", 15050);
+            MesServer.Execute("INSERT INTO STF_STAFF (STF_NO, STF_ID) VALUES (@p0, @p1)", 15051, "S15051");
+            MesServer.Execute("INSERT INTO STF_STAFF_BELONG (BELONG_NO, STF_NO, DEPT_NO) VALUES (@p0, @p1, @p2)", 15052, 15051, 15050);
+
+            AssertCascadeDeletes("DeleteSTF_STAFF", "staffNumber=15051M", ("STF_STAFF", "STF_NO", 15051), ("STF_STAFF_BELONG", "BELONG_NO", 15052));
+        }
+
+        [Fact]
+        public void CascadesRefuseNumbersBelowOne()
+        {
+            foreach (var refused in new[] { ("DeleteSTF_STAFF?staffNumber=0M", "staffNumber"), ("DeletePO_SEGMENT?segmentNumber=-1M", "segmentNumber") })
+            {
+                var answer = Call(HttpMethod.Get, refused.Item1);
+                Assert.Equal(HttpStatusCode.InternalServerError, answer.Status);
+                Assert.Contains(refused.Item2, ErrorMessage(answer.Body));
+            }
+        }
+
+        [Fact]
+        public void ProductionOrderProgressSumsTheReportsAndDispatchesOfItsSegments()
+        {
+            MesServer.Execute("INSERT INTO PO_PRODUCTION_ORDER (PO_NO, PO_ID, QUANTITY, DUE_DATE) VALUES (@p0, @p1, 100, @p2)", 15100, "PO15100", DateTime.Today);
+            MesServer.Execute("INSERT INTO PO_SEGMENT (POS_NO, PO_NO, POS_ID, PS_POS) VALUES (@p0, @p2, 'POS15101', 1), (@p1, @p2, 'POS15102', 2)", 15101, 15102, 15100);
+            MesServer.Execute("INSERT INTO PP_PRODUCTION_REPORT (PR_NO, PO_NO, POS_NO, PRA_TIME, PRD_QTY, QLY_QTY, SCRAP_QTY) VALUES (@p0, @p2, @p3, @p5, 80, 70, 5), (@p1, @p2, @p4, @p5, 50, 45, 2)",
+                15103, 15104, 15100, 15101, 15102, DateTime.Now);
+            MesServer.Execute("INSERT INTO PO_DISPATCH_ORDER (DSPO_NO, POS_NO, QUANTITY) VALUES (@p0, @p2, 90), (@p1, @p3, 60)", 15105, 15106, 15101, 15102);
+
+            XElement order = XElement.Parse((string)Operation("GetProductionOrderProgress", "productionOrderID='PO15100'"));
+            Assert.Equal("false", order.Element(Mes + "Error").Value);
+            var expected = new Dictionary<string, decimal>
+            {
+                { "TotalQuantity", 100 }, { "FinishedQuantity", 50 }, { "ProducedQuantity", 80 }, { "ProducingQuantity", 30 }, { "RemainQuantity", 20 },
+                { "QualifyQuantity", 115 }, { "ScrapQuantity", 7 }, { "DispatchFirstQuantity", 90 }, { "DispatchLastQuantity", 60 },
+                { "DispatchFirstRemainQuantity", 10 }, { "DispatchLastRemainQuantity", 40 }, { "ReportLastRemainQuantity", 50 },
+            };
+            Assert.All(expected, e => Assert.Equal(e.Value, decimal.Parse(order.Element(Mes + "Data").Element(Mes + e.Key).Value)));
+
+            XElement segment = XElement.Parse((string)Operation("GetProductionOrderSegmentProgress", "orderSegmentID='POS15102'"));
+            expected = new Dictionary<string, decimal>
+            {
+                { "TotalQuantity", 100 }, { "FinishedQuantity", 50 }, { "RemainQuantity", 50 }, { "QualifyQuantity", 45 }, { "ScrapQuantity", 2 },
+                { "DispatchQuantity", 60 }, { "DispatchRemainQuantity", 40 },
+            };
+            Assert.All(expected, e => Assert.Equal(e.Value, decimal.Parse(segment.Element(Mes + "Data").Element(Mes + e.Key).Value)));
+        }
+
+        [Fact]
+        public void ProgressOfAnUnknownIdAnswersError()
+        {
+            XElement order = XElement.Parse((string)Operation("GetProductionOrderProgress", "productionOrderID='PO15199'"));
+            Assert.Equal("true", order.Element(Mes + "Error").Value);
+            Assert.Contains("PO15199", order.Element(Mes + "ErrorMessage").Value);
+
+            XElement segment = XElement.Parse((string)Operation("GetProductionOrderSegmentProgress", "orderSegmentID='POS15199'"));
+            Assert.Equal("true", segment.Element(Mes + "Error").Value);
+            Assert.Contains("POS15199", segment.Element(Mes + "ErrorMessage").Value);
+        }
+
+        [Fact]
+        public void FileIsUploadedReadAndDeleted()
+        {
+            MesServer.Execute("INSERT INTO QC_INSP_ORDER (INSP_ORDER_NO) VALUES (@p0)", 15201);
+            string slug = string.Concat(Encoding.UTF8.GetBytes("15200:insp15200/report.txt:15201").Select(b => b.ToString("X2")));
+            var created = Call(HttpMethod.Post, "QC_INSP_ORDER_FILE", "inspection report", slug);
+            Assert.True(created.Status == HttpStatusCode.Created, created.Body);
+            Assert.Equal(new object[] { "report", "insp15200/report.txt", 15201m },
+                MesServer.Query("SELECT FILE_ID, PATH, INSP_ORDER_NO FROM QC_INSP_ORDER_FILE WHERE FILE_NO = @p0", 15200).Single());
+            Assert.Equal("inspection report", Call(HttpMethod.Get, "QC_INSP_ORDER_FILE(15200M)/$value").Body);
+            string file = System.IO.Path.Combine(MesServer.Root, "src", "Desktop", "Files", "QC_INSP_ORDER_FILE", "insp15200", "report.txt");
+            Assert.True(System.IO.File.Exists(file));
+
+            Assert.Equal(HttpStatusCode.NoContent, Call(HttpMethod.Delete, "QC_INSP_ORDER_FILE(15200M)").Status);
+            Assert.Equal(0, Count("QC_INSP_ORDER_FILE", "FILE_NO", 15200));
+            Assert.False(System.IO.File.Exists(file));
+        }
+    }
+}
