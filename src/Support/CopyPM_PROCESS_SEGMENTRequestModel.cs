@@ -1,27 +1,3 @@
-using PrilaRo.Mes.Business;
-using PrilaRo.Mes.Business.Services;
-using PrilaRo.Mes.Business.Services.General;
-using PrilaRo.Mes.DataModel;
-using PrilaRo.Mes.WebServer.ModelsView.JqGrid;
-using PrilaRo.Mes.WebServer.ModelsView.Utility;
-using PrilaRo.PPA.General.Common.Helper;
-using Newtonsoft.Json;
-using System;
-using System.Security;
-using System.Web;
-using System.Web.Mvc;
-using System.Web.Security;
-using PrilaRo.Mes.WebServer.Http;
-using PrilaRo.Mes.WebServer.ModelsView.HTTPResult;
-using System.Web.UI;
-using PrilaRo.VisualBasic;
-using PrilaRo.Mes.Business.Services.PreWorkOrder;
-using PrilaRo.VisualBasic.Excel.NPOI.HSSF;
-using PrilaRo.VisualBasic.Excel.NPOI.HSSF.UserModel;
-using PrilaRo.VisualBasic.Excel.NPOI.SS.UserModel;
-using PrilaRo.VisualBasic.Excel.NPOI.XSSF;
-using PrilaRo.VisualBasic.Excel.NPOI.XSSF.UserModel;
-
 namespace PrilaRo.Mes.WebServer.Support
 {
     /// <summary>

@@ -3,16 +3,7 @@
 using System;
 using System.Linq;
 using System.Text;
-using PrilaRo.BF.BaseAppService;
 using PrilaRo.Mes.DataModel;
-using CommonUtils.Helpers;
-using System.Web.Security;
-using PrilaRo.Mes.Web.Basic;
-using PrilaRo.PPA.General.Common;
-using log4net;
-using PrilaRo.Mes.BusinessService;
-using Z.EntityFramework.Extensions;
-using System.Data.Entity;
 using System.IO;
 
 #endregion

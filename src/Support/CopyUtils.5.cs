@@ -2,13 +2,8 @@ using System;
 using System.Text;
 using System.Collections.Generic;
 using System.Linq;
-using PrilaRo.Mes.Framework.Db;
-using PrilaRo.Mes.Framework.Service;
-using PrilaRo.Mes.Common;
 using System.IO;
-using ICSharpCode.SharpZipLib.Zip;
 using PrilaRo.Mes.DataModel;
-using log4net;
 using Newtonsoft.Json;
 
 namespace PrilaRo.Mes.WebServer.Support

@@ -1,13 +1,7 @@
 using PrilaRo.Mes.DataModel;
-using PrilaRo.Mes.DataModel.Models;
-using PrilaRo.Mes.Web.Core.Models;
 using Newtonsoft.Json;
 using System;
-using System.Data;
 using System.Linq;
-using System.Web;
-using System.Web.Script.Serialization;
-using Z.EntityFramework.Extensions;
 
 namespace PrilaRo.Mes.WebServer.Support
 {

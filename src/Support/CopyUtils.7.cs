@@ -2,8 +2,6 @@ using PrilaRo.Mes.DataModel;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
-using System.Data.Entity;
-using System.Data.Entity.Infrastructure;
 using System.Linq;
 
 namespace PrilaRo.Mes.WebServer.Support
