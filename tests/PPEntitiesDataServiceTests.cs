@@ -66,6 +66,79 @@ namespace PrilaRo.Mes.WebServer.Tests
         }
     
         [Fact]
+        public void DeleteMM_BOMDeletesTheBomWithItsPropertiesItemsAndTheirPropertiesAndSubstitutes()
+        {
+            MesServer.Execute("INSERT INTO MM_DEFINITION (DEF_NO) VALUES (@p0)", 15060);
+            MesServer.Execute("INSERT INTO MM_BOM (BOM_NO, DEF_NO, PRIORITY) VALUES (@p0, @p1, 1)", 15061, 15060);
+            MesServer.Execute("INSERT INTO MM_BOM_PROPERTY (PRP_NO, BOM_NO, PAR_POS) VALUES (@p0, @p1, 1)", 15062, 15061);
+            MesServer.Execute("INSERT INTO MM_BOM_ITEM (BOMI_NO, BOM_NO, DEF_NO, QUANTITY) VALUES (@p0, @p1, @p2, 1)", 15063, 15061, 15060);
+            MesServer.Execute("INSERT INTO MM_BOMI_PROPERTY (PRP_NO, BOMI_NO, PAR_POS) VALUES (@p0, @p1, 1)", 15064, 15063);
+            MesServer.Execute("INSERT INTO MM_BOMI_SUBSTITUDE (BOMS_NO, BOMI_NO, PRIORITY) VALUES (@p0, @p1, 1)", 15065, 15063);
+
+            AssertCascadeDeletes("DeleteMM_BOM", "bomNumber=15061M", ("MM_BOM", "BOM_NO", 15061), ("MM_BOM_PROPERTY", "PRP_NO", 15062),
+                ("MM_BOM_ITEM", "BOMI_NO", 15063), ("MM_BOMI_PROPERTY", "PRP_NO", 15064), ("MM_BOMI_SUBSTITUDE", "BOMS_NO", 15065));
+            Assert.Equal(1, Count("MM_DEFINITION", "DEF_NO", 15060));
+        }
+
+        [Fact]
+        public void DeleteMM_RECIPEDeletesTheRecipeWithItsPropertiesItemsAndTheirProperties()
+        {
+            MesServer.Execute("INSERT INTO MM_DEFINITION (DEF_NO) VALUES (@p0)", 15070);
+            MesServer.Execute("INSERT INTO MM_RECIPE (RCP_NO, DEF_NO, PRIORITY, QUANTITY) VALUES (@p0, @p1, 1, 1)", 15071, 15070);
+            MesServer.Execute("INSERT INTO MM_RECIPE_PROPERTY (PRP_NO, RCP_NO, PAR_POS) VALUES (@p0, @p1, 1)", 15072, 15071);
+            MesServer.Execute("INSERT INTO MM_RECIPE_ITEM (RCPI_NO, RCP_NO, FEED_POS) VALUES (@p0, @p1, 1)", 15073, 15071);
+            MesServer.Execute("INSERT INTO MM_RCP_ITEM_PROPERTY (PRP_NO, RCPI_NO, PAR_POS) VALUES (@p0, @p1, 1)", 15074, 15073);
+
+            AssertCascadeDeletes("DeleteMM_RECIPE", "recipeNumber=15071M", ("MM_RECIPE", "RCP_NO", 15071), ("MM_RECIPE_PROPERTY", "PRP_NO", 15072),
+                ("MM_RECIPE_ITEM", "RCPI_NO", 15073), ("MM_RCP_ITEM_PROPERTY", "PRP_NO", 15074));
+        }
+
+        [Fact]
+        public void DeletePM_PROCESS_SEGMENTDeletesTheSegmentWithItsEquipmentTheirParametersAndRules()
+        {
+            MesServer.Execute("INSERT INTO PM_PROCESS_SEGMENT (PS_NO) VALUES (@p0), (@p1)", 15080, 15089);
+            MesServer.Execute("INSERT INTO PM_PS_EQUIPMENT (PS_EQP_NO, PS_NO) VALUES (@p0, @p1)", 15081, 15080);
+            MesServer.Execute("INSERT INTO PM_PS_EQP_PARAMETER (PAR_NO, PS_EQP_NO, PAR_POS) VALUES (@p0, @p1, 1)", 15082, 15081);
+            MesServer.Execute("INSERT INTO PM_PS_RULE (RL_NO, PS_NO) VALUES (@p0, @p1), (@p2, @p3)", 15083, 15080, 15088, 15089);
+
+            AssertCascadeDeletes("DeletePM_PROCESS_SEGMENT", "segmentNumber=15080M", ("PM_PROCESS_SEGMENT", "PS_NO", 15080), ("PM_PS_EQUIPMENT", "PS_EQP_NO", 15081),
+                ("PM_PS_EQP_PARAMETER", "PAR_NO", 15082), ("PM_PS_RULE", "RL_NO", 15083));
+            Assert.Equal(1, Count("PM_PS_RULE", "RL_NO", 15088));
+        }
+
+        [Fact]
+        public void DeletePDM_PRODCUTION_ROUTEDeletesTheRouteWithItsParametersSegmentsAndTheirRows()
+        {
+            MesServer.Execute("INSERT INTO PDM_PRODUCTION_ROUTE (PPR_NO, PRIORITY) VALUES (@p0, 1)", 15090);
+            MesServer.Execute("INSERT INTO PDM_PRODUCT_SEGMENT (PS_NO, PPR_NO, PS_POS) VALUES (@p0, @p2, 1), (@p1, @p2, 2)", 15091, 15092, 15090);
+            MesServer.Execute("INSERT INTO PDM_PPR_PARAMETER (PAR_NO, PPR_NO, PAR_POS) VALUES (@p0, @p1, 1)", 15093, 15090);
+            MesServer.Execute("INSERT INTO PDM_PS_OPERATION (PS_OP_NO, PS_NO, OP_POS) VALUES (@p0, @p1, 1)", 15094, 15091);
+            MesServer.Execute("INSERT INTO PDM_PS_OP_PARAMETER (PAR_NO, PS_OP_NO, PAR_POS) VALUES (@p0, @p1, 1)", 15095, 15094);
+            MesServer.Execute("INSERT INTO PDM_PS_DEPENDENCY (PSD_NO, PPR_NO, SRC_PS_NO, TGT_PS_NO) VALUES (@p0, @p1, @p2, @p3)", 15096, 15090, 15091, 15092);
+            MesServer.Execute("INSERT INTO PDM_PS_TRANSITION (TRS_NO, SRC_PS_NO, TGT_PS_NO) VALUES (@p0, @p1, @p2)", 15097, 15091, 15092);
+            MesServer.Execute("INSERT INTO PDM_PS_FILE (FILE_NO, PS_NO) VALUES (@p0, @p1)", 15098, 15092);
+
+            AssertCascadeDeletes("DeletePDM_PRODCUTION_ROUTE", "routeNumber=15090M", ("PDM_PRODUCTION_ROUTE", "PPR_NO", 15090), ("PDM_PRODUCT_SEGMENT", "PS_NO", 15091),
+                ("PDM_PRODUCT_SEGMENT", "PS_NO", 15092), ("PDM_PPR_PARAMETER", "PAR_NO", 15093), ("PDM_PS_OPERATION", "PS_OP_NO", 15094), ("PDM_PS_OP_PARAMETER", "PAR_NO", 15095),
+                ("PDM_PS_DEPENDENCY", "PSD_NO", 15096), ("PDM_PS_TRANSITION", "TRS_NO", 15097), ("PDM_PS_FILE", "FILE_NO", 15098));
+        }
+
+        [Fact]
+        public void DeletePDM_PRODUCT_SEGMENTDeletesTheSegmentWithItsRowsAndTransitionsButKeepsTheRoute()
+        {
+            MesServer.Execute("INSERT INTO PDM_PRODUCTION_ROUTE (PPR_NO, PRIORITY) VALUES (@p0, 1)", 15110);
+            MesServer.Execute("INSERT INTO PDM_PRODUCT_SEGMENT (PS_NO, PPR_NO, PS_POS) VALUES (@p0, @p2, 1), (@p1, @p2, 2)", 15111, 15112, 15110);
+            MesServer.Execute("INSERT INTO PDM_PS_TRANSITION (TRS_NO, SRC_PS_NO, TGT_PS_NO) VALUES (@p0, @p1, @p2)", 15113, 15112, 15111);
+            MesServer.Execute("INSERT INTO PDM_PS_OPERATION (PS_OP_NO, PS_NO, OP_POS) VALUES (@p0, @p1, 1), (@p2, @p3, 1)", 15114, 15111, 15115, 15112);
+
+            AssertCascadeDeletes("DeletePDM_PRODUCT_SEGMENT", "segmentNumber=15111M", ("PDM_PRODUCT_SEGMENT", "PS_NO", 15111), ("PDM_PS_TRANSITION", "TRS_NO", 15113),
+                ("PDM_PS_OPERATION", "PS_OP_NO", 15114));
+            Assert.Equal(1, Count("PDM_PRODUCT_SEGMENT", "PS_NO", 15112));
+            Assert.Equal(1, Count("PDM_PS_OPERATION", "PS_OP_NO", 15115));
+            Assert.Equal(1, Count("PDM_PRODUCTION_ROUTE", "PPR_NO", 15110));
+        }
+
+        [Fact]
         public void DeletePO_SEGMENTDeletesTheSegmentWithItsPropertiesDependenciesAndDispatches()
         {
             MesServer.Execute("INSERT INTO PO_PRODUCTION_ORDER (PO_NO, PO_ID, QUANTITY, DUE_DATE) VALUES (@p0, @p1, 10, @p2)", 15010, "PO15010", DateTime.Today);
@@ -97,8 +170,11 @@ namespace PrilaRo.Mes.WebServer.Tests
         {
             MesServer.Execute("INSERT INTO QC_STANDARD (STD_NO) VALUES (@p0)", 15030);
             MesServer.Execute("INSERT INTO QC_STANDARD_ITEM (STDI_NO, STD_NO) VALUES (@p0, @p1)", 15031, 15030);
+            MesServer.Execute("INSERT INTO MM_DEFINITION (DEF_NO) VALUES (@p0)", 15032);
+            MesServer.Execute("INSERT INTO MM_DEF_INSP_STANDARD (DSTD_NO, DEF_NO, STD_NO, PRIORITY) VALUES (@p0, @p1, @p2, 1)", 15033, 15032, 15030);
 
-            AssertCascadeDeletes("DeleteQC_STANDARD", "standardNumber=15030M", ("QC_STANDARD", "STD_NO", 15030), ("QC_STANDARD_ITEM", "STDI_NO", 15031));
+            AssertCascadeDeletes("DeleteQC_STANDARD", "standardNumber=15030M", ("QC_STANDARD", "STD_NO", 15030), ("QC_STANDARD_ITEM", "STDI_NO", 15031),
+                ("MM_DEF_INSP_STANDARD", "DSTD_NO", 15033));
         }
 
         [Fact]

@@ -21,6 +21,53 @@ namespace PrilaRo.Mes.DataModel
         }
 
         public virtual DbSet<CODE_RULE> CODE_RULE { get; set; }
+        public virtual DbSet<MM_BOM> MM_BOM { get; set; }
+        public virtual DbSet<MM_BOMI_PROPERTY> MM_BOMI_PROPERTY { get; set; }
+        public virtual DbSet<MM_BOMI_SUBSTITUDE> MM_BOMI_SUBSTITUDE { get; set; }
+        public virtual DbSet<MM_BOM_ITEM> MM_BOM_ITEM { get; set; }
+        public virtual DbSet<MM_BOM_PROPERTY> MM_BOM_PROPERTY { get; set; }
+        public virtual DbSet<MM_DEFINITION> MM_DEFINITION { get; set; }
+        public virtual DbSet<MM_DEF_FILE> MM_DEF_FILE { get; set; }
+        public virtual DbSet<MM_DEF_INSP_STANDARD> MM_DEF_INSP_STANDARD { get; set; }
+        public virtual DbSet<MM_DEF_PROPERTY> MM_DEF_PROPERTY { get; set; }
+        public virtual DbSet<MM_DEF_REPORT> MM_DEF_REPORT { get; set; }
+        public virtual DbSet<MM_DEF_TEST> MM_DEF_TEST { get; set; }
+        public virtual DbSet<MM_DEF_TRANS_RELATION> MM_DEF_TRANS_RELATION { get; set; }
+        public virtual DbSet<MM_DEF_TST_PARAMETER> MM_DEF_TST_PARAMETER { get; set; }
+        public virtual DbSet<MM_RCP_ITEM_PROPERTY> MM_RCP_ITEM_PROPERTY { get; set; }
+        public virtual DbSet<MM_RECIPE> MM_RECIPE { get; set; }
+        public virtual DbSet<MM_RECIPE_ITEM> MM_RECIPE_ITEM { get; set; }
+        public virtual DbSet<MM_RECIPE_PROPERTY> MM_RECIPE_PROPERTY { get; set; }
+        public virtual DbSet<PDM_PPR_DEF> PDM_PPR_DEF { get; set; }
+        public virtual DbSet<PDM_PPR_DEF_REPORT> PDM_PPR_DEF_REPORT { get; set; }
+        public virtual DbSet<PDM_PPR_FILE> PDM_PPR_FILE { get; set; }
+        public virtual DbSet<PDM_PPR_PARAMETER> PDM_PPR_PARAMETER { get; set; }
+        public virtual DbSet<PDM_PRODUCTION_ROUTE> PDM_PRODUCTION_ROUTE { get; set; }
+        public virtual DbSet<PDM_PRODUCT_SEGMENT> PDM_PRODUCT_SEGMENT { get; set; }
+        public virtual DbSet<PDM_PS_DEPENDENCY> PDM_PS_DEPENDENCY { get; set; }
+        public virtual DbSet<PDM_PS_EQP_PARAMETER> PDM_PS_EQP_PARAMETER { get; set; }
+        public virtual DbSet<PDM_PS_EQUIPMENT> PDM_PS_EQUIPMENT { get; set; }
+        public virtual DbSet<PDM_PS_FILE> PDM_PS_FILE { get; set; }
+        public virtual DbSet<PDM_PS_MATERIAL> PDM_PS_MATERIAL { get; set; }
+        public virtual DbSet<PDM_PS_MAT_PARAMETER> PDM_PS_MAT_PARAMETER { get; set; }
+        public virtual DbSet<PDM_PS_OPERATION> PDM_PS_OPERATION { get; set; }
+        public virtual DbSet<PDM_PS_OP_PARAMETER> PDM_PS_OP_PARAMETER { get; set; }
+        public virtual DbSet<PDM_PS_PARAMETER> PDM_PS_PARAMETER { get; set; }
+        public virtual DbSet<PDM_PS_RULE> PDM_PS_RULE { get; set; }
+        public virtual DbSet<PDM_PS_TRANSITION> PDM_PS_TRANSITION { get; set; }
+        public virtual DbSet<PDM_PS_TST> PDM_PS_TST { get; set; }
+        public virtual DbSet<PDM_PS_TST_PARAMETER> PDM_PS_TST_PARAMETER { get; set; }
+        public virtual DbSet<PM_PROCESS_SEGMENT> PM_PROCESS_SEGMENT { get; set; }
+        public virtual DbSet<PM_PS_EQP_PARAMETER> PM_PS_EQP_PARAMETER { get; set; }
+        public virtual DbSet<PM_PS_EQUIPMENT> PM_PS_EQUIPMENT { get; set; }
+        public virtual DbSet<PM_PS_MATERIAL> PM_PS_MATERIAL { get; set; }
+        public virtual DbSet<PM_PS_MAT_PARAMETER> PM_PS_MAT_PARAMETER { get; set; }
+        public virtual DbSet<PM_PS_OPERATION> PM_PS_OPERATION { get; set; }
+        public virtual DbSet<PM_PS_OP_PARAMETER> PM_PS_OP_PARAMETER { get; set; }
+        public virtual DbSet<PM_PS_PARAMETER> PM_PS_PARAMETER { get; set; }
+        public virtual DbSet<PM_PS_RULE> PM_PS_RULE { get; set; }
+        public virtual DbSet<PM_PS_TST> PM_PS_TST { get; set; }
+        public virtual DbSet<PM_PS_TST_PARAMETER> PM_PS_TST_PARAMETER { get; set; }
         public virtual DbSet<PO_DISPATCH_ORDER> PO_DISPATCH_ORDER { get; set; }
         public virtual DbSet<PO_POS_DEPENDENCY> PO_POS_DEPENDENCY { get; set; }
         public virtual DbSet<PO_POS_PROPERTY> PO_POS_PROPERTY { get; set; }
@@ -40,6 +87,85 @@ namespace PrilaRo.Mes.DataModel
         public virtual DbSet<STF_STAFF_BELONG> STF_STAFF_BELONG { get; set; }
 
         #region 级联删除：删除主记录及其从属记录
+
+        public string DeleteMM_BOM(decimal bomNumber)
+        {
+            return CascadeDelete(() =>
+            {
+                DeleteRows(MM_BOMI_PROPERTY.Where(p => MM_BOM_ITEM.Any(i => i.BOMI_NO == p.BOMI_NO && i.BOM_NO == bomNumber)));
+                DeleteRows(MM_BOMI_SUBSTITUDE.Where(p => MM_BOM_ITEM.Any(i => i.BOMI_NO == p.BOMI_NO && i.BOM_NO == bomNumber)));
+                DeleteRows(MM_BOM_ITEM.Where(p => p.BOM_NO == bomNumber));
+                DeleteRows(MM_BOM_PROPERTY.Where(p => p.BOM_NO == bomNumber));
+                DeleteRows(MM_BOM.Where(p => p.BOM_NO == bomNumber));
+            });
+        }
+
+        public string DeleteMM_RECIPE(decimal recipeNumber)
+        {
+            return CascadeDelete(() =>
+            {
+                DeleteRows(MM_RCP_ITEM_PROPERTY.Where(p => MM_RECIPE_ITEM.Any(i => i.RCPI_NO == p.RCPI_NO && i.RCP_NO == recipeNumber)));
+                DeleteRows(MM_RECIPE_ITEM.Where(p => p.RCP_NO == recipeNumber));
+                DeleteRows(MM_RECIPE_PROPERTY.Where(p => p.RCP_NO == recipeNumber));
+                DeleteRows(MM_RECIPE.Where(p => p.RCP_NO == recipeNumber));
+            });
+        }
+
+        public string DeletePM_PROCESS_SEGMENT(decimal segmentNumber)
+        {
+            return CascadeDelete(() =>
+            {
+                DeleteRows(PM_PS_EQP_PARAMETER.Where(p => PM_PS_EQUIPMENT.Any(e => e.PS_EQP_NO == p.PS_EQP_NO && e.PS_NO == segmentNumber)));
+                DeleteRows(PM_PS_MAT_PARAMETER.Where(p => PM_PS_MATERIAL.Any(m => m.PS_MAT_NO == p.PS_MAT_NO && m.PS_NO == segmentNumber)));
+                DeleteRows(PM_PS_OP_PARAMETER.Where(p => PM_PS_OPERATION.Any(o => o.PS_OP_NO == p.PS_OP_NO && o.PS_NO == segmentNumber)));
+                DeleteRows(PM_PS_TST_PARAMETER.Where(p => PM_PS_TST.Any(t => t.PS_TST_NO == p.PS_TST_NO && t.PS_NO == segmentNumber)));
+                DeleteRows(PM_PS_PARAMETER.Where(p => p.PS_NO == segmentNumber));
+                DeleteRows(PM_PS_EQUIPMENT.Where(p => p.PS_NO == segmentNumber));
+                DeleteRows(PM_PS_MATERIAL.Where(p => p.PS_NO == segmentNumber));
+                DeleteRows(PM_PS_OPERATION.Where(p => p.PS_NO == segmentNumber));
+                DeleteRows(PM_PS_RULE.Where(p => p.PS_NO == segmentNumber));
+                DeleteRows(PM_PS_TST.Where(p => p.PS_NO == segmentNumber));
+                DeleteRows(PM_PROCESS_SEGMENT.Where(p => p.PS_NO == segmentNumber));
+            });
+        }
+
+        public string DeletePDM_PRODCUTION_ROUTE(decimal routeNumber)
+        {
+            return CascadeDelete(() =>
+            {
+                DeleteRows(PDM_PPR_PARAMETER.Where(p => p.PPR_NO == routeNumber));
+                DeleteRows(PDM_PPR_DEF.Where(p => p.PPR_NO == routeNumber));
+                DeleteRows(PDM_PPR_DEF_REPORT.Where(p => p.PPR_NO == routeNumber));
+                DeleteRows(PDM_PPR_FILE.Where(p => p.PPR_NO == routeNumber));
+                DeleteRows(PDM_PS_DEPENDENCY.Where(p => p.PPR_NO == routeNumber));
+                DeleteProductSegments(PDM_PRODUCT_SEGMENT.Where(p => p.PPR_NO == routeNumber));
+                DeleteRows(PDM_PRODUCTION_ROUTE.Where(p => p.PPR_NO == routeNumber));
+            });
+        }
+
+        public string DeletePDM_PRODUCT_SEGMENT(decimal segmentNumber)
+        {
+            return CascadeDelete(() => DeleteProductSegments(PDM_PRODUCT_SEGMENT.Where(p => p.PS_NO == segmentNumber)));
+        }
+
+        // 删除工艺路线工序及其参数、设备、物料、操作、规则、检验、文件、依赖和转移
+        private void DeleteProductSegments(IQueryable<PDM_PRODUCT_SEGMENT> segments)
+        {
+            DeleteRows(PDM_PS_EQP_PARAMETER.Where(p => PDM_PS_EQUIPMENT.Any(e => e.PS_EQP_NO == p.PS_EQP_NO && segments.Any(s => s.PS_NO == e.PS_NO))));
+            DeleteRows(PDM_PS_MAT_PARAMETER.Where(p => PDM_PS_MATERIAL.Any(m => m.PS_MAT_NO == p.PS_MAT_NO && segments.Any(s => s.PS_NO == m.PS_NO))));
+            DeleteRows(PDM_PS_OP_PARAMETER.Where(p => PDM_PS_OPERATION.Any(o => o.PS_OP_NO == p.PS_OP_NO && segments.Any(s => s.PS_NO == o.PS_NO))));
+            DeleteRows(PDM_PS_TST_PARAMETER.Where(p => PDM_PS_TST.Any(t => t.PS_TST_NO == p.PS_TST_NO && segments.Any(s => s.PS_NO == t.PS_NO))));
+            DeleteRows(PDM_PS_PARAMETER.Where(p => segments.Any(s => s.PS_NO == p.PS_NO)));
+            DeleteRows(PDM_PS_EQUIPMENT.Where(p => segments.Any(s => s.PS_NO == p.PS_NO)));
+            DeleteRows(PDM_PS_MATERIAL.Where(p => segments.Any(s => s.PS_NO == p.PS_NO)));
+            DeleteRows(PDM_PS_OPERATION.Where(p => segments.Any(s => s.PS_NO == p.PS_NO)));
+            DeleteRows(PDM_PS_RULE.Where(p => segments.Any(s => s.PS_NO == p.PS_NO)));
+            DeleteRows(PDM_PS_TST.Where(p => segments.Any(s => s.PS_NO == p.PS_NO)));
+            DeleteRows(PDM_PS_FILE.Where(p => segments.Any(s => s.PS_NO == p.PS_NO)));
+            DeleteRows(PDM_PS_DEPENDENCY.Where(p => segments.Any(s => s.PS_NO == p.SRC_PS_NO || s.PS_NO == p.TGT_PS_NO)));
+            DeleteRows(PDM_PS_TRANSITION.Where(p => segments.Any(s => s.PS_NO == p.SRC_PS_NO || s.PS_NO == p.TGT_PS_NO)));
+            DeleteRows(segments);
+        }
 
         public string DeletePO_SEGMENT(decimal segmentNumber)
         {
@@ -67,6 +193,7 @@ namespace PrilaRo.Mes.DataModel
             return CascadeDelete(() =>
             {
                 DeleteRows(QC_STANDARD_ITEM.Where(p => p.STD_NO == standardNumber));
+                DeleteRows(MM_DEF_INSP_STANDARD.Where(p => p.STD_NO == standardNumber));
                 DeleteRows(QC_STANDARD.Where(p => p.STD_NO == standardNumber));
             });
         }
