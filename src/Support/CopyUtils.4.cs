@@ -26,7 +26,7 @@ namespace PrilaRo.Mes.WebServer.Support
             try
             {
                 var request = JsonConvert.DeserializeObject<CopyPDM_PRODUCT_SEGMENTRequestModel>(routeJson);
-                string strPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Desktop\\Files");
+                string strPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Desktop/Files");
 
                 // functionMsg is updated before each stage, so an error message names the table
                 // being copied when the failure happened.

@@ -29,7 +29,7 @@ namespace PrilaRo.Mes.WebServer.Support
             try
             {
                 CopyMM_DEFINITIONRequestModel reqJson = JsonConvert.DeserializeObject<CopyMM_DEFINITIONRequestModel>(routeJson);
-                string strFileDrive = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"Desktop\Files");
+                string strFileDrive = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Desktop/Files");
 
                 #region 复制主档
                 // strMessageTmp is updated at the start of each section. This lets the catch block

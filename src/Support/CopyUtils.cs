@@ -34,7 +34,7 @@ namespace PrilaRo.Mes.WebServer.Support
 
                 // Attachments live under the application base directory, not under the request's
                 // working path.
-                string copyPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Desktop\\Files");
+                string copyPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Desktop/Files");
 
                 error = "复制工艺路线(PDM_PRODUCTION_ROUTE)信息过程中,";
                 PDM_PRODUCTION_ROUTE R_ROUTE_NEW = CreateNewRoute(request);
