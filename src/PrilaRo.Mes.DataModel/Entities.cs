@@ -54,6 +54,8 @@ namespace PrilaRo.Mes.DataModel
         public DateTime? EXT_TIME01 { get; set; }
         public DateTime? EXT_TIME02 { get; set; }
         public DateTime? EXT_TIME03 { get; set; }
+        [ForeignKey("DEF_NO")]
+        public virtual MM_DEFINITION MM_DEFINITION { get; set; }
     }
 
     public partial class MM_BOMI_PROPERTY
@@ -70,6 +72,8 @@ namespace PrilaRo.Mes.DataModel
         public string RANGE_TYPE { get; set; }
         public string PRP_TYPE { get; set; }
         public string REMARK { get; set; }
+        [ForeignKey("BOMI_NO")]
+        public virtual MM_BOM_ITEM MM_BOM_ITEM { get; set; }
     }
 
     public partial class MM_BOMI_SUBSTITUDE
@@ -83,6 +87,8 @@ namespace PrilaRo.Mes.DataModel
         public string STATUS { get; set; }
         public short PRIORITY { get; set; }
         public string REMARK { get; set; }
+        [ForeignKey("BOMI_NO")]
+        public virtual MM_BOM_ITEM MM_BOM_ITEM { get; set; }
     }
 
     public partial class MM_BOM_ITEM
@@ -118,6 +124,10 @@ namespace PrilaRo.Mes.DataModel
         public DateTime? EXT_TIME01 { get; set; }
         public DateTime? EXT_TIME02 { get; set; }
         public DateTime? EXT_TIME03 { get; set; }
+        [ForeignKey("BOM_NO")]
+        public virtual MM_BOM MM_BOM { get; set; }
+        [ForeignKey("DEF_NO")]
+        public virtual MM_DEFINITION MM_DEFINITION { get; set; }
     }
 
     public partial class MM_BOM_PROPERTY
@@ -134,6 +144,8 @@ namespace PrilaRo.Mes.DataModel
         public string RANGE_TYPE { get; set; }
         public string PRP_TYPE { get; set; }
         public string REMARK { get; set; }
+        [ForeignKey("BOM_NO")]
+        public virtual MM_BOM MM_BOM { get; set; }
     }
 
     public partial class MM_DEFINITION
@@ -201,6 +213,8 @@ namespace PrilaRo.Mes.DataModel
         public string CREATE_USER { get; set; }
         public string FILE_ID { get; set; }
         public string PATH { get; set; }
+        [ForeignKey("DEF_NO")]
+        public virtual MM_DEFINITION MM_DEFINITION { get; set; }
     }
 
     public partial class MM_DEF_INSP_STANDARD
@@ -232,6 +246,8 @@ namespace PrilaRo.Mes.DataModel
         public DateTime? EXT_TIME01 { get; set; }
         public DateTime? EXT_TIME02 { get; set; }
         public DateTime? EXT_TIME03 { get; set; }
+        [ForeignKey("DEF_NO")]
+        public virtual MM_DEFINITION MM_DEFINITION { get; set; }
     }
 
     public partial class MM_DEF_PROPERTY
@@ -248,6 +264,8 @@ namespace PrilaRo.Mes.DataModel
         public string RANGE_TYPE { get; set; }
         public string PRP_TYPE { get; set; }
         public string REMARK { get; set; }
+        [ForeignKey("DEF_NO")]
+        public virtual MM_DEFINITION MM_DEFINITION { get; set; }
     }
 
     public partial class MM_DEF_REPORT
@@ -261,6 +279,8 @@ namespace PrilaRo.Mes.DataModel
         public short PRIORITY { get; set; }
         public string CONDITION { get; set; }
         public string REMARK { get; set; }
+        [ForeignKey("DEF_NO")]
+        public virtual MM_DEFINITION MM_DEFINITION { get; set; }
     }
 
     public partial class MM_DEF_TEST
@@ -302,6 +322,8 @@ namespace PrilaRo.Mes.DataModel
         public DateTime? EXT_TIME01 { get; set; }
         public DateTime? EXT_TIME02 { get; set; }
         public DateTime? EXT_TIME03 { get; set; }
+        [ForeignKey("DEF_NO")]
+        public virtual MM_DEFINITION MM_DEFINITION { get; set; }
     }
 
     public partial class MM_DEF_TRANS_RELATION
@@ -318,6 +340,10 @@ namespace PrilaRo.Mes.DataModel
         public decimal? COEFFICIENT { get; set; }
         public string DESCRIPTION { get; set; }
         public string REMARK { get; set; }
+        [ForeignKey("PRED_DEF_NO")]
+        public virtual MM_DEFINITION MM_DEFINITION { get; set; }
+        [ForeignKey("SUCC_DEF_NO")]
+        public virtual MM_DEFINITION MM_DEFINITION1 { get; set; }
     }
 
     public partial class MM_DEF_TST_PARAMETER
@@ -370,6 +396,8 @@ namespace PrilaRo.Mes.DataModel
         public DateTime? EXT_TIME01 { get; set; }
         public DateTime? EXT_TIME02 { get; set; }
         public DateTime? EXT_TIME03 { get; set; }
+        [ForeignKey("DTST_NO")]
+        public virtual MM_DEF_TEST MM_DEF_TEST { get; set; }
     }
 
     public partial class MM_RCP_ITEM_PROPERTY
@@ -386,6 +414,8 @@ namespace PrilaRo.Mes.DataModel
         public string RANGE_TYPE { get; set; }
         public string PRP_TYPE { get; set; }
         public string REMARK { get; set; }
+        [ForeignKey("RCPI_NO")]
+        public virtual MM_RECIPE_ITEM MM_RECIPE_ITEM { get; set; }
     }
 
     public partial class MM_RECIPE
@@ -429,6 +459,8 @@ namespace PrilaRo.Mes.DataModel
         public DateTime? EXT_TIME01 { get; set; }
         public DateTime? EXT_TIME02 { get; set; }
         public DateTime? EXT_TIME03 { get; set; }
+        [ForeignKey("DEF_NO")]
+        public virtual MM_DEFINITION MM_DEFINITION { get; set; }
     }
 
     public partial class MM_RECIPE_ITEM
@@ -469,6 +501,8 @@ namespace PrilaRo.Mes.DataModel
         public DateTime? EXT_TIME01 { get; set; }
         public DateTime? EXT_TIME02 { get; set; }
         public DateTime? EXT_TIME03 { get; set; }
+        [ForeignKey("RCP_NO")]
+        public virtual MM_RECIPE MM_RECIPE { get; set; }
     }
 
     public partial class MM_RECIPE_PROPERTY
@@ -485,6 +519,8 @@ namespace PrilaRo.Mes.DataModel
         public string RANGE_TYPE { get; set; }
         public string PRP_TYPE { get; set; }
         public string REMARK { get; set; }
+        [ForeignKey("RCP_NO")]
+        public virtual MM_RECIPE MM_RECIPE { get; set; }
     }
 
     public partial class PDM_PPR_DEF
@@ -496,6 +532,10 @@ namespace PrilaRo.Mes.DataModel
         public short PRIORITY { get; set; }
         public string CONDTION { get; set; }
         public string REMARK { get; set; }
+        [ForeignKey("PPR_NO")]
+        public virtual PDM_PRODUCTION_ROUTE PDM_PRODUCTION_ROUTE { get; set; }
+        [ForeignKey("DEF_NO")]
+        public virtual MM_DEFINITION MM_DEFINITION { get; set; }
     }
 
     public partial class PDM_PPR_DEF_REPORT
@@ -509,6 +549,10 @@ namespace PrilaRo.Mes.DataModel
         public string PAGE_NAME { get; set; }
         public string CONDITION { get; set; }
         public string REMARK { get; set; }
+        [ForeignKey("DEF_NO")]
+        public virtual MM_DEFINITION MM_DEFINITION { get; set; }
+        [ForeignKey("PPR_NO")]
+        public virtual PDM_PRODUCTION_ROUTE PDM_PRODUCTION_ROUTE { get; set; }
     }
 
     public partial class PDM_PPR_FILE
@@ -528,6 +572,8 @@ namespace PrilaRo.Mes.DataModel
         public string CREATE_USER { get; set; }
         public string FILE_ID { get; set; }
         public string PATH { get; set; }
+        [ForeignKey("PPR_NO")]
+        public virtual PDM_PRODUCTION_ROUTE PDM_PRODUCTION_ROUTE { get; set; }
     }
 
     public partial class PDM_PPR_PARAMETER
@@ -545,6 +591,8 @@ namespace PrilaRo.Mes.DataModel
         public string RANGE_TYPE { get; set; }
         public string PRP_TYPE { get; set; }
         public string REMARK { get; set; }
+        [ForeignKey("PPR_NO")]
+        public virtual PDM_PRODUCTION_ROUTE PDM_PRODUCTION_ROUTE { get; set; }
     }
 
     public partial class PDM_PRODUCTION_ROUTE
@@ -638,6 +686,8 @@ namespace PrilaRo.Mes.DataModel
         public DateTime? UPDATE_TIME { get; set; }
         public string CREATE_USER { get; set; }
         public string UPDATE_USER { get; set; }
+        [ForeignKey("PPR_NO")]
+        public virtual PDM_PRODUCTION_ROUTE PDM_PRODUCTION_ROUTE { get; set; }
     }
 
     public partial class PDM_PS_DEPENDENCY
@@ -653,6 +703,12 @@ namespace PrilaRo.Mes.DataModel
         public string MAX_UOM { get; set; }
         public decimal SRC_PS_NO { get; set; }
         public decimal TGT_PS_NO { get; set; }
+        [ForeignKey("PPR_NO")]
+        public virtual PDM_PRODUCTION_ROUTE PDM_PRODUCTION_ROUTE { get; set; }
+        [ForeignKey("SRC_PS_NO")]
+        public virtual PDM_PRODUCT_SEGMENT PDM_PRODUCT_SEGMENT { get; set; }
+        [ForeignKey("TGT_PS_NO")]
+        public virtual PDM_PRODUCT_SEGMENT PDM_PRODUCT_SEGMENT1 { get; set; }
     }
 
     public partial class PDM_PS_EQP_PARAMETER
@@ -677,6 +733,8 @@ namespace PrilaRo.Mes.DataModel
         public string REC_TYPE { get; set; }
         public string REC_RULE { get; set; }
         public string REMARK { get; set; }
+        [ForeignKey("PS_EQP_NO")]
+        public virtual PDM_PS_EQUIPMENT PDM_PS_EQUIPMENT { get; set; }
     }
 
     public partial class PDM_PS_EQUIPMENT
@@ -710,6 +768,8 @@ namespace PrilaRo.Mes.DataModel
         public DateTime? EXT_TIME01 { get; set; }
         public DateTime? EXT_TIME02 { get; set; }
         public DateTime? EXT_TIME03 { get; set; }
+        [ForeignKey("PS_NO")]
+        public virtual PDM_PRODUCT_SEGMENT PDM_PRODUCT_SEGMENT { get; set; }
     }
 
     public partial class PDM_PS_FILE
@@ -729,6 +789,8 @@ namespace PrilaRo.Mes.DataModel
         public string CREATE_USER { get; set; }
         public string FILE_ID { get; set; }
         public string PATH { get; set; }
+        [ForeignKey("PS_NO")]
+        public virtual PDM_PRODUCT_SEGMENT PDM_PRODUCT_SEGMENT { get; set; }
     }
 
     public partial class PDM_PS_MATERIAL
@@ -769,6 +831,10 @@ namespace PrilaRo.Mes.DataModel
         public DateTime? EXT_TIME01 { get; set; }
         public DateTime? EXT_TIME02 { get; set; }
         public DateTime? EXT_TIME03 { get; set; }
+        [ForeignKey("PS_NO")]
+        public virtual PDM_PRODUCT_SEGMENT PDM_PRODUCT_SEGMENT { get; set; }
+        [ForeignKey("MAT_DEF_NO")]
+        public virtual MM_DEFINITION MM_DEFINITION { get; set; }
     }
 
     public partial class PDM_PS_MAT_PARAMETER
@@ -793,6 +859,8 @@ namespace PrilaRo.Mes.DataModel
         public string REC_TYPE { get; set; }
         public string REC_RULE { get; set; }
         public string REMARK { get; set; }
+        [ForeignKey("PS_MAT_NO")]
+        public virtual PDM_PS_MATERIAL PDM_PS_MATERIAL { get; set; }
     }
 
     public partial class PDM_PS_OPERATION
@@ -829,6 +897,8 @@ namespace PrilaRo.Mes.DataModel
         public DateTime? EXT_TIME01 { get; set; }
         public DateTime? EXT_TIME02 { get; set; }
         public DateTime? EXT_TIME03 { get; set; }
+        [ForeignKey("PS_NO")]
+        public virtual PDM_PRODUCT_SEGMENT PDM_PRODUCT_SEGMENT { get; set; }
     }
 
     public partial class PDM_PS_OP_PARAMETER
@@ -853,6 +923,8 @@ namespace PrilaRo.Mes.DataModel
         public string REC_TYPE { get; set; }
         public string REC_RULE { get; set; }
         public string REMARK { get; set; }
+        [ForeignKey("PS_OP_NO")]
+        public virtual PDM_PS_OPERATION PDM_PS_OPERATION { get; set; }
     }
 
     public partial class PDM_PS_PARAMETER
@@ -877,6 +949,8 @@ namespace PrilaRo.Mes.DataModel
         public string REC_TYPE { get; set; }
         public string REC_RULE { get; set; }
         public string REMARK { get; set; }
+        [ForeignKey("PS_NO")]
+        public virtual PDM_PRODUCT_SEGMENT PDM_PRODUCT_SEGMENT { get; set; }
     }
 
     public partial class PDM_PS_RULE
@@ -886,6 +960,8 @@ namespace PrilaRo.Mes.DataModel
         public decimal PS_NO { get; set; }
         public string STATUS { get; set; }
         public string PROGRAM { get; set; }
+        [ForeignKey("PS_NO")]
+        public virtual PDM_PRODUCT_SEGMENT PDM_PRODUCT_SEGMENT { get; set; }
     }
 
     public partial class PDM_PS_TRANSITION
@@ -902,6 +978,8 @@ namespace PrilaRo.Mes.DataModel
         public decimal TGT_PS_NO { get; set; }
         [ForeignKey("SRC_PS_NO")]
         public virtual PDM_PRODUCT_SEGMENT PDM_PRODUCT_SEGMENT { get; set; }
+        [ForeignKey("TGT_PS_NO")]
+        public virtual PDM_PRODUCT_SEGMENT PDM_PRODUCT_SEGMENT1 { get; set; }
     }
 
     public partial class PDM_PS_TST
@@ -944,6 +1022,8 @@ namespace PrilaRo.Mes.DataModel
         public DateTime? EXT_TIME01 { get; set; }
         public DateTime? EXT_TIME02 { get; set; }
         public DateTime? EXT_TIME03 { get; set; }
+        [ForeignKey("PS_NO")]
+        public virtual PDM_PRODUCT_SEGMENT PDM_PRODUCT_SEGMENT { get; set; }
     }
 
     public partial class PDM_PS_TST_PARAMETER
@@ -998,6 +1078,8 @@ namespace PrilaRo.Mes.DataModel
         public DateTime? EXT_TIME01 { get; set; }
         public DateTime? EXT_TIME02 { get; set; }
         public DateTime? EXT_TIME03 { get; set; }
+        [ForeignKey("PS_TST_NO")]
+        public virtual PDM_PS_TST PDM_PS_TST { get; set; }
     }
 
     public partial class PM_PROCESS_SEGMENT
@@ -1061,6 +1143,8 @@ namespace PrilaRo.Mes.DataModel
         public string REC_TYPE { get; set; }
         public string REC_RULE { get; set; }
         public string REMARK { get; set; }
+        [ForeignKey("PS_EQP_NO")]
+        public virtual PM_PS_EQUIPMENT PM_PS_EQUIPMENT { get; set; }
     }
 
     public partial class PM_PS_EQUIPMENT
@@ -1093,6 +1177,8 @@ namespace PrilaRo.Mes.DataModel
         public DateTime? EXT_TIME01 { get; set; }
         public DateTime? EXT_TIME02 { get; set; }
         public DateTime? EXT_TIME03 { get; set; }
+        [ForeignKey("PS_NO")]
+        public virtual PM_PROCESS_SEGMENT PM_PROCESS_SEGMENT { get; set; }
     }
 
     public partial class PM_PS_MATERIAL
@@ -1133,6 +1219,8 @@ namespace PrilaRo.Mes.DataModel
         public DateTime? EXT_TIME01 { get; set; }
         public DateTime? EXT_TIME02 { get; set; }
         public DateTime? EXT_TIME03 { get; set; }
+        [ForeignKey("PS_NO")]
+        public virtual PM_PROCESS_SEGMENT PM_PROCESS_SEGMENT { get; set; }
     }
 
     public partial class PM_PS_MAT_PARAMETER
@@ -1157,6 +1245,8 @@ namespace PrilaRo.Mes.DataModel
         public string REC_TYPE { get; set; }
         public string REC_RULE { get; set; }
         public string REMARK { get; set; }
+        [ForeignKey("PS_MAT_NO")]
+        public virtual PM_PS_MATERIAL PM_PS_MATERIAL { get; set; }
     }
 
     public partial class PM_PS_OPERATION
@@ -1192,6 +1282,8 @@ namespace PrilaRo.Mes.DataModel
         public DateTime? EXT_TIME01 { get; set; }
         public DateTime? EXT_TIME02 { get; set; }
         public DateTime? EXT_TIME03 { get; set; }
+        [ForeignKey("PS_NO")]
+        public virtual PM_PROCESS_SEGMENT PM_PROCESS_SEGMENT { get; set; }
     }
 
     public partial class PM_PS_OP_PARAMETER
@@ -1216,6 +1308,8 @@ namespace PrilaRo.Mes.DataModel
         public string REC_TYPE { get; set; }
         public string REC_RULE { get; set; }
         public string REMARK { get; set; }
+        [ForeignKey("PS_OP_NO")]
+        public virtual PM_PS_OPERATION PM_PS_OPERATION { get; set; }
     }
 
     public partial class PM_PS_PARAMETER
@@ -1240,6 +1334,8 @@ namespace PrilaRo.Mes.DataModel
         public string REC_TYPE { get; set; }
         public string REC_RULE { get; set; }
         public string REMARK { get; set; }
+        [ForeignKey("PS_NO")]
+        public virtual PM_PROCESS_SEGMENT PM_PROCESS_SEGMENT { get; set; }
     }
 
     public partial class PM_PS_RULE
@@ -1249,6 +1345,8 @@ namespace PrilaRo.Mes.DataModel
         public decimal PS_NO { get; set; }
         public string STATUS { get; set; }
         public string PROGRAM { get; set; }
+        [ForeignKey("PS_NO")]
+        public virtual PM_PROCESS_SEGMENT PM_PROCESS_SEGMENT { get; set; }
     }
 
     public partial class PM_PS_TST
@@ -1291,6 +1389,8 @@ namespace PrilaRo.Mes.DataModel
         public DateTime? EXT_TIME01 { get; set; }
         public DateTime? EXT_TIME02 { get; set; }
         public DateTime? EXT_TIME03 { get; set; }
+        [ForeignKey("PS_NO")]
+        public virtual PM_PROCESS_SEGMENT PM_PROCESS_SEGMENT { get; set; }
     }
 
     public partial class PM_PS_TST_PARAMETER
@@ -1345,5 +1445,7 @@ namespace PrilaRo.Mes.DataModel
         public DateTime? EXT_TIME01 { get; set; }
         public DateTime? EXT_TIME02 { get; set; }
         public DateTime? EXT_TIME03 { get; set; }
+        [ForeignKey("PS_TST_NO")]
+        public virtual PM_PS_TST PM_PS_TST { get; set; }
     }
 }
