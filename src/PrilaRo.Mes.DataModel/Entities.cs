@@ -192,6 +192,8 @@ namespace PrilaRo.Mes.DataModel
         public DateTime? EXT_TIME01 { get; set; }
         public DateTime? EXT_TIME02 { get; set; }
         public DateTime? EXT_TIME03 { get; set; }
+        [ForeignKey("DEF_NO")]
+        public virtual MM_DEFINITION MM_DEFINITION { get; set; }
     }
 
     public partial class MM_BOMI_PROPERTY
@@ -208,6 +210,8 @@ namespace PrilaRo.Mes.DataModel
         public string RANGE_TYPE { get; set; }
         public string PRP_TYPE { get; set; }
         public string REMARK { get; set; }
+        [ForeignKey("BOMI_NO")]
+        public virtual MM_BOM_ITEM MM_BOM_ITEM { get; set; }
     }
 
     public partial class MM_BOMI_SUBSTITUDE
@@ -221,6 +225,8 @@ namespace PrilaRo.Mes.DataModel
         public string STATUS { get; set; }
         public short PRIORITY { get; set; }
         public string REMARK { get; set; }
+        [ForeignKey("BOMI_NO")]
+        public virtual MM_BOM_ITEM MM_BOM_ITEM { get; set; }
     }
 
     public partial class MM_BOM_ITEM
@@ -256,6 +262,10 @@ namespace PrilaRo.Mes.DataModel
         public DateTime? EXT_TIME01 { get; set; }
         public DateTime? EXT_TIME02 { get; set; }
         public DateTime? EXT_TIME03 { get; set; }
+        [ForeignKey("BOM_NO")]
+        public virtual MM_BOM MM_BOM { get; set; }
+        [ForeignKey("DEF_NO")]
+        public virtual MM_DEFINITION MM_DEFINITION { get; set; }
     }
 
     public partial class MM_BOM_PROPERTY
@@ -272,6 +282,8 @@ namespace PrilaRo.Mes.DataModel
         public string RANGE_TYPE { get; set; }
         public string PRP_TYPE { get; set; }
         public string REMARK { get; set; }
+        [ForeignKey("BOM_NO")]
+        public virtual MM_BOM MM_BOM { get; set; }
     }
 
     public partial class MM_DEFINITION
@@ -339,6 +351,8 @@ namespace PrilaRo.Mes.DataModel
         public string CREATE_USER { get; set; }
         public string FILE_ID { get; set; }
         public string PATH { get; set; }
+        [ForeignKey("DEF_NO")]
+        public virtual MM_DEFINITION MM_DEFINITION { get; set; }
     }
 
     public partial class MM_DEF_INSP_STANDARD
@@ -370,6 +384,8 @@ namespace PrilaRo.Mes.DataModel
         public DateTime? EXT_TIME01 { get; set; }
         public DateTime? EXT_TIME02 { get; set; }
         public DateTime? EXT_TIME03 { get; set; }
+        [ForeignKey("DEF_NO")]
+        public virtual MM_DEFINITION MM_DEFINITION { get; set; }
     }
 
     public partial class MM_DEF_PROPERTY
@@ -386,6 +402,8 @@ namespace PrilaRo.Mes.DataModel
         public string RANGE_TYPE { get; set; }
         public string PRP_TYPE { get; set; }
         public string REMARK { get; set; }
+        [ForeignKey("DEF_NO")]
+        public virtual MM_DEFINITION MM_DEFINITION { get; set; }
     }
 
     public partial class MM_DEF_REPORT
@@ -399,6 +417,8 @@ namespace PrilaRo.Mes.DataModel
         public short PRIORITY { get; set; }
         public string CONDITION { get; set; }
         public string REMARK { get; set; }
+        [ForeignKey("DEF_NO")]
+        public virtual MM_DEFINITION MM_DEFINITION { get; set; }
     }
 
     public partial class MM_DEF_TEST
@@ -440,6 +460,8 @@ namespace PrilaRo.Mes.DataModel
         public DateTime? EXT_TIME01 { get; set; }
         public DateTime? EXT_TIME02 { get; set; }
         public DateTime? EXT_TIME03 { get; set; }
+        [ForeignKey("DEF_NO")]
+        public virtual MM_DEFINITION MM_DEFINITION { get; set; }
     }
 
     public partial class MM_DEF_TRANS_RELATION
@@ -456,6 +478,10 @@ namespace PrilaRo.Mes.DataModel
         public decimal? COEFFICIENT { get; set; }
         public string DESCRIPTION { get; set; }
         public string REMARK { get; set; }
+        [ForeignKey("PRED_DEF_NO")]
+        public virtual MM_DEFINITION MM_DEFINITION { get; set; }
+        [ForeignKey("SUCC_DEF_NO")]
+        public virtual MM_DEFINITION MM_DEFINITION1 { get; set; }
     }
 
     public partial class MM_DEF_TST_PARAMETER
@@ -508,6 +534,8 @@ namespace PrilaRo.Mes.DataModel
         public DateTime? EXT_TIME01 { get; set; }
         public DateTime? EXT_TIME02 { get; set; }
         public DateTime? EXT_TIME03 { get; set; }
+        [ForeignKey("DTST_NO")]
+        public virtual MM_DEF_TEST MM_DEF_TEST { get; set; }
     }
 
     public partial class MM_RCP_ITEM_PROPERTY
@@ -524,6 +552,8 @@ namespace PrilaRo.Mes.DataModel
         public string RANGE_TYPE { get; set; }
         public string PRP_TYPE { get; set; }
         public string REMARK { get; set; }
+        [ForeignKey("RCPI_NO")]
+        public virtual MM_RECIPE_ITEM MM_RECIPE_ITEM { get; set; }
     }
 
     public partial class MM_RECIPE
@@ -567,6 +597,8 @@ namespace PrilaRo.Mes.DataModel
         public DateTime? EXT_TIME01 { get; set; }
         public DateTime? EXT_TIME02 { get; set; }
         public DateTime? EXT_TIME03 { get; set; }
+        [ForeignKey("DEF_NO")]
+        public virtual MM_DEFINITION MM_DEFINITION { get; set; }
     }
 
     public partial class MM_RECIPE_ITEM
@@ -607,6 +639,8 @@ namespace PrilaRo.Mes.DataModel
         public DateTime? EXT_TIME01 { get; set; }
         public DateTime? EXT_TIME02 { get; set; }
         public DateTime? EXT_TIME03 { get; set; }
+        [ForeignKey("RCP_NO")]
+        public virtual MM_RECIPE MM_RECIPE { get; set; }
     }
 
     public partial class MM_RECIPE_PROPERTY
@@ -623,6 +657,8 @@ namespace PrilaRo.Mes.DataModel
         public string RANGE_TYPE { get; set; }
         public string PRP_TYPE { get; set; }
         public string REMARK { get; set; }
+        [ForeignKey("RCP_NO")]
+        public virtual MM_RECIPE MM_RECIPE { get; set; }
     }
 
     public partial class PDM_PPR_DEF
@@ -634,6 +670,10 @@ namespace PrilaRo.Mes.DataModel
         public short PRIORITY { get; set; }
         public string CONDTION { get; set; }
         public string REMARK { get; set; }
+        [ForeignKey("PPR_NO")]
+        public virtual PDM_PRODUCTION_ROUTE PDM_PRODUCTION_ROUTE { get; set; }
+        [ForeignKey("DEF_NO")]
+        public virtual MM_DEFINITION MM_DEFINITION { get; set; }
     }
 
     public partial class PDM_PPR_DEF_REPORT
@@ -647,6 +687,10 @@ namespace PrilaRo.Mes.DataModel
         public string PAGE_NAME { get; set; }
         public string CONDITION { get; set; }
         public string REMARK { get; set; }
+        [ForeignKey("DEF_NO")]
+        public virtual MM_DEFINITION MM_DEFINITION { get; set; }
+        [ForeignKey("PPR_NO")]
+        public virtual PDM_PRODUCTION_ROUTE PDM_PRODUCTION_ROUTE { get; set; }
     }
 
     public partial class PDM_PPR_FILE
@@ -666,6 +710,8 @@ namespace PrilaRo.Mes.DataModel
         public string CREATE_USER { get; set; }
         public string FILE_ID { get; set; }
         public string PATH { get; set; }
+        [ForeignKey("PPR_NO")]
+        public virtual PDM_PRODUCTION_ROUTE PDM_PRODUCTION_ROUTE { get; set; }
     }
 
     public partial class PDM_PPR_PARAMETER
@@ -683,6 +729,8 @@ namespace PrilaRo.Mes.DataModel
         public string RANGE_TYPE { get; set; }
         public string PRP_TYPE { get; set; }
         public string REMARK { get; set; }
+        [ForeignKey("PPR_NO")]
+        public virtual PDM_PRODUCTION_ROUTE PDM_PRODUCTION_ROUTE { get; set; }
     }
 
     public partial class PDM_PRODUCTION_ROUTE
@@ -776,6 +824,8 @@ namespace PrilaRo.Mes.DataModel
         public DateTime? UPDATE_TIME { get; set; }
         public string CREATE_USER { get; set; }
         public string UPDATE_USER { get; set; }
+        [ForeignKey("PPR_NO")]
+        public virtual PDM_PRODUCTION_ROUTE PDM_PRODUCTION_ROUTE { get; set; }
     }
 
     public partial class PDM_PS_DEPENDENCY
@@ -791,6 +841,12 @@ namespace PrilaRo.Mes.DataModel
         public string MAX_UOM { get; set; }
         public decimal SRC_PS_NO { get; set; }
         public decimal TGT_PS_NO { get; set; }
+        [ForeignKey("PPR_NO")]
+        public virtual PDM_PRODUCTION_ROUTE PDM_PRODUCTION_ROUTE { get; set; }
+        [ForeignKey("SRC_PS_NO")]
+        public virtual PDM_PRODUCT_SEGMENT PDM_PRODUCT_SEGMENT { get; set; }
+        [ForeignKey("TGT_PS_NO")]
+        public virtual PDM_PRODUCT_SEGMENT PDM_PRODUCT_SEGMENT1 { get; set; }
     }
 
     public partial class PDM_PS_EQP_PARAMETER
@@ -815,6 +871,8 @@ namespace PrilaRo.Mes.DataModel
         public string REC_TYPE { get; set; }
         public string REC_RULE { get; set; }
         public string REMARK { get; set; }
+        [ForeignKey("PS_EQP_NO")]
+        public virtual PDM_PS_EQUIPMENT PDM_PS_EQUIPMENT { get; set; }
     }
 
     public partial class PDM_PS_EQUIPMENT
@@ -848,6 +906,8 @@ namespace PrilaRo.Mes.DataModel
         public DateTime? EXT_TIME01 { get; set; }
         public DateTime? EXT_TIME02 { get; set; }
         public DateTime? EXT_TIME03 { get; set; }
+        [ForeignKey("PS_NO")]
+        public virtual PDM_PRODUCT_SEGMENT PDM_PRODUCT_SEGMENT { get; set; }
     }
 
     public partial class PDM_PS_FILE
@@ -867,6 +927,8 @@ namespace PrilaRo.Mes.DataModel
         public string CREATE_USER { get; set; }
         public string FILE_ID { get; set; }
         public string PATH { get; set; }
+        [ForeignKey("PS_NO")]
+        public virtual PDM_PRODUCT_SEGMENT PDM_PRODUCT_SEGMENT { get; set; }
     }
 
     public partial class PDM_PS_MATERIAL
@@ -907,6 +969,10 @@ namespace PrilaRo.Mes.DataModel
         public DateTime? EXT_TIME01 { get; set; }
         public DateTime? EXT_TIME02 { get; set; }
         public DateTime? EXT_TIME03 { get; set; }
+        [ForeignKey("PS_NO")]
+        public virtual PDM_PRODUCT_SEGMENT PDM_PRODUCT_SEGMENT { get; set; }
+        [ForeignKey("MAT_DEF_NO")]
+        public virtual MM_DEFINITION MM_DEFINITION { get; set; }
     }
 
     public partial class PDM_PS_MAT_PARAMETER
@@ -931,6 +997,8 @@ namespace PrilaRo.Mes.DataModel
         public string REC_TYPE { get; set; }
         public string REC_RULE { get; set; }
         public string REMARK { get; set; }
+        [ForeignKey("PS_MAT_NO")]
+        public virtual PDM_PS_MATERIAL PDM_PS_MATERIAL { get; set; }
     }
 
     public partial class PDM_PS_OPERATION
@@ -967,6 +1035,8 @@ namespace PrilaRo.Mes.DataModel
         public DateTime? EXT_TIME01 { get; set; }
         public DateTime? EXT_TIME02 { get; set; }
         public DateTime? EXT_TIME03 { get; set; }
+        [ForeignKey("PS_NO")]
+        public virtual PDM_PRODUCT_SEGMENT PDM_PRODUCT_SEGMENT { get; set; }
     }
 
     public partial class PDM_PS_OP_PARAMETER
@@ -991,6 +1061,8 @@ namespace PrilaRo.Mes.DataModel
         public string REC_TYPE { get; set; }
         public string REC_RULE { get; set; }
         public string REMARK { get; set; }
+        [ForeignKey("PS_OP_NO")]
+        public virtual PDM_PS_OPERATION PDM_PS_OPERATION { get; set; }
     }
 
     public partial class PDM_PS_PARAMETER
@@ -1015,6 +1087,8 @@ namespace PrilaRo.Mes.DataModel
         public string REC_TYPE { get; set; }
         public string REC_RULE { get; set; }
         public string REMARK { get; set; }
+        [ForeignKey("PS_NO")]
+        public virtual PDM_PRODUCT_SEGMENT PDM_PRODUCT_SEGMENT { get; set; }
     }
 
     public partial class PDM_PS_RULE
@@ -1024,6 +1098,8 @@ namespace PrilaRo.Mes.DataModel
         public decimal PS_NO { get; set; }
         public string STATUS { get; set; }
         public string PROGRAM { get; set; }
+        [ForeignKey("PS_NO")]
+        public virtual PDM_PRODUCT_SEGMENT PDM_PRODUCT_SEGMENT { get; set; }
     }
 
     public partial class PDM_PS_TRANSITION
@@ -1040,6 +1116,8 @@ namespace PrilaRo.Mes.DataModel
         public decimal TGT_PS_NO { get; set; }
         [ForeignKey("SRC_PS_NO")]
         public virtual PDM_PRODUCT_SEGMENT PDM_PRODUCT_SEGMENT { get; set; }
+        [ForeignKey("TGT_PS_NO")]
+        public virtual PDM_PRODUCT_SEGMENT PDM_PRODUCT_SEGMENT1 { get; set; }
     }
 
     public partial class PDM_PS_TST
@@ -1082,6 +1160,8 @@ namespace PrilaRo.Mes.DataModel
         public DateTime? EXT_TIME01 { get; set; }
         public DateTime? EXT_TIME02 { get; set; }
         public DateTime? EXT_TIME03 { get; set; }
+        [ForeignKey("PS_NO")]
+        public virtual PDM_PRODUCT_SEGMENT PDM_PRODUCT_SEGMENT { get; set; }
     }
 
     public partial class PDM_PS_TST_PARAMETER
@@ -1136,6 +1216,8 @@ namespace PrilaRo.Mes.DataModel
         public DateTime? EXT_TIME01 { get; set; }
         public DateTime? EXT_TIME02 { get; set; }
         public DateTime? EXT_TIME03 { get; set; }
+        [ForeignKey("PS_TST_NO")]
+        public virtual PDM_PS_TST PDM_PS_TST { get; set; }
     }
 
     public partial class PM_PROCESS_SEGMENT
@@ -1199,6 +1281,8 @@ namespace PrilaRo.Mes.DataModel
         public string REC_TYPE { get; set; }
         public string REC_RULE { get; set; }
         public string REMARK { get; set; }
+        [ForeignKey("PS_EQP_NO")]
+        public virtual PM_PS_EQUIPMENT PM_PS_EQUIPMENT { get; set; }
     }
 
     public partial class PM_PS_EQUIPMENT
@@ -1231,6 +1315,8 @@ namespace PrilaRo.Mes.DataModel
         public DateTime? EXT_TIME01 { get; set; }
         public DateTime? EXT_TIME02 { get; set; }
         public DateTime? EXT_TIME03 { get; set; }
+        [ForeignKey("PS_NO")]
+        public virtual PM_PROCESS_SEGMENT PM_PROCESS_SEGMENT { get; set; }
     }
 
     public partial class PM_PS_MATERIAL
@@ -1271,6 +1357,8 @@ namespace PrilaRo.Mes.DataModel
         public DateTime? EXT_TIME01 { get; set; }
         public DateTime? EXT_TIME02 { get; set; }
         public DateTime? EXT_TIME03 { get; set; }
+        [ForeignKey("PS_NO")]
+        public virtual PM_PROCESS_SEGMENT PM_PROCESS_SEGMENT { get; set; }
     }
 
     public partial class PM_PS_MAT_PARAMETER
@@ -1295,6 +1383,8 @@ namespace PrilaRo.Mes.DataModel
         public string REC_TYPE { get; set; }
         public string REC_RULE { get; set; }
         public string REMARK { get; set; }
+        [ForeignKey("PS_MAT_NO")]
+        public virtual PM_PS_MATERIAL PM_PS_MATERIAL { get; set; }
     }
 
     public partial class PM_PS_OPERATION
@@ -1330,6 +1420,8 @@ namespace PrilaRo.Mes.DataModel
         public DateTime? EXT_TIME01 { get; set; }
         public DateTime? EXT_TIME02 { get; set; }
         public DateTime? EXT_TIME03 { get; set; }
+        [ForeignKey("PS_NO")]
+        public virtual PM_PROCESS_SEGMENT PM_PROCESS_SEGMENT { get; set; }
     }
 
     public partial class PM_PS_OP_PARAMETER
@@ -1354,6 +1446,8 @@ namespace PrilaRo.Mes.DataModel
         public string REC_TYPE { get; set; }
         public string REC_RULE { get; set; }
         public string REMARK { get; set; }
+        [ForeignKey("PS_OP_NO")]
+        public virtual PM_PS_OPERATION PM_PS_OPERATION { get; set; }
     }
 
     public partial class PM_PS_PARAMETER
@@ -1378,6 +1472,8 @@ namespace PrilaRo.Mes.DataModel
         public string REC_TYPE { get; set; }
         public string REC_RULE { get; set; }
         public string REMARK { get; set; }
+        [ForeignKey("PS_NO")]
+        public virtual PM_PROCESS_SEGMENT PM_PROCESS_SEGMENT { get; set; }
     }
 
     public partial class PM_PS_RULE
@@ -1387,6 +1483,8 @@ namespace PrilaRo.Mes.DataModel
         public decimal PS_NO { get; set; }
         public string STATUS { get; set; }
         public string PROGRAM { get; set; }
+        [ForeignKey("PS_NO")]
+        public virtual PM_PROCESS_SEGMENT PM_PROCESS_SEGMENT { get; set; }
     }
 
     public partial class PM_PS_TST
@@ -1429,6 +1527,8 @@ namespace PrilaRo.Mes.DataModel
         public DateTime? EXT_TIME01 { get; set; }
         public DateTime? EXT_TIME02 { get; set; }
         public DateTime? EXT_TIME03 { get; set; }
+        [ForeignKey("PS_NO")]
+        public virtual PM_PROCESS_SEGMENT PM_PROCESS_SEGMENT { get; set; }
     }
 
     public partial class PM_PS_TST_PARAMETER
@@ -1483,5 +1583,7 @@ namespace PrilaRo.Mes.DataModel
         public DateTime? EXT_TIME01 { get; set; }
         public DateTime? EXT_TIME02 { get; set; }
         public DateTime? EXT_TIME03 { get; set; }
+        [ForeignKey("PS_TST_NO")]
+        public virtual PM_PS_TST PM_PS_TST { get; set; }
     }
 }
