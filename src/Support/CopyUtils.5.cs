@@ -2,13 +2,8 @@ using System;
 using System.Text;
 using System.Collections.Generic;
 using System.Linq;
-using PrilaRo.Mes.Framework.Db;
-using PrilaRo.Mes.Framework.Service;
-using PrilaRo.Mes.Common;
 using System.IO;
-using ICSharpCode.SharpZipLib.Zip;
 using PrilaRo.Mes.DataModel;
-using log4net;
 using Newtonsoft.Json;
 
 namespace PrilaRo.Mes.WebServer.Support
@@ -34,7 +29,7 @@ namespace PrilaRo.Mes.WebServer.Support
             try
             {
                 CopyMM_DEFINITIONRequestModel reqJson = JsonConvert.DeserializeObject<CopyMM_DEFINITIONRequestModel>(routeJson);
-                string strFileDrive = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"Desktop\Files");
+                string strFileDrive = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Desktop/Files");
 
                 #region 复制主档
                 // strMessageTmp is updated at the start of each section. This lets the catch block
