@@ -1,8 +1,8 @@
-using System.Data.Services.Common;
-using System.Collections.Generic;
-using System.ComponentModel.DataAnnotations.Schema;
 using System;
 using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+using System.Collections.Generic;
+using System.Data.Services.Common;
 
 namespace PrilaRo.Mes.DataModel
 {
