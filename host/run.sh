@@ -73,6 +73,8 @@ start() {
   db_start
   # 文件库中单元任务文件与结果文件的目录
   mkdir -p "$ROOT/src/Desktop/Files/USER_UNIT_TASK_FILE" "$ROOT/src/Desktop/Files/USER_UNIT_TASK_RST_FILE"
+  # PDM工艺文件导入(CustomEntitiesDataService.ImportPDMRouteFile)读取的目录
+  mkdir -p "$ROOT"/'D:\MESProject\INTF_PDM\TibcoFile'
   # 替身TIBCO总线：收到的消息存于 .run/tibco/
   rm -rf "$RUN/tibco"
   setsid mono "$ROOT/stubs/TibcoBus/bin/TibcoBus.exe" 8090 "$RUN/tibco" \

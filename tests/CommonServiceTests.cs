@@ -82,6 +82,19 @@ namespace PrilaRo.Mes.WebServer.Tests
             Assert.Equal(new[] { 5042 }, without["rows"].Select(p => (int)p["PosNo"]).ToArray());
         }
 
+        [Fact]
+        public void GetLotSegmentMatchesTheLotNameLiterally()
+        {
+            MakeOrder(5051, "BATCH5051", 5052);
+            MakeLot(5053, 5051, "L5053_1", 5052);
+            MakeLot(5054, 5051, "L5053X1", 5052);
+            MakeLot(5055, 5051, "L5055%", 5052);
+            MakeLot(5056, 5051, "L50550", 5052);
+
+            Assert.Equal(new[] { 5053 }, JObject.Parse(LotSegments("L5053_1", "", ""))["rows"].Select(p => (int)p["LotNo"]).ToArray());
+            Assert.Equal(new[] { 5055 }, JObject.Parse(LotSegments("L5055%25", "", ""))["rows"].Select(p => (int)p["LotNo"]).ToArray());
+        }
+
         private static void MakeSegmentResult(int srNo, int lotNo, int posNo, object dispatchNo)
         {
             MesServer.Execute("INSERT INTO PP_SEGMENT_RESULT (SR_NO, LOT_NO, POS_NO, EXT_QTY01) VALUES (@p0, @p1, @p2, @p3)", srNo, lotNo, posNo, dispatchNo);

@@ -145,6 +145,11 @@ namespace PrilaRo.Mes.WebServer.Tests
             var escape = Copy("CopyPDM_PRODUCT_SEGMENT", new { TARGET_PPR_NO = 16051, ORIGIN_PS_NO = 16052, PS_ID = "X/../../../OP16098" });
             Assert.Equal(0, (int)escape["ReturnCode"]);
             Assert.Equal(0, Count("PDM_PRODUCT_SEGMENT WHERE PS_ID LIKE '%OP16098'"));
+
+            // A PS_ID that would put the step's files straight into the PDM_PS_FILE folder.
+            var folder = Copy("CopyPDM_PRODUCT_SEGMENT", new { TARGET_PPR_NO = 16051, ORIGIN_PS_NO = 16052, PS_ID = "/../" });
+            Assert.Equal(0, (int)folder["ReturnCode"]);
+            Assert.Equal(0, Count("PDM_PRODUCT_SEGMENT WHERE PS_ID = @p0", "/../"));
         }
 
         [Fact]

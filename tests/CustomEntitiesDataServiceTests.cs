@@ -91,6 +91,18 @@ namespace PrilaRo.Mes.WebServer.Tests
         }
 
         [Fact]
+        public void ImportPDMRouteFileImportsAFileOfItsFolder()
+        {
+            string folder = System.IO.Path.Combine(MesServer.Root, "D:\\MESProject\\INTF_PDM\\TibcoFile");
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "route14050.xml"), PDMWebServiceTests.Export("14050", "900"));
+
+            XElement result = XElement.Parse((string)Get("ImportPDMRouteFile?fileName='route14050.xml'")["ImportPDMRouteFile"]);
+
+            Assert.True(result.Element("ResultCode").Value == "Y", result.Element("Message").Value);
+            Assert.Equal(2, MesServer.Query("SELECT 1 FROM PDM_PRODUCT_SEGMENT s JOIN PDM_PRODUCTION_ROUTE r ON r.PPR_NO = s.PPR_NO WHERE r.PPR_ID = @p0", "R14050").Count);
+        }
+
+        [Fact]
         public void DeepCleanDataDeletesTheRow()
         {
             MesServer.Execute("INSERT INTO STF_STAFF (STF_NO, STF_ID) VALUES (@p0, @p1), (@p2, @p3)", 14011, "DC14011", 14012, "DC14012");

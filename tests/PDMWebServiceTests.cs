@@ -37,12 +37,19 @@ namespace PrilaRo.Mes.WebServer.Tests
         }
 
         [Fact]
-        public void ProcessBOMFileAgainReplacesTheRouteOperationsAndBomItems()
+        public void ProcessBOMFileAgainReplacesTheRouteOperationsAndBomItemsWithTheRowsUnderThem()
         {
             ProcessBOMFile(WriteFile("route8010.xml", Export("8010", "1200")));
+            MesServer.Execute("INSERT INTO PDM_PS_TST (PS_TST_NO, PS_NO, TEST_POS) SELECT @p0, PS_NO, 1 FROM PDM_PRODUCT_SEGMENT WHERE PS_ID = @p1", 8011, "OP8010A");
+            MesServer.Execute("INSERT INTO PDM_PS_TST_PARAMETER (PAR_NO, PS_TST_NO, PAR_POS) VALUES (@p0, @p0, 1)", 8011);
+            string bomLine = "SELECT i.BOMI_NO FROM MM_BOM_ITEM i JOIN MM_BOM b ON b.BOM_NO = i.BOM_NO WHERE b.BOM_ID = @p1";
+            MesServer.Execute("INSERT INTO MM_BOMI_SUBSTITUDE (BOMS_NO, BOMI_NO, PRIORITY) SELECT @p0, BOMI_NO, 1 FROM (" + bomLine + ") l", 8012, "B8010");
+            MesServer.Execute("INSERT INTO MM_BOMI_PROPERTY (PRP_NO, BOMI_NO, PAR_POS) SELECT @p0, BOMI_NO, 1 FROM (" + bomLine + ") l", 8013, "B8010");
             XElement result = ProcessBOMFile(WriteFile("route8010.xml", Export("8010", "1500")));
 
             Assert.Equal("Y", (string)result.Element("Status"));
+            Assert.Empty(MesServer.Query("SELECT 1 FROM PDM_PS_TST WHERE PS_TST_NO = @p0 UNION SELECT 1 FROM MM_BOMI_SUBSTITUDE WHERE BOMS_NO = @p1 " +
+                "UNION SELECT 1 FROM MM_BOMI_PROPERTY WHERE PRP_NO = @p2", 8011, 8012, 8013));
             Assert.Single(MesServer.Query("SELECT 1 FROM PDM_PRODUCTION_ROUTE WHERE PPR_ID = 'R8010'"));
             Assert.Equal(2, MesServer.Query("SELECT 1 FROM PDM_PRODUCT_SEGMENT s JOIN PDM_PRODUCTION_ROUTE r ON r.PPR_NO = s.PPR_NO WHERE r.PPR_ID = 'R8010'").Count);
             Assert.Equal("1500", (string)MesServer.Query("SELECT p.STD_VALUE FROM PDM_PS_PARAMETER p JOIN PDM_PRODUCT_SEGMENT s ON s.PS_NO = p.PS_NO WHERE s.PS_ID = 'OP8010A'").Single()[0]);
@@ -133,7 +140,7 @@ namespace PrilaRo.Mes.WebServer.Tests
         /// A PDM export: assembly B{n} of part C{n}, and route R{n} for B{n} with operation A
         /// (index 10, one parameter) listed after operation B (index 20, one material).
         /// </summary>
-        private static string Export(string n, string speed)
+        internal static string Export(string n, string speed)
         {
             return "<root><partlist>" +
                 "<part><name>壳体</name><number>B" + n + "</number><version>A</version><productcategory>B</productcategory><productionfactory>二</productionfactory></part>" +

@@ -178,16 +178,21 @@ namespace PrilaRo.Mes.WebServer.Tests
         }
 
         [Fact]
-        public void DeleteQC_INSP_ORDERDeletesTheOrderWithItsTestsTheirPropertiesAndFiles()
+        public void DeleteQC_INSP_ORDERDeletesTheOrderWithItsTestsTheirPropertiesFilesAndSamples()
         {
             MesServer.Execute("INSERT INTO QC_INSP_ORDER (INSP_ORDER_NO) VALUES (@p0), (@p1)", 15040, 15049);
             MesServer.Execute("INSERT INTO QC_INSP_ORDER_TEST (TEST_NO, INSP_ORDER_NO) VALUES (@p0, @p1), (@p2, @p3)", 15041, 15040, 15048, 15049);
             MesServer.Execute("INSERT INTO QC_INSP_ORDER_TEST_PROPERTY (PRP_NO, TEST_NO) VALUES (@p0, @p1), (@p2, @p3)", 15042, 15041, 15047, 15048);
             MesServer.Execute("INSERT INTO QC_INSP_ORDER_FILE (FILE_NO, INSP_ORDER_NO) VALUES (@p0, @p1)", 15043, 15040);
+            MesServer.Execute("INSERT INTO MM_SAMPLE (SMP_NO, INSP_ORDER_NO) VALUES (@p0, @p1), (@p2, @p3)", 15044, 15040, 15054, 15049);
+            MesServer.Execute("INSERT INTO MM_SMP_TST_RESULT (TR_NO, SMP_NO) VALUES (@p0, @p1)", 15045, 15044);
+            MesServer.Execute("INSERT INTO MM_SMP_TR_PROPERTY (PRP_NO, TR_NO) VALUES (@p0, @p1)", 15046, 15045);
 
             AssertCascadeDeletes("DeleteQC_INSP_ORDER", "orderNumber=15040M", ("QC_INSP_ORDER", "INSP_ORDER_NO", 15040), ("QC_INSP_ORDER_TEST", "TEST_NO", 15041),
-                ("QC_INSP_ORDER_TEST_PROPERTY", "PRP_NO", 15042), ("QC_INSP_ORDER_FILE", "FILE_NO", 15043));
+                ("QC_INSP_ORDER_TEST_PROPERTY", "PRP_NO", 15042), ("QC_INSP_ORDER_FILE", "FILE_NO", 15043), ("MM_SAMPLE", "SMP_NO", 15044),
+                ("MM_SMP_TST_RESULT", "TR_NO", 15045), ("MM_SMP_TR_PROPERTY", "PRP_NO", 15046));
             Assert.Equal(1, Count("QC_INSP_ORDER_TEST_PROPERTY", "PRP_NO", 15047));
+            Assert.Equal(1, Count("MM_SAMPLE", "SMP_NO", 15054));
         }
 
         [Fact]
@@ -267,6 +272,29 @@ namespace PrilaRo.Mes.WebServer.Tests
             Assert.Equal(HttpStatusCode.NoContent, Call(HttpMethod.Delete, "QC_INSP_ORDER_FILE(15200M)").Status);
             Assert.Equal(0, Count("QC_INSP_ORDER_FILE", "FILE_NO", 15200));
             Assert.False(System.IO.File.Exists(file));
+        }
+
+        [Fact]
+        public void FilesOfRoutesStepsAndMaterialsAreUploadedReplacedAndDeleted()
+        {
+            MesServer.Execute("INSERT INTO PDM_PRODUCTION_ROUTE (PPR_NO) VALUES (@p0)", 15300);
+            MesServer.Execute("INSERT INTO PDM_PRODUCT_SEGMENT (PS_NO, PPR_NO, PS_POS) VALUES (@p0, @p1, @p2)", 15301, 15300, 1);
+            MesServer.Execute("INSERT INTO MM_DEFINITION (DEF_NO) VALUES (@p0)", 15302);
+            foreach (var set in new[] { ("PDM_PPR_FILE", 15310, 15300), ("PDM_PS_FILE", 15311, 15301), ("MM_DEF_FILE", 15312, 15302) })
+            {
+                string slug = string.Concat(Encoding.UTF8.GetBytes(set.Item2 + ":f" + set.Item2 + "/a.txt:" + set.Item3).Select(b => b.ToString("X2")));
+                var created = Call(HttpMethod.Post, set.Item1, "first", slug);
+                Assert.True(created.Status == HttpStatusCode.Created, created.Body);
+                string entity = set.Item1 + "(" + set.Item2 + "M)";
+                Assert.Equal(HttpStatusCode.NoContent, Call(HttpMethod.Put, entity + "/$value", "second").Status);
+                Assert.Equal("second", Call(HttpMethod.Get, entity + "/$value").Body);
+                string file = System.IO.Path.Combine(MesServer.Root, "src", "Desktop", "Files", set.Item1, "f" + set.Item2, "a.txt");
+                Assert.Equal("second", System.IO.File.ReadAllText(file));
+
+                Assert.Equal(HttpStatusCode.NoContent, Call(HttpMethod.Delete, entity).Status);
+                Assert.Equal(0, Count(set.Item1, "FILE_NO", set.Item2));
+                Assert.False(System.IO.File.Exists(file));
+            }
         }
     }
 }

@@ -128,6 +128,22 @@ namespace PrilaRo.Mes.WebServer.Tests
         }
 
         [Fact]
+        public void PullMonthProductionDataAnswersZeroWithoutReleasedOrRunningOrders()
+        {
+            var open = MesServer.Query("SELECT PO_NO, STATUS FROM PO_PRODUCTION_ORDER WHERE STATUS IN (@p0, @p1)", "A", "R");
+            MesServer.Execute("UPDATE PO_PRODUCTION_ORDER SET STATUS = @p0 WHERE STATUS IN (@p1, @p2)", "F", "A", "R");
+            try
+            {
+                Assert.Equal(0, (int)Board("PullMonthProductionData")["data"]);
+            }
+            finally
+            {
+                foreach (var order in open)
+                    MesServer.Execute("UPDATE PO_PRODUCTION_ORDER SET STATUS = @p0 WHERE PO_NO = @p1", order[1], order[0]);
+            }
+        }
+
+        [Fact]
         public void PullModelDataSharesTheOrdersOfTheThreeBiggestModelsByStatus()
         {
             MesServer.Execute("INSERT INTO MM_DEFINITION (DEF_NO, MODEL_ID) VALUES (12201, 'M12-A'), (12202, 'M12-B'), (12203, 'M12-C'), (12204, 'M12-D')");

@@ -139,6 +139,27 @@ namespace PrilaRo.Mes.DataModel
         }
     }
 
+    public partial class MM_SAMPLE
+    {
+        [Key]
+        public decimal SMP_NO { get; set; }
+        public decimal? INSP_ORDER_NO { get; set; }
+    }
+
+    public partial class MM_SMP_TST_RESULT
+    {
+        [Key]
+        public decimal TR_NO { get; set; }
+        public decimal? SMP_NO { get; set; }
+    }
+
+    public partial class MM_SMP_TR_PROPERTY
+    {
+        [Key]
+        public decimal PRP_NO { get; set; }
+        public decimal? TR_NO { get; set; }
+    }
+
     public partial class STF_STAFF
     {
         [Key]
@@ -334,7 +355,8 @@ namespace PrilaRo.Mes.DataModel
         public DateTime? EXT_TIME03 { get; set; }
     }
 
-    public partial class MM_DEF_FILE
+    [HasStream]
+    public partial class MM_DEF_FILE : IEntityHasStream
     {
         [Key]
         public decimal FILE_NO { get; set; }
@@ -353,6 +375,12 @@ namespace PrilaRo.Mes.DataModel
         public string PATH { get; set; }
         [ForeignKey("DEF_NO")]
         public virtual MM_DEFINITION MM_DEFINITION { get; set; }
+
+        [NotMapped]
+        public IEnumerable<string> RequiredFields
+        {
+            get { return new[] { "FILE_NO", "FILE_ID", "DEF_NO" }; }
+        }
     }
 
     public partial class MM_DEF_INSP_STANDARD
@@ -693,7 +721,8 @@ namespace PrilaRo.Mes.DataModel
         public virtual PDM_PRODUCTION_ROUTE PDM_PRODUCTION_ROUTE { get; set; }
     }
 
-    public partial class PDM_PPR_FILE
+    [HasStream]
+    public partial class PDM_PPR_FILE : IEntityHasStream
     {
         [Key]
         public decimal FILE_NO { get; set; }
@@ -712,6 +741,12 @@ namespace PrilaRo.Mes.DataModel
         public string PATH { get; set; }
         [ForeignKey("PPR_NO")]
         public virtual PDM_PRODUCTION_ROUTE PDM_PRODUCTION_ROUTE { get; set; }
+
+        [NotMapped]
+        public IEnumerable<string> RequiredFields
+        {
+            get { return new[] { "FILE_NO", "FILE_ID", "PPR_NO" }; }
+        }
     }
 
     public partial class PDM_PPR_PARAMETER
@@ -910,7 +945,8 @@ namespace PrilaRo.Mes.DataModel
         public virtual PDM_PRODUCT_SEGMENT PDM_PRODUCT_SEGMENT { get; set; }
     }
 
-    public partial class PDM_PS_FILE
+    [HasStream]
+    public partial class PDM_PS_FILE : IEntityHasStream
     {
         [Key]
         public decimal FILE_NO { get; set; }
@@ -929,6 +965,12 @@ namespace PrilaRo.Mes.DataModel
         public string PATH { get; set; }
         [ForeignKey("PS_NO")]
         public virtual PDM_PRODUCT_SEGMENT PDM_PRODUCT_SEGMENT { get; set; }
+
+        [NotMapped]
+        public IEnumerable<string> RequiredFields
+        {
+            get { return new[] { "FILE_NO", "FILE_ID", "PS_NO" }; }
+        }
     }
 
     public partial class PDM_PS_MATERIAL

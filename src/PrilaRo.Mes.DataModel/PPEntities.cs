@@ -20,6 +20,12 @@ namespace PrilaRo.Mes.DataModel
         {
         }
 
+        // 在另一上下文的连接(及其事务)上操作
+        public PPEntities(System.Data.Common.DbConnection existingConnection)
+            : base(existingConnection)
+        {
+        }
+
         public virtual DbSet<CODE_RULE> CODE_RULE { get; set; }
         public virtual DbSet<MM_BOM> MM_BOM { get; set; }
         public virtual DbSet<MM_BOMI_PROPERTY> MM_BOMI_PROPERTY { get; set; }
@@ -38,6 +44,9 @@ namespace PrilaRo.Mes.DataModel
         public virtual DbSet<MM_RECIPE> MM_RECIPE { get; set; }
         public virtual DbSet<MM_RECIPE_ITEM> MM_RECIPE_ITEM { get; set; }
         public virtual DbSet<MM_RECIPE_PROPERTY> MM_RECIPE_PROPERTY { get; set; }
+        public virtual DbSet<MM_SAMPLE> MM_SAMPLE { get; set; }
+        public virtual DbSet<MM_SMP_TR_PROPERTY> MM_SMP_TR_PROPERTY { get; set; }
+        public virtual DbSet<MM_SMP_TST_RESULT> MM_SMP_TST_RESULT { get; set; }
         public virtual DbSet<PDM_PPR_DEF> PDM_PPR_DEF { get; set; }
         public virtual DbSet<PDM_PPR_DEF_REPORT> PDM_PPR_DEF_REPORT { get; set; }
         public virtual DbSet<PDM_PPR_FILE> PDM_PPR_FILE { get; set; }
@@ -92,12 +101,18 @@ namespace PrilaRo.Mes.DataModel
         {
             return CascadeDelete(() =>
             {
-                DeleteRows(MM_BOMI_PROPERTY.Where(p => MM_BOM_ITEM.Any(i => i.BOMI_NO == p.BOMI_NO && i.BOM_NO == bomNumber)));
-                DeleteRows(MM_BOMI_SUBSTITUDE.Where(p => MM_BOM_ITEM.Any(i => i.BOMI_NO == p.BOMI_NO && i.BOM_NO == bomNumber)));
-                DeleteRows(MM_BOM_ITEM.Where(p => p.BOM_NO == bomNumber));
+                DeleteBomItems(MM_BOM_ITEM.Where(p => p.BOM_NO == bomNumber));
                 DeleteRows(MM_BOM_PROPERTY.Where(p => p.BOM_NO == bomNumber));
                 DeleteRows(MM_BOM.Where(p => p.BOM_NO == bomNumber));
             });
+        }
+
+        // 删除BOM行及其属性和替代料
+        public void DeleteBomItems(IQueryable<MM_BOM_ITEM> items)
+        {
+            DeleteRows(MM_BOMI_PROPERTY.Where(p => items.Any(i => i.BOMI_NO == p.BOMI_NO)));
+            DeleteRows(MM_BOMI_SUBSTITUDE.Where(p => items.Any(i => i.BOMI_NO == p.BOMI_NO)));
+            DeleteRows(items);
         }
 
         public string DeleteMM_RECIPE(decimal recipeNumber)
@@ -149,7 +164,7 @@ namespace PrilaRo.Mes.DataModel
         }
 
         // 删除工艺路线工序及其参数、设备、物料、操作、规则、检验、文件、依赖和转移
-        private void DeleteProductSegments(IQueryable<PDM_PRODUCT_SEGMENT> segments)
+        public void DeleteProductSegments(IQueryable<PDM_PRODUCT_SEGMENT> segments)
         {
             DeleteRows(PDM_PS_EQP_PARAMETER.Where(p => PDM_PS_EQUIPMENT.Any(e => e.PS_EQP_NO == p.PS_EQP_NO && segments.Any(s => s.PS_NO == e.PS_NO))));
             DeleteRows(PDM_PS_MAT_PARAMETER.Where(p => PDM_PS_MATERIAL.Any(m => m.PS_MAT_NO == p.PS_MAT_NO && segments.Any(s => s.PS_NO == m.PS_NO))));
@@ -205,6 +220,9 @@ namespace PrilaRo.Mes.DataModel
                 DeleteRows(QC_INSP_ORDER_TEST_PROPERTY.Where(p => QC_INSP_ORDER_TEST.Any(t => t.TEST_NO == p.TEST_NO && t.INSP_ORDER_NO == orderNumber)));
                 DeleteRows(QC_INSP_ORDER_TEST.Where(p => p.INSP_ORDER_NO == orderNumber));
                 DeleteRows(QC_INSP_ORDER_FILE.Where(p => p.INSP_ORDER_NO == orderNumber));
+                DeleteRows(MM_SMP_TR_PROPERTY.Where(p => MM_SMP_TST_RESULT.Any(t => t.TR_NO == p.TR_NO && MM_SAMPLE.Any(m => m.SMP_NO == t.SMP_NO && m.INSP_ORDER_NO == orderNumber))));
+                DeleteRows(MM_SMP_TST_RESULT.Where(p => MM_SAMPLE.Any(m => m.SMP_NO == p.SMP_NO && m.INSP_ORDER_NO == orderNumber)));
+                DeleteRows(MM_SAMPLE.Where(p => p.INSP_ORDER_NO == orderNumber));
                 DeleteRows(QC_INSP_ORDER.Where(p => p.INSP_ORDER_NO == orderNumber));
             });
         }

@@ -6,7 +6,7 @@ namespace PrilaRo.Mes
 {
     /// <summary>
     /// MySQL的EF6提供程序(MySql.Data.Entity 6.9.5)把 Contains/StartsWith/EndsWith 的参数名写进了
-    /// LIKE 的字符串常量里（LIKE '%p__linq__0%'），此处改回按参数值匹配
+    /// LIKE 的字符串常量里（LIKE '%p__linq__0%'），此处改回按参数值匹配（值中的 %、_ 按原字符匹配）
     /// </summary>
     public class LikeParameterInterceptor : IDbCommandInterceptor
     {
@@ -15,7 +15,7 @@ namespace PrilaRo.Mes
         private static void Mend(DbCommand command)
         {
             if (command.CommandText.Contains("p__linq__"))
-                command.CommandText = s_likeParameter.Replace(command.CommandText, "LIKE CONCAT('$1', @$2, '$3')");
+                command.CommandText = s_likeParameter.Replace(command.CommandText, "LIKE CONCAT('$1', REPLACE(REPLACE(REPLACE(@$2, '!', '!!'), '%', '!%'), '_', '!_'), '$3') ESCAPE '!'");
         }
 
         public void ReaderExecuting(DbCommand command, DbCommandInterceptionContext<DbDataReader> interceptionContext) { Mend(command); }

@@ -23,6 +23,11 @@ namespace PrilaRo.Mes
             System.Transactions.Transaction.Current = null;
         }
 
+        protected MesDbContext(System.Data.Common.DbConnection existingConnection)
+            : base(existingConnection, false)
+        {
+        }
+
         protected override void OnModelCreating(DbModelBuilder modelBuilder)
         {
             modelBuilder.Conventions.Remove<PluralizingTableNameConvention>();

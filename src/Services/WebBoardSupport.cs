@@ -181,7 +181,7 @@ namespace PrilaRo.Mes.WebServer.Services
             using (CustomEntities db = new CustomEntities())
             {
                 // Only orders with status "A" or "R" are summed. Status "F" is not included.
-                var data = db.PO_PRODUCTION_ORDER.Where(P => P.STATUS == "A" || P.STATUS == "R").Sum(P => P.QUANTITY);
+                var data = db.PO_PRODUCTION_ORDER.Where(P => P.STATUS == "A" || P.STATUS == "R").Sum(P => (decimal?)P.QUANTITY) ?? 0;
                 returnData.data = (int)data;
                 return returnData;
             }

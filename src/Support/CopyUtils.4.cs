@@ -165,7 +165,7 @@ namespace PrilaRo.Mes.WebServer.Support
                     // The target folder must resolve to somewhere strictly below the PDM_PS_FILE
                     // folder before any directory is created. PS_ID comes from the request, so a
                     // value holding path segments could otherwise move the folder elsewhere.
-                    if (!IsInsideFolder(strPsFile, strFile))
+                    if (!IsInsideFolder(strFile, strPsFile))
                     {
                         // Path errors return code 0 and an error message, and no save happens.
                         response.ReturnCode = 0;
@@ -258,6 +258,21 @@ namespace PrilaRo.Mes.WebServer.Support
         }
 
         #region 私有工具函数
+        /// <summary>
+        /// Returns true only when path, once made absolute, lies beneath baseFolder. Neither folder
+        /// needs to exist yet.
+        /// </summary>
+        private static bool IsInsideFolder(string baseFolder, string path)
+        {
+            string fullBase = Path.GetFullPath(baseFolder).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
+            string fullPath = Path.GetFullPath(path).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
+            // Both sides end with one separator, so a sibling such as "Files2" does not match the
+            // prefix "Files\". The length test rejects the base folder itself. For example,
+            // "…\PDM_PS_FILE\PSFILE_12_A\" passes and "…\PDM_PS_FILE\" fails. The comparison
+            // ignores case, as Windows paths do.
+            return fullPath.Length > fullBase.Length && fullPath.StartsWith(fullBase, StringComparison.OrdinalIgnoreCase);
+        }
+
         /// <summary>
         /// Builds the new step from the request fields rather than from the original row. The route
         /// comes from TARGET_PPR_NO, and the creator and updater are the requesting user. PS_NO is

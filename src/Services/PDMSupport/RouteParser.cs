@@ -21,6 +21,7 @@ namespace PrilaRo.Mes.WebServer.Services.PDMSupport
         private string m_xmlFilePath;
         private string m_failedFileFolder;
         private CustomEntities m_dbEntities;
+        private PrilaRo.Mes.DataModel.PPEntities m_ppEntities;
         private PdmRootStructure m_root;
         //本文件中的物料：料号|版本 -> 物料定义
         private Dictionary<string, MM_DEFINITION> m_materials = new Dictionary<string, MM_DEFINITION>();
@@ -46,15 +47,22 @@ namespace PrilaRo.Mes.WebServer.Services.PDMSupport
                 m_dbEntities = new CustomEntities();
                 PDMDom.UpdateDicProductDepartments();
 
-                ImportMaterials();
-                ImportBoms();
-                if (m_root.processroutelist != null)
+                //原数据的下属记录由PP级联删除(同一连接和事务)去掉
+                using (var transaction = m_dbEntities.Database.BeginTransaction())
+                using (m_ppEntities = new PrilaRo.Mes.DataModel.PPEntities(m_dbEntities.Database.Connection))
                 {
-                    foreach (ProcessRoute route in m_root.processroutelist)
-                        ImportRoute(route);
-                }
+                    m_ppEntities.Database.UseTransaction(transaction.UnderlyingTransaction);
+                    ImportMaterials();
+                    ImportBoms();
+                    if (m_root.processroutelist != null)
+                    {
+                        foreach (ProcessRoute route in m_root.processroutelist)
+                            ImportRoute(route);
+                    }
 
-                m_dbEntities.SaveChanges();
+                    m_dbEntities.SaveChanges();
+                    transaction.Commit();
+                }
                 return true;
             }
             catch (Exception ex)
@@ -136,7 +144,7 @@ namespace PrilaRo.Mes.WebServer.Services.PDMSupport
                 else
                 {
                     //BOM重新下发：原BOM行全部替换
-                    m_dbEntities.MM_BOM_ITEM.RemoveRange(m_dbEntities.MM_BOM_ITEM.Where(p => p.BOM_NO == bom.BOM_NO).ToList());
+                    m_ppEntities.DeleteBomItems(m_ppEntities.MM_BOM_ITEM.Where(p => p.BOM_NO == bom.BOM_NO));
                 }
                 bom.BOM_NAME = parent.DEF_NAME;
                 bom.DEF_NO = parent.DEF_NO;
@@ -246,15 +254,7 @@ namespace PrilaRo.Mes.WebServer.Services.PDMSupport
         /// </summary>
         private void RemoveRouteContent(decimal pprNo)
         {
-            List<decimal> psNos = m_dbEntities.PDM_PRODUCT_SEGMENT.Where(p => p.PPR_NO == pprNo).Select(p => p.PS_NO).ToList();
-            List<decimal> opNos = m_dbEntities.PDM_PS_OPERATION.Where(p => psNos.Contains(p.PS_NO)).Select(p => p.PS_OP_NO).ToList();
-            m_dbEntities.PDM_PS_OP_PARAMETER.RemoveRange(m_dbEntities.PDM_PS_OP_PARAMETER.Where(p => opNos.Contains(p.PS_OP_NO)).ToList());
-            m_dbEntities.PDM_PS_OPERATION.RemoveRange(m_dbEntities.PDM_PS_OPERATION.Where(p => psNos.Contains(p.PS_NO)).ToList());
-            m_dbEntities.PDM_PS_PARAMETER.RemoveRange(m_dbEntities.PDM_PS_PARAMETER.Where(p => psNos.Contains(p.PS_NO)).ToList());
-            m_dbEntities.PDM_PS_MATERIAL.RemoveRange(m_dbEntities.PDM_PS_MATERIAL.Where(p => psNos.Contains(p.PS_NO)).ToList());
-            m_dbEntities.PDM_PS_EQUIPMENT.RemoveRange(m_dbEntities.PDM_PS_EQUIPMENT.Where(p => psNos.Contains(p.PS_NO)).ToList());
-            m_dbEntities.PDM_PS_FILE.RemoveRange(m_dbEntities.PDM_PS_FILE.Where(p => psNos.Contains(p.PS_NO)).ToList());
-            m_dbEntities.PDM_PRODUCT_SEGMENT.RemoveRange(m_dbEntities.PDM_PRODUCT_SEGMENT.Where(p => p.PPR_NO == pprNo).ToList());
+            m_ppEntities.DeleteProductSegments(m_ppEntities.PDM_PRODUCT_SEGMENT.Where(p => p.PPR_NO == pprNo));
             m_dbEntities.PDM_PPR_DEF.RemoveRange(m_dbEntities.PDM_PPR_DEF.Where(p => p.PPR_NO == pprNo).ToList());
             m_dbEntities.PDM_PPR_FILE.RemoveRange(m_dbEntities.PDM_PPR_FILE.Where(p => p.PPR_NO == pprNo).ToList());
         }
