@@ -1,3 +1,4 @@
+using PrilaRo.Mes.Business.Service;
 using PrilaRo.Mes.WebServer.Services.Common;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,8 @@
+using PrilaRo.Mes.Business.Service;
 using PrilaRo.Mes.DataModel;
 using PrilaRo.Mes.WebServer.Services;
 using PrilaRo.Mes.WebServer.Services.DataPlatform;
+using PrilaRo.Mes.WebServer.StreamTransferService;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,7 @@
 using System;
 using System.Web;
 using System.Web.Services;
+using PrilaRo.Mes.Web.Basic;
 using System.Security.Policy;
 using PrilaRo.Mes.WebServer.Services.PDMSupport;
 using PrilaRo.Mes.WebServer.Services.Support;

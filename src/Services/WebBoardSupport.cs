@@ -2,6 +2,8 @@ using PrilaRo.Mes.Business.Service;
 using PrilaRo.Mes.Business.Service.AutoLineSupport;
 using PrilaRo.Mes.CustomDataModel;
 using PrilaRo.Mes.DataModel;
+using PrilaRo.Mes.Web.Basic;
+using PrilaRo.Mes.Web.Core;
 using PrilaRo.Mes.WebServer.Services.WebBoardResponse;
 using log4net;
 using Newtonsoft.Json;

@@ -1,3 +1,12 @@
+using PrilaRo.Mes.Business;
+using PrilaRo.Mes.DataModel;
+using Newtonsoft.Json;
+using System;
+using System.Security;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+
 namespace PrilaRo.Mes.WebServer.Support
 {
     /// <summary>

@@ -4,6 +4,11 @@ using System;
 using System.Linq;
 using System.Text;
 using PrilaRo.Mes.DataModel;
+using System.Web.Security;
+using PrilaRo.Mes.Web.Basic;
+using log4net;
+using Z.EntityFramework.Extensions;
+using System.Data.Entity;
 using System.IO;
 
 #endregion

@@ -1,6 +1,11 @@
 using PrilaRo.Mes.DataModel;
+using PrilaRo.Mes.Web.Basic;
+using PrilaRo.Mes.Web.Core;
 using System;
 using System.Linq;
+using System.ServiceModel;
+using System.ServiceModel.Security;
+using System.ServiceModel.Web;
 
 namespace PrilaRo.Mes.WebServer.Support
 {

@@ -1,7 +1,9 @@
 using PrilaRo.Mes.DataModel;
+using log4net;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using System.Data.Entity;
 using System.IO;
 using System.Linq;
 using System.Text;

@@ -2,8 +2,10 @@ using System;
 using System.Text;
 using System.Collections.Generic;
 using System.Linq;
+using PrilaRo.Mes.Common;
 using System.IO;
 using PrilaRo.Mes.DataModel;
+using log4net;
 using Newtonsoft.Json;
 
 namespace PrilaRo.Mes.WebServer.Support

@@ -1,7 +1,11 @@
 using PrilaRo.Mes.DataModel;
 using Newtonsoft.Json;
 using System;
+using System.Data;
 using System.Linq;
+using System.Web;
+using System.Web.Script.Serialization;
+using Z.EntityFramework.Extensions;
 
 namespace PrilaRo.Mes.WebServer.Support
 {

@@ -2,6 +2,8 @@ using PrilaRo.Mes.DataModel;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using System.Data.Entity;
+using System.Data.Entity.Infrastructure;
 using System.Linq;
 
 namespace PrilaRo.Mes.WebServer.Support

@@ -1,7 +1,9 @@
+using PrilaRo.Mes.CustomDataModel;
 using PrilaRo.Mes.DataModel;
 using Newtonsoft.Json;
 using System;
 using System.Linq;
+using System.Web;
 
 namespace PrilaRo.Mes.WebServer.Support {
     /// <summary>

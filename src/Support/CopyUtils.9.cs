@@ -1,5 +1,6 @@
 namespace PrilaRo.Mes.WebServer.Support
 {
+    using System;
     using System.Collections.Generic;
     using System.Linq;
     using PrilaRo.Mes.DataModel;

@@ -4,6 +4,7 @@ using System.Text.RegularExpressions;
 using System.Xml.Serialization;
 using PrilaRo.Mes.CustomDataModel;
 using PrilaRo.Mes.DataModel;
+using PrilaRo.Mes.WebServer.Utilities;
 using log4net;
 
 namespace PrilaRo.Mes.WebServer.Services.PDMSupport

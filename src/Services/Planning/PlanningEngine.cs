@@ -8,6 +8,7 @@ using PrilaRo.Mes.Planning.Common;
 using PrilaRo.Mes.Planning.Common.Model;
 using PrilaRo.Mes.Planning.Common.Algorithms;
 using PrilaRo.Mes.Common;
+using PrilaRo.Mes.Business.Service;
 using PrilaRo.Mes.CustomDataModel;
 
 namespace PrilaRo.Mes.WebServer.Services.Planning

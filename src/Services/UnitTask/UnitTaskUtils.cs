@@ -9,6 +9,7 @@ using PrilaRo.Mes.Business.Service;
 using log4net;
 using System.Reflection;
 using System.Security.Cryptography;
+using PrilaRo.Mes.Web.Basic;
 
 namespace PrilaRo.Mes.WebServer.Services.UnitTask
 {
