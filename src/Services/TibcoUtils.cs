@@ -81,18 +81,12 @@ namespace PrilaRo.Mes.WebServer.Services
 
         internal static string MesOrganizationID
         {
-            get { return GetSetting("TIBCO_MES_ORG_ID", "MESORG01"); }
+            get { return WebConfigurationManager.AppSettings["TIBCO_MES_ORG_ID"]; }
         }
 
         internal static string MesInfoSystemID
         {
-            get { return GetSetting("TIBCO_MES_SYS_ID", "MES"); }
-        }
-
-        private static string GetSetting(string key, string defaultValue)
-        {
-            string value = WebConfigurationManager.AppSettings[key];
-            return string.IsNullOrEmpty(value) ? defaultValue : value;
+            get { return WebConfigurationManager.AppSettings["TIBCO_MES_SYS_ID"]; }
         }
     }
 }

@@ -31,7 +31,7 @@ namespace System.Web.ApplicationServices
                 if (!FormsAuthentication.Authenticate(username, password))
                     return false;
 
-                var e = new CreatingCookieEventArgs(username, password, isPersistent, customCredential);
+                var e = new CreatingCookieEventArgs(username, isPersistent);
                 var handler = CreatingCookie;
                 if (handler != null)
                     handler(this, e);
@@ -62,18 +62,14 @@ namespace System.Web.ApplicationServices
 
     public class CreatingCookieEventArgs : EventArgs
     {
-        internal CreatingCookieEventArgs(string userName, string password, bool isPersistent, string customCredential)
+        internal CreatingCookieEventArgs(string userName, bool isPersistent)
         {
             UserName = userName;
-            Password = password;
             IsPersistent = isPersistent;
-            CustomCredential = customCredential;
         }
 
         public string UserName { get; private set; }
-        public string Password { get; private set; }
         public bool IsPersistent { get; private set; }
-        public string CustomCredential { get; private set; }
         public bool CookieIsSet { get; set; }
     }
 }

@@ -2,7 +2,7 @@
  * Stand-in for WCF Data Services (System.Data.Services), which does not run on Mono:
  * DataService<T> serves an Entity Framework DbContext over OData for DataServiceHandler.
  * Per request it creates the data source, raises the processing pipeline's events in the
- * framework's order, and serves [WebGet]/[WebInvoke] service operations, entity sets (paged)
+ * framework's order, and serves [WebGet] service operations, entity sets (paged)
  * and single entities as JSON (OData verbose JSON), and the media resources of [HasStream]
  * entities through the service's IDataServiceStreamProvider (POST with a Slug header, GET and
  * PUT of $value, DELETE). Errors go through HandleException and answer the HTTP status of a
@@ -224,12 +224,11 @@ namespace System.Data.Services
             throw new DataServiceException(405, string.Format("The method '{0}' is not allowed on '{1}'.", method, resourcePath));
         }
 
-        // The HTTP method a service operation answers: GET for [WebGet], the method of [WebInvoke] (POST by default).
+        // The HTTP method a service operation answers: GET for [WebGet].
         private static string OperationMethod(MethodInfo operation)
         {
             if (operation.IsDefined(typeof(WebGetAttribute), true)) return "GET";
-            WebInvokeAttribute invoke = (WebInvokeAttribute)operation.GetCustomAttributes(typeof(WebInvokeAttribute), true).FirstOrDefault();
-            return invoke == null ? null : (invoke.Method ?? "POST");
+            return null;
         }
 
         private Action<HttpResponse> InvokeServiceOperation(MethodInfo operation)
@@ -523,7 +522,7 @@ namespace System.Data.Services
             response.Write(JsonConvert.SerializeObject(body, s_jsonSettings));
         }
 
-        // An OData literal ('text', 12M, 3, 3L, 1.5D, true, null, datetime'...', guid'...') as a value of type.
+        // An OData literal ('text', 12M, 3, 3L, 1.5D, true, null) as a value of type.
         private static object ParseLiteral(string text, Type type)
         {
             Type target = Nullable.GetUnderlyingType(type) ?? type;
@@ -549,8 +548,6 @@ namespace System.Data.Services
             if (!quoted) text = text.TrimEnd('M', 'm', 'L', 'l', 'D', 'd', 'F', 'f');
             try
             {
-                if (target == typeof(Guid)) return new Guid(text);
-                if (target == typeof(DateTime)) return DateTime.Parse(text, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
                 return Convert.ChangeType(text, target, CultureInfo.InvariantCulture);
             }
             catch (Exception ex)
@@ -565,8 +562,6 @@ namespace System.Data.Services
             if (value is string) return "'" + ((string)value).Replace("'", "''") + "'";
             if (value is decimal) return ((decimal)value).ToString(CultureInfo.InvariantCulture) + "M";
             if (value is long) return ((long)value).ToString(CultureInfo.InvariantCulture) + "L";
-            if (value is Guid) return "guid'" + value + "'";
-            if (value is DateTime) return "datetime'" + ((DateTime)value).ToString("yyyy-MM-ddTHH:mm:ss.FFFFFFF", CultureInfo.InvariantCulture) + "'";
             return Convert.ToString(value, CultureInfo.InvariantCulture);
         }
 

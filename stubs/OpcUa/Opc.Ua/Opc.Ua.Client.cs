@@ -81,7 +81,6 @@ namespace Opc.Ua.Client
             m_reader = new StreamReader(stream, Encoding.UTF8);
             m_writer = new StreamWriter(stream, new UTF8Encoding(false)) { AutoFlush = true, NewLine = "\n" };
             var user = identity as UserIdentity;
-            SessionName = sessionName;
             var answer = Call("CreateSession", sessionName, sessionTimeout.ToString(), identity.TokenType.ToString(),
                 identity.DisplayName, user != null ? user.Password ?? "" : "");
             if (ServiceResult.IsBad(answer.Error))
@@ -91,8 +90,6 @@ namespace Opc.Ua.Client
             }
             m_keepAliveTimer = new Timer(OnKeepAliveTimer, null, m_keepAliveInterval, m_keepAliveInterval);
         }
-
-        public string SessionName { get; private set; }
 
         /// <summary>保活消息的间隔（毫秒）</summary>
         public int KeepAliveInterval

@@ -21,8 +21,6 @@ namespace Opc.Ua
     {
         public const uint Good = 0;
         public const uint BadCommunicationError = 0x80050000;
-        public const uint BadNodeIdUnknown = 0x80340000;
-        public const uint BadNoMatch = 0x806F0000;
         public const uint BadConfigurationError = 0x80890000;
         public const uint BadNotConnected = 0x808A0000;
         public const uint BadConnectionClosed = 0x80AE0000;
@@ -113,12 +111,10 @@ namespace Opc.Ua
         {
             WrappedValue = value;
             StatusCode = statusCode;
-            SourceTimestamp = sourceTimestamp;
         }
 
         public Variant WrappedValue { get; private set; }
         public StatusCode StatusCode { get; private set; }
-        public DateTime SourceTimestamp { get; private set; }
     }
 
     public class WriteValue
