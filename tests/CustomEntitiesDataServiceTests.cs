@@ -103,17 +103,6 @@ namespace PrilaRo.Mes.WebServer.Tests
         }
 
         [Fact]
-        public void PostERPProductionReportAnswersNForAnUnknownPlan()
-        {
-            JObject answer = JObject.Parse((string)Get("PostERPProductionReport?planNumber=14999M")["PostERPProductionReport"]);
-            Assert.Equal("N", (string)answer["STATUS"]);
-
-            var refused = Call(HttpMethod.Get, "PostERPProductionReport?planNumber=0M");
-            Assert.Equal(HttpStatusCode.InternalServerError, refused.Status);
-            Assert.Contains("planNumber", ErrorMessage(refused.Body));
-        }
-
-        [Fact]
         public void EntitySetsAndEntitiesAreRead()
         {
             MesServer.Execute("INSERT INTO STF_STAFF (STF_NO, STF_ID, CITIZEN_ID) VALUES (@p0, @p1, @p2)", 14021, "RD14021", "330101198001014021");

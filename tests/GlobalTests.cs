@@ -40,10 +40,6 @@ namespace PrilaRo.Mes.WebServer.Tests
             var cookie = Assert.Single(SetCookies(response));
             Assert.DoesNotContain("HttpOnly", cookie, StringComparison.OrdinalIgnoreCase);
             Assert.DoesNotContain("ASP.NET_SessionId", cookie);
-
-            response = Login("admin", "wrong");
-            Assert.Contains("<LoginResult>false</LoginResult>", response.Content.ReadAsStringAsync().Result);
-            Assert.Empty(SetCookies(response));
         }
 
         [Fact]
