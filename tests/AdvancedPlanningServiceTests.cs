@@ -22,7 +22,8 @@ namespace PrilaRo.Mes.WebServer.Tests
         [Fact]
         public void TransactionHoldsItsPlansAndResourcesUntilCancelled()
         {
-            MesServer.Execute("INSERT INTO PM_EQUIPMENT (EQP_NO, EQP_ID, EQP_NAME, EQP_LEVEL, EQP_RTID) VALUES (11500, 'APS-TLINE', '线', 'L', '11500.'), (11501, 'APS-TA1', '台', 'A', '11500.11501.'), (11510, 'APS-TOTHER', '他', 'L', '11510.')");
+            MesServer.Execute("INSERT INTO PM_EQUIPMENT (EQP_NO, EQP_ID, EQP_NAME, EQP_LEVEL, EQP_RTID) VALUES (@p0, @p1, @p2, @p3, @p4), (@p5, @p6, @p7, @p8, @p9), (@p10, @p11, @p12, @p13, @p14)",
+                11500, "APS-TLINE", "线", "L", "11500.", 11501, "APS-TA1", "台", "A", "11500.11501.", 11510, "APS-TOTHER", "他", "L", "11510.");
 
             var first = Create("APS-TP1", "APS-TLINE", "2031-01-01", "2031-01-10");
             Assert.True((bool)first["IsSuccess"]);
@@ -48,20 +49,28 @@ namespace PrilaRo.Mes.WebServer.Tests
         [Fact]
         public void StartPlanningEngineSchedulesInsideCalendarsAndCapacityAfterTheDependency()
         {
-            MesServer.Execute("INSERT INTO MM_DEFINITION (DEF_NO, DEF_ID, DEF_NAME, VERSION, DEF_TYPE, PRD_TYPE, STATUS, UOM_ID) VALUES (11001, 'DEF-11001', '药盒', 'A', '-', '-', 'A', '个')");
-            MesServer.Execute("INSERT INTO PM_EQUIPMENT (EQP_NO, EQP_ID, EQP_NAME, EQP_LEVEL, EQP_RTID) VALUES (11100, 'APS-LINE', '总装区', 'L', '11100.'), (11101, 'APS-A1', '装配1', 'A', '11100.11101.'), (11102, 'APS-A2', '装配2', 'A', '11100.11102.')");
-            MesServer.Execute("INSERT INTO PPA_EQP_CALENDAR (EQP_CALD_NO, EQP_NO, CALD_NO, START_TIME, END_TIME) VALUES (11201, 11101, 11211, '2030-03-01', '2030-04-01'), (11202, 11102, 11212, '2030-03-01', '2030-04-01')");
+            MesServer.Execute("INSERT INTO MM_DEFINITION (DEF_NO, DEF_ID, DEF_NAME, VERSION, DEF_TYPE, PRD_TYPE, STATUS, UOM_ID) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7)",
+                11001, "DEF-11001", "药盒", "A", "-", "-", "A", "个");
+            MesServer.Execute("INSERT INTO PM_EQUIPMENT (EQP_NO, EQP_ID, EQP_NAME, EQP_LEVEL, EQP_RTID) VALUES (@p0, @p1, @p2, @p3, @p4), (@p5, @p6, @p7, @p8, @p9), (@p10, @p11, @p12, @p13, @p14)",
+                11100, "APS-LINE", "总装区", "L", "11100.", 11101, "APS-A1", "装配1", "A", "11100.11101.", 11102, "APS-A2", "装配2", "A", "11100.11102.");
+            MesServer.Execute("INSERT INTO PPA_EQP_CALENDAR (EQP_CALD_NO, EQP_NO, CALD_NO, START_TIME, END_TIME) VALUES (@p0, @p1, @p2, @p3, @p4), (@p5, @p6, @p7, @p8, @p9)",
+                11201, 11101, 11211, new DateTime(2030, 3, 1), new DateTime(2030, 4, 1), 11202, 11102, 11212, new DateTime(2030, 3, 1), new DateTime(2030, 4, 1));
             for (int day = 2; day <= 7; day++)
             {
                 var date = new DateTime(2030, 3, day);
                 // A1: 白班8小时；A2: 22点到次日2点的夜班4小时，按6点分界属于当日
-                MesServer.Execute("INSERT INTO PPA_SHIFT (SHIFT_NO, CALD_NO, START_TIME, END_TIME) VALUES (@p0, 11211, @p1, @p2), (@p3, 11212, @p4, @p5)",
-                    11220 + day, date.AddHours(8), date.AddHours(16), 11230 + day, date.AddHours(22), date.AddHours(26));
+                MesServer.Execute("INSERT INTO PPA_SHIFT (SHIFT_NO, CALD_NO, START_TIME, END_TIME) VALUES (@p0, @p1, @p2, @p3), (@p4, @p5, @p6, @p7)",
+                    11220 + day, 11211, date.AddHours(8), date.AddHours(16), 11230 + day, 11212, date.AddHours(22), date.AddHours(26));
             }
-            MesServer.Execute("INSERT INTO PPA_EQP_CAL_CHANGE (CHG_NO, EQP_NO, CHG_TYPE, START_TIME, END_TIME) VALUES (11241, 11101, 'D', '2030-03-03 00:00', '2030-03-04 00:00'), (11242, 11102, 'A', '2030-03-06 13:00', '2030-03-06 15:00')");
-            MesServer.Execute("INSERT INTO SP_PRODUCE_PLAN (PLAN_NO, PLAN_ID, DEF_NO, QUANTITY, DUE_DATE, PRIORITY, START_TIME, EXT_VALUE01, EXT_QTY04) VALUES (11300, 'APS-P0', 11001, 10, '2030-03-02', 1, NULL, 'APS-A1', 5), (11301, 'APS-P1', 11001, 100, '2030-03-10', 1, NULL, 'APS-A1', 14), (11302, 'APS-P2', 11001, 50, '2030-03-10', 0, NULL, 'APS-A2', 6)");
-            MesServer.Execute("INSERT INTO SP_PROD_PLAN_SCHEDULE (SCHE_NO, PLAN_NO, EQP_NO, SCHE_DATE, WORK_HOUR) VALUES (11311, 11300, 11101, '2030-03-02', 5)");
-            MesServer.Execute("INSERT INTO SP_PROD_PLAN_DEPENDENCY (DEP_NO, SRC_PLAN_NO, TGT_PLAN_NO) VALUES (11321, 11302, 11301)");
+            MesServer.Execute("INSERT INTO PPA_EQP_CAL_CHANGE (CHG_NO, EQP_NO, CHG_TYPE, START_TIME, END_TIME) VALUES (@p0, @p1, @p2, @p3, @p4), (@p5, @p6, @p7, @p8, @p9)",
+                11241, 11101, "D", new DateTime(2030, 3, 3), new DateTime(2030, 3, 4), 11242, 11102, "A", new DateTime(2030, 3, 6, 13, 0, 0), new DateTime(2030, 3, 6, 15, 0, 0));
+            MesServer.Execute("INSERT INTO SP_PRODUCE_PLAN (PLAN_NO, PLAN_ID, DEF_NO, QUANTITY, DUE_DATE, PRIORITY, START_TIME, EXT_VALUE01, EXT_QTY04) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, NULL, @p6, @p7), (@p8, @p9, @p10, @p11, @p12, @p13, NULL, @p14, @p15), (@p16, @p17, @p18, @p19, @p20, @p21, NULL, @p22, @p23)",
+                11300, "APS-P0", 11001, 10, new DateTime(2030, 3, 2), 1, "APS-A1", 5,
+                11301, "APS-P1", 11001, 100, new DateTime(2030, 3, 10), 1, "APS-A1", 14,
+                11302, "APS-P2", 11001, 50, new DateTime(2030, 3, 10), 0, "APS-A2", 6);
+            MesServer.Execute("INSERT INTO SP_PROD_PLAN_SCHEDULE (SCHE_NO, PLAN_NO, EQP_NO, SCHE_DATE, WORK_HOUR) VALUES (@p0, @p1, @p2, @p3, @p4)",
+                11311, 11300, 11101, new DateTime(2030, 3, 2), 5);
+            MesServer.Execute("INSERT INTO SP_PROD_PLAN_DEPENDENCY (DEP_NO, SRC_PLAN_NO, TGT_PLAN_NO) VALUES (@p0, @p1, @p2)", 11321, 11302, 11301);
 
             var result = Call("StartPlanningEngine", "transactionID", "t11-engine", "planningObject",
                 "{\"UserId\":\"planner\",\"ProducePlans\":[\"APS-P1\",\"APS-P2\"],\"ResourceLimits\":[\"APS-LINE\"],\"HorizonStart\":\"2030-03-02T00:00:00\",\"HorizonEnd\":\"2030-03-07T00:00:00\",\"DateBoundHour\":6}");
@@ -76,7 +85,7 @@ namespace PrilaRo.Mes.WebServer.Tests
         [Fact]
         public void StartPlanningEngineAnswersTheErrorResult()
         {
-            MesServer.Execute("INSERT INTO PM_EQUIPMENT (EQP_NO, EQP_ID, EQP_NAME, EQP_LEVEL, EQP_RTID) VALUES (11700, 'APS-ELINE', '线', 'A', '11700.')");
+            MesServer.Execute("INSERT INTO PM_EQUIPMENT (EQP_NO, EQP_ID, EQP_NAME, EQP_LEVEL, EQP_RTID) VALUES (@p0, @p1, @p2, @p3, @p4)", 11700, "APS-ELINE", "线", "A", "11700.");
 
             var noPlans = Call("StartPlanningEngine", "transactionID", "t11-e1", "planningObject", "{\"ProducePlans\":[]}");
             Assert.False((bool)noPlans["IsSuccess"]);
@@ -99,10 +108,17 @@ namespace PrilaRo.Mes.WebServer.Tests
         [Fact]
         public void QueryPlanningResultAnswersTheLoadsBookedInTheHorizon()
         {
-            MesServer.Execute("INSERT INTO MM_DEFINITION (DEF_NO, DEF_ID, DEF_NAME, VERSION, DEF_TYPE, PRD_TYPE, STATUS, UOM_ID) VALUES (11601, 'DEF-11601', '药盒', 'A', '-', '-', 'A', '个')");
-            MesServer.Execute("INSERT INTO PM_EQUIPMENT (EQP_NO, EQP_ID, EQP_NAME, EQP_LEVEL, EQP_RTID) VALUES (11600, 'APS-Q1', '台1', 'A', '11600.'), (11602, 'APS-Q2', '台2', 'A', '11602.')");
-            MesServer.Execute("INSERT INTO SP_PRODUCE_PLAN (PLAN_NO, PLAN_ID, DEF_NO, QUANTITY, DUE_DATE, PRIORITY, START_TIME, EXT_VALUE01, EXT_QTY04) VALUES (11610, 'APS-QP', 11601, 10, '2032-05-10', 1, NULL, 'APS-Q1', 17)");
-            MesServer.Execute("INSERT INTO SP_PROD_PLAN_SCHEDULE (SCHE_NO, PLAN_NO, EQP_NO, SCHE_DATE, WORK_HOUR) VALUES (11611, 11610, 11600, '2032-05-02', 4), (11612, 11610, 11600, '2032-05-03', 2), (11613, 11610, 11600, '2032-05-09', 8), (11614, 11610, 11602, '2032-05-02', 3)");
+            MesServer.Execute("INSERT INTO MM_DEFINITION (DEF_NO, DEF_ID, DEF_NAME, VERSION, DEF_TYPE, PRD_TYPE, STATUS, UOM_ID) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7)",
+                11601, "DEF-11601", "药盒", "A", "-", "-", "A", "个");
+            MesServer.Execute("INSERT INTO PM_EQUIPMENT (EQP_NO, EQP_ID, EQP_NAME, EQP_LEVEL, EQP_RTID) VALUES (@p0, @p1, @p2, @p3, @p4), (@p5, @p6, @p7, @p8, @p9)",
+                11600, "APS-Q1", "台1", "A", "11600.", 11602, "APS-Q2", "台2", "A", "11602.");
+            MesServer.Execute("INSERT INTO SP_PRODUCE_PLAN (PLAN_NO, PLAN_ID, DEF_NO, QUANTITY, DUE_DATE, PRIORITY, START_TIME, EXT_VALUE01, EXT_QTY04) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, NULL, @p6, @p7)",
+                11610, "APS-QP", 11601, 10, new DateTime(2032, 5, 10), 1, "APS-Q1", 17);
+            MesServer.Execute("INSERT INTO SP_PROD_PLAN_SCHEDULE (SCHE_NO, PLAN_NO, EQP_NO, SCHE_DATE, WORK_HOUR) VALUES (@p0, @p1, @p2, @p3, @p4), (@p5, @p6, @p7, @p8, @p9), (@p10, @p11, @p12, @p13, @p14), (@p15, @p16, @p17, @p18, @p19)",
+                11611, 11610, 11600, new DateTime(2032, 5, 2), 4,
+                11612, 11610, 11600, new DateTime(2032, 5, 3), 2,
+                11613, 11610, 11600, new DateTime(2032, 5, 9), 8,
+                11614, 11610, 11602, new DateTime(2032, 5, 2), 3);
 
             var result = Call("QueryPlanningResult", "planningObject", "{\"IsQueryMode\":true,\"ResourceLimits\":[\"APS-Q1\"],\"HorizonStart\":\"2032-05-01\",\"HorizonEnd\":\"2032-05-05\"}");
 

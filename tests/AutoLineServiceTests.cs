@@ -36,13 +36,13 @@ namespace PrilaRo.Mes.WebServer.Tests
         public void PostSegmentResultsStoresTheResultsAndLogsTheCall()
         {
             MakeOrder(6001, 6011, 6021);
-            MesServer.Execute("INSERT INTO PM_EQUIPMENT (EQP_NO, EQP_ID) VALUES (6031, 'EQP-6031')");
+            MesServer.Execute("INSERT INTO PM_EQUIPMENT (EQP_NO, EQP_ID) VALUES (@p0, @p1)", 6031, "EQP-6031");
             string json = "[" + Result("PO-6001", "POS-6011", "LOT-6021") + "]";
 
             string answer = Call("PostSegmentResults", "requestObj", json);
 
             Assert.Equal("Y", (string)JObject.Parse(answer)["STATUS"]);
-            var results = MesServer.Query("SELECT SR_NO, POS_NO, EQP_NO, ACT_START, ACT_END, USER_ID FROM PP_SEGMENT_RESULT WHERE LOT_NO = 6021");
+            var results = MesServer.Query("SELECT SR_NO, POS_NO, EQP_NO, ACT_START, ACT_END, USER_ID FROM PP_SEGMENT_RESULT WHERE LOT_NO = @p0", 6021);
             Assert.Single(results);
             Assert.Equal(6011m, results[0][1]);
             Assert.Equal(6031m, results[0][2]);
@@ -80,7 +80,7 @@ namespace PrilaRo.Mes.WebServer.Tests
                 Assert.Equal(answer, MesServer.Query("SELECT CONT_RESPONSE FROM USER_IF_AUTOLINE_LOG WHERE CONT_DETAIL = @p0", json)[0][0]);
             }
             Assert.Contains("PO-6199", (string)JObject.Parse(Call("PostSegmentResults", "requestObj", refused[0]))["ERROR_MSG"]);
-            Assert.Empty(MesServer.Query("SELECT SR_NO FROM PP_SEGMENT_RESULT WHERE LOT_NO IN (6121, 6122)"));
+            Assert.Empty(MesServer.Query("SELECT SR_NO FROM PP_SEGMENT_RESULT WHERE LOT_NO IN (@p0, @p1)", 6121, 6122));
         }
 
         [Fact]
@@ -90,7 +90,7 @@ namespace PrilaRo.Mes.WebServer.Tests
 
             Assert.Equal("Y", (string)JObject.Parse(Call("PostDownTimeRecords", "requestObj", json))["STATUS"]);
 
-            var records = MesServer.Query("SELECT REC_TIME, ERR_REASON FROM USER_DOWN_TIME_REC WHERE EQP_ID = 'EQP-6201' ORDER BY REC_TIME");
+            var records = MesServer.Query("SELECT REC_TIME, ERR_REASON FROM USER_DOWN_TIME_REC WHERE EQP_ID = @p0 ORDER BY REC_TIME", "EQP-6201");
             Assert.Equal(2, records.Count);
             Assert.Equal(new object[] { DateTime.Parse("2026-03-03 10:15:00").ToUniversalTime(), "6201 卡料" }, records[0]);
             Assert.Equal("6201 急停", records[1][1]);

@@ -23,18 +23,19 @@ namespace PrilaRo.Mes.WebServer.Tests
 
         private static void MakeOrder(int poNo, string batch, params int[] posNos)
         {
-            MesServer.Execute("INSERT INTO MM_DEFINITION (DEF_NO, DEF_ID, DEF_NAME, PDW_ID, EXT_VALUE01) SELECT 5000, 'DEF5000', '部件5000', 'PDW5000', 'PRD5000' FROM DUAL WHERE NOT EXISTS (SELECT 1 FROM MM_DEFINITION WHERE DEF_NO = 5000)");
-            MesServer.Execute("INSERT INTO PO_PRODUCTION_ORDER (PO_NO, PO_ID, DEF_NO, DUE_DATE, EXT_VALUE02, EXT_VALUE03, PRD_QTY) VALUES (@p0, @p1, 5000, @p2, @p3, @p4, 500)",
-                poNo, "PO" + poNo, new DateTime(2026, 12, 31), "TASK" + poNo, batch);
+            MesServer.Execute("INSERT INTO MM_DEFINITION (DEF_NO, DEF_ID, DEF_NAME, PDW_ID, EXT_VALUE01) SELECT @p0, @p1, @p2, @p3, @p4 FROM DUAL WHERE NOT EXISTS (SELECT 1 FROM MM_DEFINITION WHERE DEF_NO = @p0)",
+                5000, "DEF5000", "部件5000", "PDW5000", "PRD5000");
+            MesServer.Execute("INSERT INTO PO_PRODUCTION_ORDER (PO_NO, PO_ID, DEF_NO, DUE_DATE, EXT_VALUE02, EXT_VALUE03, PRD_QTY) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6)",
+                poNo, "PO" + poNo, 5000, new DateTime(2026, 12, 31), "TASK" + poNo, batch, 500);
             for (int i = 0; i < posNos.Length; i++)
-                MesServer.Execute("INSERT INTO PO_SEGMENT (POS_NO, PO_NO, POS_ID, POS_NAME, PS_CODE, PS_POS, STATUS, RP_STATUS) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, 'F', 'F')",
-                    posNos[i], poNo, "S" + posNos[i], "工序" + posNos[i], "C" + posNos[i], (i + 1) * 10);
+                MesServer.Execute("INSERT INTO PO_SEGMENT (POS_NO, PO_NO, POS_ID, POS_NAME, PS_CODE, PS_POS, STATUS, RP_STATUS) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7)",
+                    posNos[i], poNo, "S" + posNos[i], "工序" + posNos[i], "C" + posNos[i], (i + 1) * 10, "F", "F");
         }
 
         private static void MakeLot(int lotNo, int poNo, string lotName, int posNo)
         {
-            MesServer.Execute("INSERT INTO MM_LOT (LOT_NO, LOT_ID, PO_NO, DEF_NO, LOT_NAME, QUANTITY, POS_NO, STATUS, QC_STATUS, CREATE_TIME) VALUES (@p0, @p1, @p2, 5000, @p3, 40, @p4, 'F', 'F', @p5)",
-                lotNo, "L" + lotNo, poNo, lotName, posNo, new DateTime(2026, 3, 1).AddDays(lotNo % 10));
+            MesServer.Execute("INSERT INTO MM_LOT (LOT_NO, LOT_ID, PO_NO, DEF_NO, LOT_NAME, QUANTITY, POS_NO, STATUS, QC_STATUS, CREATE_TIME) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9)",
+                lotNo, "L" + lotNo, poNo, 5000, lotName, 40, posNo, "F", "F", new DateTime(2026, 3, 1).AddDays(lotNo % 10));
         }
 
         private static int Count(string table, string where, params object[] values)
@@ -56,7 +57,7 @@ namespace PrilaRo.Mes.WebServer.Tests
             MakeLot(5021, 5001, "LOT5001-A", 5011);
             MakeLot(5022, 5001, "LOT5001-B", 5011);
             MakeLot(5023, 5002, "LOT5001-A", 5013);
-            MesServer.Execute("INSERT INTO USER_UNIT_TASK (TASK_NO, TASK_NUM, LOT_NO, POS_NO) VALUES (5031, 'T5031', 5021, 5012)");
+            MesServer.Execute("INSERT INTO USER_UNIT_TASK (TASK_NO, TASK_NUM, LOT_NO, POS_NO) VALUES (@p0, @p1, @p2, @p3)", 5031, "T5031", 5021, 5012);
 
             JObject all = JObject.Parse(LotSegments("LOT5001-A", "BATCH5001", ""));
 
@@ -72,7 +73,7 @@ namespace PrilaRo.Mes.WebServer.Tests
         {
             MakeOrder(5041, "BATCH5041", 5042, 5043);
             MakeLot(5044, 5041, "LOT5044", 5042);
-            MesServer.Execute("INSERT INTO USER_UNIT_TASK (TASK_NO, TASK_NUM, LOT_NO, POS_NO) VALUES (5045, 'T5045', 5044, 5043)");
+            MesServer.Execute("INSERT INTO USER_UNIT_TASK (TASK_NO, TASK_NUM, LOT_NO, POS_NO) VALUES (@p0, @p1, @p2, @p3)", 5045, "T5045", 5044, 5043);
 
             JObject with = JObject.Parse(LotSegments("LOT5044", "", "Y"));
             JObject without = JObject.Parse(LotSegments("LOT5044", "", "N"));
@@ -85,8 +86,8 @@ namespace PrilaRo.Mes.WebServer.Tests
         private static void MakeSegmentResult(int srNo, int lotNo, int posNo, object dispatchNo)
         {
             MesServer.Execute("INSERT INTO PP_SEGMENT_RESULT (SR_NO, LOT_NO, POS_NO, EXT_QTY01) VALUES (@p0, @p1, @p2, @p3)", srNo, lotNo, posNo, dispatchNo);
-            MesServer.Execute("INSERT INTO PP_SR_PROPERTY (PRP_NO, SR_NO, PAR_ID) VALUES (@p0, @p1, 'TEMP')", srNo + 1000, srNo);
-            MesServer.Execute("INSERT INTO USER_PP_SR_FILE (FILE_NO, FILE_ID, PATH, SR_NO) VALUES (@p0, 'F', 'f.txt', @p1)", srNo + 2000, srNo);
+            MesServer.Execute("INSERT INTO PP_SR_PROPERTY (PRP_NO, SR_NO, PAR_ID) VALUES (@p0, @p1, @p2)", srNo + 1000, srNo, "TEMP");
+            MesServer.Execute("INSERT INTO USER_PP_SR_FILE (FILE_NO, FILE_ID, PATH, SR_NO) VALUES (@p0, @p1, @p2, @p3)", srNo + 2000, "F", "f.txt", srNo);
         }
 
         [Fact]
@@ -95,36 +96,36 @@ namespace PrilaRo.Mes.WebServer.Tests
             MakeOrder(5101, "BATCH5101", 5111, 5112);
             MakeLot(5121, 5101, "LOT5121", 5112);
             MakeLot(5122, 5101, "LOT5122", 5112);
-            MesServer.Execute("INSERT INTO PO_DISPATCH_ORDER (DSPO_NO, QUANTITY, EXT_QTY01, STATUS, END_TIME) VALUES (5131, 100, 0, 'F', @p0)", new DateTime(2026, 3, 5));
+            MesServer.Execute("INSERT INTO PO_DISPATCH_ORDER (DSPO_NO, QUANTITY, EXT_QTY01, STATUS, END_TIME) VALUES (@p0, @p1, @p2, @p3, @p4)", 5131, 100, 0, "F", new DateTime(2026, 3, 5));
             // The other lot's result comes first, so a lookup by segment alone finds it.
             MakeSegmentResult(5141, 5122, 5112, null);
             MakeSegmentResult(5142, 5121, 5112, 5131);
-            MesServer.Execute("INSERT INTO PP_PRODUCTION_REPORT (PR_NO, LOT_NO, POS_NO, PRA_TIME, PRD_QTY, PR_TYPE) VALUES (5151, 5121, 5112, @p0, 40, 'P')", new DateTime(2026, 3, 5));
-            MesServer.Execute("INSERT INTO USER_UNIT_TASK (TASK_NO, TASK_NUM, LOT_NO, POS_NO, PR_NO) VALUES (5161, 'T5161', 5121, 5112, 5151)");
-            MesServer.Execute("INSERT INTO USER_UNIT_TASK_RESULT (RST_NO, TASK_NUM) VALUES (5171, 'T5161')");
-            MesServer.Execute("INSERT INTO USER_UNIT_TASK_RST_PAR (PAR_NO, RST_NO) VALUES (5172, 5171)");
-            MesServer.Execute("INSERT INTO USER_UNIT_TASK_RST_FILE (FILE_NO, RST_NO, FILE_NAME) VALUES (5173, 5171, 'r.txt')");
-            MesServer.Execute("INSERT INTO QC_INSP_ORDER (INSP_ORDER_NO, LOT_NO, POS_NO, TEST_TYPE) VALUES (5181, 5121, 5112, 'PQC')");
-            MesServer.Execute("INSERT INTO QC_INSP_ORDER_TEST (TEST_NO, INSP_ORDER_NO) VALUES (5182, 5181)");
-            MesServer.Execute("INSERT INTO QC_INSP_ORDER_TEST_PROPERTY (PRP_NO, TEST_NO) VALUES (5183, 5182)");
-            MesServer.Execute("INSERT INTO MM_SAMPLE (SMP_NO, INSP_ORDER_NO) VALUES (5184, 5181)");
-            MesServer.Execute("INSERT INTO MM_SMP_TST_RESULT (TR_NO, SMP_NO) VALUES (5185, 5184)");
-            MesServer.Execute("INSERT INTO MM_SMP_TR_PROPERTY (PRP_NO, TR_NO) VALUES (5186, 5185)");
+            MesServer.Execute("INSERT INTO PP_PRODUCTION_REPORT (PR_NO, LOT_NO, POS_NO, PRA_TIME, PRD_QTY, PR_TYPE) VALUES (@p0, @p1, @p2, @p3, @p4, @p5)", 5151, 5121, 5112, new DateTime(2026, 3, 5), 40, "P");
+            MesServer.Execute("INSERT INTO USER_UNIT_TASK (TASK_NO, TASK_NUM, LOT_NO, POS_NO, PR_NO) VALUES (@p0, @p1, @p2, @p3, @p4)", 5161, "T5161", 5121, 5112, 5151);
+            MesServer.Execute("INSERT INTO USER_UNIT_TASK_RESULT (RST_NO, TASK_NUM) VALUES (@p0, @p1)", 5171, "T5161");
+            MesServer.Execute("INSERT INTO USER_UNIT_TASK_RST_PAR (PAR_NO, RST_NO) VALUES (@p0, @p1)", 5172, 5171);
+            MesServer.Execute("INSERT INTO USER_UNIT_TASK_RST_FILE (FILE_NO, RST_NO, FILE_NAME) VALUES (@p0, @p1, @p2)", 5173, 5171, "r.txt");
+            MesServer.Execute("INSERT INTO QC_INSP_ORDER (INSP_ORDER_NO, LOT_NO, POS_NO, TEST_TYPE) VALUES (@p0, @p1, @p2, @p3)", 5181, 5121, 5112, "PQC");
+            MesServer.Execute("INSERT INTO QC_INSP_ORDER_TEST (TEST_NO, INSP_ORDER_NO) VALUES (@p0, @p1)", 5182, 5181);
+            MesServer.Execute("INSERT INTO QC_INSP_ORDER_TEST_PROPERTY (PRP_NO, TEST_NO) VALUES (@p0, @p1)", 5183, 5182);
+            MesServer.Execute("INSERT INTO MM_SAMPLE (SMP_NO, INSP_ORDER_NO) VALUES (@p0, @p1)", 5184, 5181);
+            MesServer.Execute("INSERT INTO MM_SMP_TST_RESULT (TR_NO, SMP_NO) VALUES (@p0, @p1)", 5185, 5184);
+            MesServer.Execute("INSERT INTO MM_SMP_TR_PROPERTY (PRP_NO, TR_NO) VALUES (@p0, @p1)", 5186, 5185);
 
             JObject answer = JObject.Parse(Call("TaskBackGoBack", "poNO=5101&posNO=5112&lotNO=5121&taskNum=T5161"));
 
             Assert.True((bool)answer["rc"], (string)answer["message"]);
-            Assert.Equal(new object[] { 60m, "N", DBNull.Value }, MesServer.Query("SELECT EXT_QTY01, STATUS, END_TIME FROM PO_DISPATCH_ORDER WHERE DSPO_NO = 5131")[0]);
-            Assert.Equal(new object[] { "P", "P", DBNull.Value }, MesServer.Query("SELECT STATUS, QC_STATUS, TGT_POS_NO FROM MM_LOT WHERE LOT_NO = 5121")[0]);
-            Assert.Equal(460m, MesServer.Query("SELECT PRD_QTY FROM PO_PRODUCTION_ORDER WHERE PO_NO = 5101")[0][0]);
-            Assert.Equal(new object[] { "S", "P" }, MesServer.Query("SELECT STATUS, RP_STATUS FROM PO_SEGMENT WHERE POS_NO = 5112")[0]);
-            Assert.Equal(DBNull.Value, MesServer.Query("SELECT PR_NO FROM USER_UNIT_TASK WHERE TASK_NO = 5161")[0][0]);
-            Assert.Equal(0, Count("PP_PRODUCTION_REPORT", "PR_NO = 5151"));
-            Assert.Equal(0, Count("USER_UNIT_TASK_RESULT", "RST_NO = 5171") + Count("USER_UNIT_TASK_RST_PAR", "PAR_NO = 5172") + Count("USER_UNIT_TASK_RST_FILE", "FILE_NO = 5173"));
-            Assert.Equal(0, Count("QC_INSP_ORDER", "INSP_ORDER_NO = 5181") + Count("QC_INSP_ORDER_TEST", "TEST_NO = 5182") + Count("QC_INSP_ORDER_TEST_PROPERTY", "PRP_NO = 5183"));
-            Assert.Equal(0, Count("MM_SAMPLE", "SMP_NO = 5184") + Count("MM_SMP_TST_RESULT", "TR_NO = 5185") + Count("MM_SMP_TR_PROPERTY", "PRP_NO = 5186"));
-            Assert.Equal(0, Count("PP_SEGMENT_RESULT", "SR_NO = 5142") + Count("PP_SR_PROPERTY", "SR_NO = 5142") + Count("USER_PP_SR_FILE", "SR_NO = 5142"));
-            Assert.Equal(3, Count("PP_SEGMENT_RESULT", "SR_NO = 5141") + Count("PP_SR_PROPERTY", "SR_NO = 5141") + Count("USER_PP_SR_FILE", "SR_NO = 5141"));
+            Assert.Equal(new object[] { 60m, "N", DBNull.Value }, MesServer.Query("SELECT EXT_QTY01, STATUS, END_TIME FROM PO_DISPATCH_ORDER WHERE DSPO_NO = @p0", 5131)[0]);
+            Assert.Equal(new object[] { "P", "P", DBNull.Value }, MesServer.Query("SELECT STATUS, QC_STATUS, TGT_POS_NO FROM MM_LOT WHERE LOT_NO = @p0", 5121)[0]);
+            Assert.Equal(460m, MesServer.Query("SELECT PRD_QTY FROM PO_PRODUCTION_ORDER WHERE PO_NO = @p0", 5101)[0][0]);
+            Assert.Equal(new object[] { "S", "P" }, MesServer.Query("SELECT STATUS, RP_STATUS FROM PO_SEGMENT WHERE POS_NO = @p0", 5112)[0]);
+            Assert.Equal(DBNull.Value, MesServer.Query("SELECT PR_NO FROM USER_UNIT_TASK WHERE TASK_NO = @p0", 5161)[0][0]);
+            Assert.Equal(0, Count("PP_PRODUCTION_REPORT", "PR_NO = @p0", 5151));
+            Assert.Equal(0, Count("USER_UNIT_TASK_RESULT", "RST_NO = @p0", 5171) + Count("USER_UNIT_TASK_RST_PAR", "PAR_NO = @p0", 5172) + Count("USER_UNIT_TASK_RST_FILE", "FILE_NO = @p0", 5173));
+            Assert.Equal(0, Count("QC_INSP_ORDER", "INSP_ORDER_NO = @p0", 5181) + Count("QC_INSP_ORDER_TEST", "TEST_NO = @p0", 5182) + Count("QC_INSP_ORDER_TEST_PROPERTY", "PRP_NO = @p0", 5183));
+            Assert.Equal(0, Count("MM_SAMPLE", "SMP_NO = @p0", 5184) + Count("MM_SMP_TST_RESULT", "TR_NO = @p0", 5185) + Count("MM_SMP_TR_PROPERTY", "PRP_NO = @p0", 5186));
+            Assert.Equal(0, Count("PP_SEGMENT_RESULT", "SR_NO = @p0", 5142) + Count("PP_SR_PROPERTY", "SR_NO = @p0", 5142) + Count("USER_PP_SR_FILE", "SR_NO = @p0", 5142));
+            Assert.Equal(3, Count("PP_SEGMENT_RESULT", "SR_NO = @p0", 5141) + Count("PP_SR_PROPERTY", "SR_NO = @p0", 5141) + Count("USER_PP_SR_FILE", "SR_NO = @p0", 5141));
         }
 
         [Fact]
@@ -137,9 +138,9 @@ namespace PrilaRo.Mes.WebServer.Tests
             JObject answer = JObject.Parse(Call("TaskBackGoBack", "poNO=5191&posNO=5192&lotNO=5194&taskNum=T5195"));
 
             Assert.True((bool)answer["rc"], (string)answer["message"]);
-            Assert.Equal(5192m, MesServer.Query("SELECT TGT_POS_NO FROM MM_LOT WHERE LOT_NO = 5194")[0][0]);
-            Assert.Equal(500m, MesServer.Query("SELECT PRD_QTY FROM PO_PRODUCTION_ORDER WHERE PO_NO = 5191")[0][0]);
-            Assert.Equal(0, Count("PP_SEGMENT_RESULT", "SR_NO = 5195"));
+            Assert.Equal(5192m, MesServer.Query("SELECT TGT_POS_NO FROM MM_LOT WHERE LOT_NO = @p0", 5194)[0][0]);
+            Assert.Equal(500m, MesServer.Query("SELECT PRD_QTY FROM PO_PRODUCTION_ORDER WHERE PO_NO = @p0", 5191)[0][0]);
+            Assert.Equal(0, Count("PP_SEGMENT_RESULT", "SR_NO = @p0", 5195));
         }
 
         [Fact]
@@ -171,11 +172,11 @@ namespace PrilaRo.Mes.WebServer.Tests
 
             Assert.Equal("Y", (string)first.Element("Status"));
             Assert.Equal("Y", (string)answer.Element("Status"));
-            Assert.Equal("T5201", MesServer.Query("SELECT TASK_NUM FROM USER_UNIT_TASK WHERE TASK_NO = 5201")[0][0]);
-            Assert.Equal(new object[] { 5221m, 5222m }, MesServer.Query("SELECT FILE_NO FROM USER_UNIT_TASK_FILE WHERE TASK_NO = 5201 ORDER BY FILE_NO").Select(p => p[0]));
-            Assert.Equal(2, Count("USER_UNIT_TASK_PAR", "PAR_NO = 5211") + Count("USER_UNIT_TASK_RST_PAR", "PAR_NO = 5241 AND RST_NO = 5231"));
-            Assert.Equal(1, Count("USER_UNIT_TASK_RST_FILE", "FILE_NO = 5251 AND FILE_NAME = 'result5251.txt'"));
-            Assert.Equal(1, Count("USER_UT_OP_RECORD", "REC_NO = 5261"));
+            Assert.Equal("T5201", MesServer.Query("SELECT TASK_NUM FROM USER_UNIT_TASK WHERE TASK_NO = @p0", 5201)[0][0]);
+            Assert.Equal(new object[] { 5221m, 5222m }, MesServer.Query("SELECT FILE_NO FROM USER_UNIT_TASK_FILE WHERE TASK_NO = @p0 ORDER BY FILE_NO", 5201).Select(p => p[0]));
+            Assert.Equal(2, Count("USER_UNIT_TASK_PAR", "PAR_NO = @p0", 5211) + Count("USER_UNIT_TASK_RST_PAR", "PAR_NO = @p0 AND RST_NO = @p1", 5241, 5231));
+            Assert.Equal(1, Count("USER_UNIT_TASK_RST_FILE", "FILE_NO = @p0 AND FILE_NAME = @p1", 5251, "result5251.txt"));
+            Assert.Equal(1, Count("USER_UT_OP_RECORD", "REC_NO = @p0", 5261));
             Assert.Equal("task file 1", File.ReadAllText(Path.Combine(store, "USER_UNIT_TASK_FILE", "task5221.txt")));
             Assert.Equal("task file 2", File.ReadAllText(Path.Combine(store, "USER_UNIT_TASK_FILE", "task5222.txt")));
             Assert.Equal("result file", File.ReadAllText(Path.Combine(store, "USER_UNIT_TASK_RST_FILE", "result5251.txt")));

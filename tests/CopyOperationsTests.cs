@@ -86,36 +86,36 @@ namespace PrilaRo.Mes.WebServer.Tests
             MakeRoute();
 
             Succeeded(Copy("CopyPDM_PRODUCT_ROUTE", new { ORIGIN_PPR_NO = 16010, PPR_ID = "R16010C", PPR_NAME = "copy", USER_ID = "u16" }));
-            decimal route = (decimal)One("SELECT PPR_NO FROM PDM_PRODUCTION_ROUTE WHERE PPR_ID = 'R16010C'");
+            decimal route = (decimal)One("SELECT PPR_NO FROM PDM_PRODUCTION_ROUTE WHERE PPR_ID = @p0", "R16010C");
             Assert.NotEqual(16010m, route);
             Assert.Equal("u16", One("SELECT CREATE_USER FROM PDM_PRODUCTION_ROUTE WHERE PPR_NO = @p0", route));
-            Assert.Equal(1, Count("PDM_PPR_PARAMETER WHERE PPR_NO = @p0 AND PAR_ID = 'TEMP'", route));
-            Assert.Equal(1, Count("PDM_PPR_DEF WHERE PPR_NO = @p0 AND DEF_NO = 16001", route));
-            Assert.Equal(1, Count("PDM_PPR_DEF_REPORT WHERE PPR_NO = @p0 AND PAGE_ID = 'PG16'", route));
-            decimal op10 = (decimal)One("SELECT PS_NO FROM PDM_PRODUCT_SEGMENT WHERE PPR_NO = @p0 AND PS_ID = 'OP10'", route);
-            decimal op20 = (decimal)One("SELECT PS_NO FROM PDM_PRODUCT_SEGMENT WHERE PPR_NO = @p0 AND PS_ID = 'OP20'", route);
+            Assert.Equal(1, Count("PDM_PPR_PARAMETER WHERE PPR_NO = @p0 AND PAR_ID = @p1", route, "TEMP"));
+            Assert.Equal(1, Count("PDM_PPR_DEF WHERE PPR_NO = @p0 AND DEF_NO = @p1", route, 16001));
+            Assert.Equal(1, Count("PDM_PPR_DEF_REPORT WHERE PPR_NO = @p0 AND PAGE_ID = @p1", route, "PG16"));
+            decimal op10 = (decimal)One("SELECT PS_NO FROM PDM_PRODUCT_SEGMENT WHERE PPR_NO = @p0 AND PS_ID = @p1", route, "OP10");
+            decimal op20 = (decimal)One("SELECT PS_NO FROM PDM_PRODUCT_SEGMENT WHERE PPR_NO = @p0 AND PS_ID = @p1", route, "OP20");
             Assert.Equal(1, Count("PDM_PS_DEPENDENCY WHERE PPR_NO = @p0 AND SRC_PS_NO = @p1 AND TGT_PS_NO = @p2", route, op10, op20));
-            Assert.Equal(1, Count("PDM_PS_TRANSITION WHERE TRS_ID = 'TR16' AND SRC_PS_NO = @p0 AND TGT_PS_NO = @p1", op10, op20));
-            Assert.Equal(1, Count("PDM_PS_EQP_PARAMETER p JOIN PDM_PS_EQUIPMENT e ON e.PS_EQP_NO = p.PS_EQP_NO WHERE e.PS_NO = @p0 AND p.PAR_ID = 'RPM'", op10));
+            Assert.Equal(1, Count("PDM_PS_TRANSITION WHERE TRS_ID = @p0 AND SRC_PS_NO = @p1 AND TGT_PS_NO = @p2", "TR16", op10, op20));
+            Assert.Equal(1, Count("PDM_PS_EQP_PARAMETER p JOIN PDM_PS_EQUIPMENT e ON e.PS_EQP_NO = p.PS_EQP_NO WHERE e.PS_NO = @p0 AND p.PAR_ID = @p1", op10, "RPM"));
             string routeFile = "PPRFILE_" + route + "_R16010C/route.txt";
             Assert.Equal(routeFile, One("SELECT PATH FROM PDM_PPR_FILE WHERE PPR_NO = @p0", route));
             Assert.Equal("route sheet", File.ReadAllText(Path.Combine(Files, "PDM_PPR_FILE", routeFile)));
             string stepFile = "PSFILE_" + op10 + "_OP10/op10.txt";
             Assert.Equal(stepFile, One("SELECT PATH FROM PDM_PS_FILE WHERE PS_NO = @p0", op10));
             Assert.Equal("op10 drawing", File.ReadAllText(Path.Combine(Files, "PDM_PS_FILE", stepFile)));
-            Assert.Equal(2, Count("PDM_PRODUCT_SEGMENT WHERE PPR_NO = 16010"));
+            Assert.Equal(2, Count("PDM_PRODUCT_SEGMENT WHERE PPR_NO = @p0", 16010));
 
             // One step into another route, under a new PS_ID: its rows and its file come along, in its own folder.
             var step = Copy("CopyPDM_PRODUCT_SEGMENT", new { TARGET_PPR_NO = 16011, ORIGIN_PS_NO = 16020, PS_ID = "OP10C", PS_POS = 5, USER_ID = "u16" });
             Succeeded(step);
             decimal copy = (decimal)step["ReturnPK"];
             Assert.Equal(new object[] { 16011m, "OP10C", (short)5 }, MesServer.Query("SELECT PPR_NO, PS_ID, PS_POS FROM PDM_PRODUCT_SEGMENT WHERE PS_NO = @p0", copy).Single());
-            Assert.Equal(1, Count("PDM_PS_PARAMETER WHERE PS_NO = @p0 AND PAR_ID = 'SPEED'", copy));
-            Assert.Equal(1, Count("PDM_PS_EQP_PARAMETER p JOIN PDM_PS_EQUIPMENT e ON e.PS_EQP_NO = p.PS_EQP_NO WHERE e.PS_NO = @p0 AND p.PAR_ID = 'RPM'", copy));
-            Assert.Equal(1, Count("PDM_PS_MAT_PARAMETER p JOIN PDM_PS_MATERIAL m ON m.PS_MAT_NO = p.PS_MAT_NO WHERE m.PS_NO = @p0 AND m.MAT_DEF_NO = 16001 AND p.PAR_ID = 'LEN'", copy));
-            Assert.Equal(1, Count("PDM_PS_OP_PARAMETER p JOIN PDM_PS_OPERATION o ON o.PS_OP_NO = p.PS_OP_NO WHERE o.PS_NO = @p0 AND p.PAR_ID = 'TORQUE'", copy));
+            Assert.Equal(1, Count("PDM_PS_PARAMETER WHERE PS_NO = @p0 AND PAR_ID = @p1", copy, "SPEED"));
+            Assert.Equal(1, Count("PDM_PS_EQP_PARAMETER p JOIN PDM_PS_EQUIPMENT e ON e.PS_EQP_NO = p.PS_EQP_NO WHERE e.PS_NO = @p0 AND p.PAR_ID = @p1", copy, "RPM"));
+            Assert.Equal(1, Count("PDM_PS_MAT_PARAMETER p JOIN PDM_PS_MATERIAL m ON m.PS_MAT_NO = p.PS_MAT_NO WHERE m.PS_NO = @p0 AND m.MAT_DEF_NO = @p1 AND p.PAR_ID = @p2", copy, 16001, "LEN"));
+            Assert.Equal(1, Count("PDM_PS_OP_PARAMETER p JOIN PDM_PS_OPERATION o ON o.PS_OP_NO = p.PS_OP_NO WHERE o.PS_NO = @p0 AND p.PAR_ID = @p1", copy, "TORQUE"));
             Assert.Equal(1, Count("PDM_PS_RULE WHERE PS_NO = @p0", copy));
-            Assert.Equal(1, Count("PDM_PS_TST_PARAMETER p JOIN PDM_PS_TST t ON t.PS_TST_NO = p.PS_TST_NO WHERE t.PS_NO = @p0 AND p.PAR_ID = 'DIAM'", copy));
+            Assert.Equal(1, Count("PDM_PS_TST_PARAMETER p JOIN PDM_PS_TST t ON t.PS_TST_NO = p.PS_TST_NO WHERE t.PS_NO = @p0 AND p.PAR_ID = @p1", copy, "DIAM"));
             Assert.Equal("op10 drawing", File.ReadAllText(Path.Combine(Files, "PDM_PS_FILE", "PSFILE_" + copy + "_OP10C", "op10.txt")));
         }
 
@@ -133,18 +133,18 @@ namespace PrilaRo.Mes.WebServer.Tests
             var route = Copy("CopyPDM_PRODUCT_ROUTE", new { ORIGIN_PPR_NO = 16050, PPR_ID = "R16050C" });
             Assert.Equal(0, (int)route["ReturnCode"]);
             Assert.Contains("PDM_PS_DEPENDENCY", (string)route["ReturnErrorMessage"]);
-            Assert.Equal(0, Count("PDM_PRODUCTION_ROUTE WHERE PPR_ID = 'R16050C'"));
-            Assert.Equal(1, Count("PDM_PRODUCT_SEGMENT WHERE PPR_NO = 16050"));
+            Assert.Equal(0, Count("PDM_PRODUCTION_ROUTE WHERE PPR_ID = @p0", "R16050C"));
+            Assert.Equal(1, Count("PDM_PRODUCT_SEGMENT WHERE PPR_NO = @p0", 16050));
 
             // The route the step should go into does not exist.
             var step = Copy("CopyPDM_PRODUCT_SEGMENT", new { TARGET_PPR_NO = 16099, ORIGIN_PS_NO = 16052, PS_ID = "OP16099" });
             Assert.Equal(0, (int)step["ReturnCode"]);
-            Assert.Equal(0, Count("PDM_PRODUCT_SEGMENT WHERE PS_ID = 'OP16099'"));
+            Assert.Equal(0, Count("PDM_PRODUCT_SEGMENT WHERE PS_ID = @p0", "OP16099"));
 
             // A PS_ID that would put the step's file folder outside the PDM_PS_FILE folder.
             var escape = Copy("CopyPDM_PRODUCT_SEGMENT", new { TARGET_PPR_NO = 16051, ORIGIN_PS_NO = 16052, PS_ID = "X/../../../OP16098" });
             Assert.Equal(0, (int)escape["ReturnCode"]);
-            Assert.Equal(0, Count("PDM_PRODUCT_SEGMENT WHERE PS_ID LIKE '%OP16098'"));
+            Assert.Equal(0, Count("PDM_PRODUCT_SEGMENT WHERE PS_ID LIKE @p0", "%OP16098"));
         }
 
         [Fact]
@@ -168,14 +168,14 @@ namespace PrilaRo.Mes.WebServer.Tests
             Succeeded(answer);
             decimal def = (decimal)answer["ReturnPK"];
             Assert.Equal("D16100C", One("SELECT DEF_ID FROM MM_DEFINITION WHERE DEF_NO = @p0", def));
-            Assert.Equal(1, Count("MM_DEF_PROPERTY WHERE DEF_NO = @p0 AND PAR_ID = 'COLOR'", def));
-            Assert.Equal(1, Count("MM_DEF_REPORT WHERE DEF_NO = @p0 AND PAGE_ID = 'PG16'", def));
+            Assert.Equal(1, Count("MM_DEF_PROPERTY WHERE DEF_NO = @p0 AND PAR_ID = @p1", def, "COLOR"));
+            Assert.Equal(1, Count("MM_DEF_REPORT WHERE DEF_NO = @p0 AND PAGE_ID = @p1", def, "PG16"));
             Assert.Equal(1, Count("MM_DEF_INSP_STANDARD WHERE DEF_NO = @p0", def));
             // The copy takes the source's side of the conversion; the other side stays.
-            Assert.Equal(1, Count("MM_DEF_TRANS_RELATION WHERE PRED_DEF_NO = @p0 AND SUCC_DEF_NO = 16101 AND COEFFICIENT = 2.5", def));
-            Assert.Equal(1, Count("MM_DEF_TST_PARAMETER p JOIN MM_DEF_TEST t ON t.DTST_NO = p.DTST_NO WHERE t.DEF_NO = @p0 AND p.PAR_ID = 'HRC'", def));
-            Assert.Equal(1, Count("PDM_PPR_DEF WHERE DEF_NO = @p0 AND PPR_NO = 16102", def));
-            Assert.Equal(1, Count("PDM_PPR_DEF_REPORT WHERE DEF_NO = @p0 AND PAGE_ID = 'PG16R'", def));
+            Assert.Equal(1, Count("MM_DEF_TRANS_RELATION WHERE PRED_DEF_NO = @p0 AND SUCC_DEF_NO = @p1 AND COEFFICIENT = @p2", def, 16101, 2.5m));
+            Assert.Equal(1, Count("MM_DEF_TST_PARAMETER p JOIN MM_DEF_TEST t ON t.DTST_NO = p.DTST_NO WHERE t.DEF_NO = @p0 AND p.PAR_ID = @p1", def, "HRC"));
+            Assert.Equal(1, Count("PDM_PPR_DEF WHERE DEF_NO = @p0 AND PPR_NO = @p1", def, 16102));
+            Assert.Equal(1, Count("PDM_PPR_DEF_REPORT WHERE DEF_NO = @p0 AND PAGE_ID = @p1", def, "PG16R"));
             string file = "DEFFILE_" + def + "_D16100C/spec.txt";
             Assert.Equal(file, One("SELECT PATH FROM MM_DEF_FILE WHERE DEF_NO = @p0", def));
             Assert.Equal("material spec", File.ReadAllText(Path.Combine(Files, "MM_DEF_FILE", file)));
@@ -184,7 +184,7 @@ namespace PrilaRo.Mes.WebServer.Tests
             var tooLong = Copy("CopyMM_DEFINITION", new { ORIGIN_DEF_NO = 16100, DEF_ID = "D16100L" + new string('x', 250) });
             Assert.Equal(0, (int)tooLong["ReturnCode"]);
             Assert.Contains("MM_DEF_FILE", (string)tooLong["ReturnErrorMessage"]);
-            Assert.Equal(0, Count("MM_DEFINITION WHERE DEF_ID LIKE 'D16100L%'"));
+            Assert.Equal(0, Count("MM_DEFINITION WHERE DEF_ID LIKE @p0", "D16100L%"));
         }
 
         [Fact]
@@ -202,17 +202,17 @@ namespace PrilaRo.Mes.WebServer.Tests
             Succeeded(answer);
             decimal bom = (decimal)answer["ReturnPK"];
             Assert.Equal(new object[] { "B16202C", 16201m, "2" }, MesServer.Query("SELECT BOM_ID, DEF_NO, VERSION FROM MM_BOM WHERE BOM_NO = @p0", bom).Single());
-            Assert.Equal(1, Count("MM_BOM_PROPERTY WHERE BOM_NO = @p0 AND PAR_ID = 'LINE'", bom));
-            decimal item = (decimal)One("SELECT BOMI_NO FROM MM_BOM_ITEM WHERE BOM_NO = @p0 AND DEF_NO = 16201 AND QUANTITY = 3", bom);
-            Assert.Equal(1, Count("MM_BOMI_PROPERTY WHERE BOMI_NO = @p0 AND PAR_ID = 'POS'", item));
-            Assert.Equal(1, Count("MM_BOMI_SUBSTITUDE WHERE BOMI_NO = @p0 AND DEF_NO = 16200 AND QUANTITY = 4", item));
-            Assert.Equal(1, Count("MM_BOM_ITEM WHERE BOM_NO = 16202"));
+            Assert.Equal(1, Count("MM_BOM_PROPERTY WHERE BOM_NO = @p0 AND PAR_ID = @p1", bom, "LINE"));
+            decimal item = (decimal)One("SELECT BOMI_NO FROM MM_BOM_ITEM WHERE BOM_NO = @p0 AND DEF_NO = @p1 AND QUANTITY = @p2", bom, 16201, 3);
+            Assert.Equal(1, Count("MM_BOMI_PROPERTY WHERE BOMI_NO = @p0 AND PAR_ID = @p1", item, "POS"));
+            Assert.Equal(1, Count("MM_BOMI_SUBSTITUDE WHERE BOMI_NO = @p0 AND DEF_NO = @p1 AND QUANTITY = @p2", item, 16200, 4));
+            Assert.Equal(1, Count("MM_BOM_ITEM WHERE BOM_NO = @p0", 16202));
 
             // The material definition the copy should belong to does not exist.
             var missing = Copy("CopyMM_BOM", new { ORIGIN_BOM_NO = 16202, BOM_ID = "B16299", DEF_NO = 16299 });
             Assert.Equal(0, (int)missing["ReturnCode"]);
-            Assert.Equal(0, Count("MM_BOM WHERE BOM_ID = 'B16299'"));
-            Assert.Equal(2, Count("MM_BOM_ITEM WHERE DEF_NO = 16201"));
+            Assert.Equal(0, Count("MM_BOM WHERE BOM_ID = @p0", "B16299"));
+            Assert.Equal(2, Count("MM_BOM_ITEM WHERE DEF_NO = @p0", 16201));
         }
 
         [Fact]
@@ -228,15 +228,15 @@ namespace PrilaRo.Mes.WebServer.Tests
             Succeeded(answer);
             decimal recipe = (decimal)answer["ReturnPK"];
             Assert.Equal(new object[] { "RCP16301C", 20m }, MesServer.Query("SELECT RCP_ID, QUANTITY FROM MM_RECIPE WHERE RCP_NO = @p0", recipe).Single());
-            Assert.Equal(1, Count("MM_RECIPE_PROPERTY WHERE RCP_NO = @p0 AND PAR_ID = 'TEMP'", recipe));
-            decimal item = (decimal)One("SELECT RCPI_NO FROM MM_RECIPE_ITEM WHERE RCP_NO = @p0 AND RCPI_ID = 'WATER' AND QUANTITY = 7", recipe);
-            Assert.Equal(1, Count("MM_RCP_ITEM_PROPERTY WHERE RCPI_NO = @p0 AND PAR_ID = 'PURITY'", item));
+            Assert.Equal(1, Count("MM_RECIPE_PROPERTY WHERE RCP_NO = @p0 AND PAR_ID = @p1", recipe, "TEMP"));
+            decimal item = (decimal)One("SELECT RCPI_NO FROM MM_RECIPE_ITEM WHERE RCP_NO = @p0 AND RCPI_ID = @p1 AND QUANTITY = @p2", recipe, "WATER", 7);
+            Assert.Equal(1, Count("MM_RCP_ITEM_PROPERTY WHERE RCPI_NO = @p0 AND PAR_ID = @p1", item, "PURITY"));
 
             // The material definition the copy should belong to does not exist.
             var missing = Copy("CopyMM_RECIPE", new { ORIGIN_RCP_NO = 16301, RCP_ID = "RCP16399", DEF_NO = 16399 });
             Assert.Equal(0, (int)missing["ReturnCode"]);
             Assert.Contains("发生错误", (string)missing["ReturnErrorMessage"]);
-            Assert.Equal(0, Count("MM_RECIPE WHERE RCP_ID = 'RCP16399'"));
+            Assert.Equal(0, Count("MM_RECIPE WHERE RCP_ID = @p0", "RCP16399"));
         }
 
         [Fact]
@@ -259,13 +259,13 @@ namespace PrilaRo.Mes.WebServer.Tests
             Succeeded(answer);
             decimal segment = (decimal)answer["ReturnPK"];
             Assert.Equal(new object[] { "PM16401C", 1.5m }, MesServer.Query("SELECT PS_ID, STD_HOUR FROM PM_PROCESS_SEGMENT WHERE PS_NO = @p0", segment).Single());
-            Assert.Equal(1, Count("PM_PS_PARAMETER WHERE PS_NO = @p0 AND PAR_ID = 'SPEED'", segment));
-            Assert.Equal(1, Count("PM_PS_EQP_PARAMETER p JOIN PM_PS_EQUIPMENT e ON e.PS_EQP_NO = p.PS_EQP_NO WHERE e.PS_NO = @p0 AND p.PAR_ID = 'RPM'", segment));
-            Assert.Equal(1, Count("PM_PS_MAT_PARAMETER p JOIN PM_PS_MATERIAL m ON m.PS_MAT_NO = p.PS_MAT_NO WHERE m.PS_NO = @p0 AND m.MAT_DEF_NO = 16400 AND p.PAR_ID = 'LEN'", segment));
-            Assert.Equal(1, Count("PM_PS_OP_PARAMETER p JOIN PM_PS_OPERATION o ON o.PS_OP_NO = p.PS_OP_NO WHERE o.PS_NO = @p0 AND p.PAR_ID = 'TORQUE'", segment));
+            Assert.Equal(1, Count("PM_PS_PARAMETER WHERE PS_NO = @p0 AND PAR_ID = @p1", segment, "SPEED"));
+            Assert.Equal(1, Count("PM_PS_EQP_PARAMETER p JOIN PM_PS_EQUIPMENT e ON e.PS_EQP_NO = p.PS_EQP_NO WHERE e.PS_NO = @p0 AND p.PAR_ID = @p1", segment, "RPM"));
+            Assert.Equal(1, Count("PM_PS_MAT_PARAMETER p JOIN PM_PS_MATERIAL m ON m.PS_MAT_NO = p.PS_MAT_NO WHERE m.PS_NO = @p0 AND m.MAT_DEF_NO = @p1 AND p.PAR_ID = @p2", segment, 16400, "LEN"));
+            Assert.Equal(1, Count("PM_PS_OP_PARAMETER p JOIN PM_PS_OPERATION o ON o.PS_OP_NO = p.PS_OP_NO WHERE o.PS_NO = @p0 AND p.PAR_ID = @p1", segment, "TORQUE"));
             Assert.Equal(1, Count("PM_PS_RULE WHERE PS_NO = @p0", segment));
-            Assert.Equal(1, Count("PM_PS_TST_PARAMETER p JOIN PM_PS_TST t ON t.PS_TST_NO = p.PS_TST_NO WHERE t.PS_NO = @p0 AND p.PAR_ID = 'DIAM'", segment));
-            Assert.Equal(1, Count("PM_PS_PARAMETER WHERE PS_NO = 16401"));
+            Assert.Equal(1, Count("PM_PS_TST_PARAMETER p JOIN PM_PS_TST t ON t.PS_TST_NO = p.PS_TST_NO WHERE t.PS_NO = @p0 AND p.PAR_ID = @p1", segment, "DIAM"));
+            Assert.Equal(1, Count("PM_PS_PARAMETER WHERE PS_NO = @p0", 16401));
         }
     }
 }

@@ -147,7 +147,7 @@ namespace PrilaRo.Mes.WebServer.Tests
             Assert.Equal(HttpStatusCode.InternalServerError, badField.Status);
             Assert.Contains("SR_NO", ErrorMessage(badField.Body));
 
-            Assert.Empty(MesServer.Query("SELECT 1 FROM USER_PP_SR_FILE WHERE FILE_NO IN (14041, 14043)"));
+            Assert.Empty(MesServer.Query("SELECT 1 FROM USER_PP_SR_FILE WHERE FILE_NO IN (@p0, @p1)", 14041, 14043));
         }
     }
 }

@@ -26,7 +26,7 @@ namespace PrilaRo.Mes.WebServer.Tests
             Assert.Equal("true", (string)answer.Descendants(Mes + "AResult").Single());
             Assert.Equal(File.ReadAllBytes(path), Convert.FromBase64String((string)answer.Descendants(Mes + "Stream").Single()));
             Assert.Equal(new object[] { "P", "DE", "S", "backup13000.sql" },
-                MesServer.Query("SELECT INTF_TYPE, OPER_TYPE, STATUS, FILE_NAME FROM USER_DATA_FERRY_LOG WHERE REQUEST_USER = 'U13000'").Single());
+                MesServer.Query("SELECT INTF_TYPE, OPER_TYPE, STATUS, FILE_NAME FROM USER_DATA_FERRY_LOG WHERE REQUEST_USER = @p0", "U13000").Single());
         }
 
         [Fact]
@@ -52,15 +52,15 @@ namespace PrilaRo.Mes.WebServer.Tests
             JObject result = Ferry("ImportDataPackage", "{\"DataPackageName\":\"package13010.zip\",\"RequestUser\":\"U13010\"}");
 
             Assert.True((bool)result["STATUS"], (string)result["ERROR_MSG"]);
-            Assert.Equal(new object[] { "M13010", "物料13010", "A" }, MesServer.Query("SELECT DEF_ID, DEF_NAME, IS_CURRENT FROM MM_DEFINITION WHERE DEF_ID = 'M13010'").Single());
+            Assert.Equal(new object[] { "M13010", "物料13010", "A" }, MesServer.Query("SELECT DEF_ID, DEF_NAME, IS_CURRENT FROM MM_DEFINITION WHERE DEF_ID = @p0", "M13010").Single());
             var items = MesServer.Query("SELECT d.DEF_ID, i.QUANTITY, p.DEF_ID FROM MM_BOM b JOIN MM_BOM_ITEM i ON i.BOM_NO = b.BOM_NO JOIN MM_DEFINITION d ON d.DEF_NO = i.DEF_NO " +
-                "JOIN MM_DEFINITION p ON p.DEF_NO = i.PARENT_NO JOIN MM_DEFINITION m ON m.DEF_NO = b.DEF_NO WHERE b.BOM_ID = 'BOM13010' AND m.DEF_ID = 'M13010'");
+                "JOIN MM_DEFINITION p ON p.DEF_NO = i.PARENT_NO JOIN MM_DEFINITION m ON m.DEF_NO = b.DEF_NO WHERE b.BOM_ID = @p0 AND m.DEF_ID = @p1", "BOM13010", "M13010");
             Assert.Equal(new object[] { "M13011", 3m, "M13010" }, items.Single());
             Assert.Equal(new object[] { "N", "M13010", 5m }, MesServer.Query("SELECT s.STATUS, d.DEF_ID, p.QUANTITY FROM SP_PROD_PLAN_SET s JOIN SP_PRODUCE_PLAN p ON p.PSET_NO = s.PSET_NO " +
-                "JOIN MM_DEFINITION d ON d.DEF_NO = p.DEF_NO WHERE s.PSET_ID = 'PS13010' AND p.PLAN_ID = 'P13010'").Single());
-            Assert.Equal("OP13010A", (string)MesServer.Query("SELECT s.PS_ID FROM PDM_PRODUCT_SEGMENT s JOIN PDM_PRODUCTION_ROUTE r ON r.PPR_NO = s.PPR_NO WHERE r.PPR_ID = 'R13010'").Single()[0]);
+                "JOIN MM_DEFINITION d ON d.DEF_NO = p.DEF_NO WHERE s.PSET_ID = @p0 AND p.PLAN_ID = @p1", "PS13010", "P13010").Single());
+            Assert.Equal("OP13010A", (string)MesServer.Query("SELECT s.PS_ID FROM PDM_PRODUCT_SEGMENT s JOIN PDM_PRODUCTION_ROUTE r ON r.PPR_NO = s.PPR_NO WHERE r.PPR_ID = @p0", "R13010").Single()[0]);
             Assert.Equal(new object[] { "DI", "S", "package13010.zip" },
-                MesServer.Query("SELECT OPER_TYPE, STATUS, FILE_NAME FROM USER_DATA_FERRY_LOG WHERE REQUEST_USER = 'U13010'").Single());
+                MesServer.Query("SELECT OPER_TYPE, STATUS, FILE_NAME FROM USER_DATA_FERRY_LOG WHERE REQUEST_USER = @p0", "U13010").Single());
         }
 
         [Fact]
@@ -72,9 +72,9 @@ namespace PrilaRo.Mes.WebServer.Tests
 
             Assert.False((bool)result["STATUS"]);
             Assert.Contains("Z13029", (string)result["ERROR_MSG"]);
-            Assert.Empty(MesServer.Query("SELECT 1 FROM MM_BOM WHERE BOM_ID = 'BOM13020'"));
-            Assert.Empty(MesServer.Query("SELECT 1 FROM SP_PROD_PLAN_SET WHERE PSET_ID = 'PS13020'"));
-            Assert.Equal("E", (string)MesServer.Query("SELECT STATUS FROM USER_DATA_FERRY_LOG WHERE REQUEST_USER = 'U13020'").Single()[0]);
+            Assert.Empty(MesServer.Query("SELECT 1 FROM MM_BOM WHERE BOM_ID = @p0", "BOM13020"));
+            Assert.Empty(MesServer.Query("SELECT 1 FROM SP_PROD_PLAN_SET WHERE PSET_ID = @p0", "PS13020"));
+            Assert.Equal("E", (string)MesServer.Query("SELECT STATUS FROM USER_DATA_FERRY_LOG WHERE REQUEST_USER = @p0", "U13020").Single()[0]);
         }
 
         [Fact]

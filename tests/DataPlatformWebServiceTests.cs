@@ -38,7 +38,8 @@ namespace PrilaRo.Mes.WebServer.Tests
             AddOrder(3011, "2003-03-02");
             AddOrder(3012, "2003-03-02");
             MesServer.Execute("INSERT INTO MM_LOT_STRUCTURE_ELEMENT (STRE_NO, LOT_NO, PARENT_LOT_NO, PRED_QTY, STRE_TIME) VALUES " +
-                "(3011, 3011, 3012, 2, '2003-03-05 10:00:00'), (3012, 3012, 3011, 1, '2003-03-25 10:00:00'), (3013, 3011, 3012, 3, '2003-04-05 10:00:00')");
+                "(@p0, @p1, @p2, @p3, @p4), (@p5, @p6, @p7, @p8, @p9), (@p10, @p11, @p12, @p13, @p14)",
+                3011, 3011, 3012, 2, new DateTime(2003, 3, 5, 10, 0, 0), 3012, 3012, 3011, 1, new DateTime(2003, 3, 25, 10, 0, 0), 3013, 3011, 3012, 3, new DateTime(2003, 4, 5, 10, 0, 0));
 
             string request = Window("2003-03-01", "2003-04-01");
             JArray items = Records(Call("GetMaterialStructures", request));
@@ -55,12 +56,15 @@ namespace PrilaRo.Mes.WebServer.Tests
         public void GetSegmentResultsAnswersTheResultsOfTheWindowWithTheirParameters()
         {
             AddOrder(3021, "2003-05-02");
-            MesServer.Execute("INSERT INTO PM_EQUIPMENT (EQP_NO, EQP_ID, EQP_NAME) VALUES (3021, 'E3021', '车床')");
-            MesServer.Execute("INSERT INTO MD_PARAMETER (PAR_NO, PAR_ID, PAR_NAME) VALUES (3021, 'P3021', '转速')");
+            MesServer.Execute("INSERT INTO PM_EQUIPMENT (EQP_NO, EQP_ID, EQP_NAME) VALUES (@p0, @p1, @p2)", 3021, "E3021", "车床");
+            MesServer.Execute("INSERT INTO MD_PARAMETER (PAR_NO, PAR_ID, PAR_NAME) VALUES (@p0, @p1, @p2)", 3021, "P3021", "转速");
             MesServer.Execute("INSERT INTO PP_SEGMENT_RESULT (SR_NO, LOT_NO, POS_NO, EQP_NO, ACT_START, ACT_END, USER_ID) VALUES " +
-                "(3021, 3021, 3021, 3021, '2003-05-05 08:00:00', NULL, 'u3021'), (3022, 3021, 3021, NULL, '2003-05-20 08:00:00', NULL, 'u3022'), " +
-                "(3023, 3021, 3021, NULL, '2003-06-05 08:00:00', NULL, 'u3023')");
-            MesServer.Execute("INSERT INTO PP_SR_PROPERTY (PRP_NO, SR_NO, PAR_ID, REC_VALUE) VALUES (3021, 3021, 'P3021', '1200')");
+                "(@p0, @p1, @p2, @p3, @p4, NULL, @p5), (@p6, @p7, @p8, NULL, @p9, NULL, @p10), " +
+                "(@p11, @p12, @p13, NULL, @p14, NULL, @p15)",
+                3021, 3021, 3021, 3021, new DateTime(2003, 5, 5, 8, 0, 0), "u3021",
+                3022, 3021, 3021, new DateTime(2003, 5, 20, 8, 0, 0), "u3022",
+                3023, 3021, 3021, new DateTime(2003, 6, 5, 8, 0, 0), "u3023");
+            MesServer.Execute("INSERT INTO PP_SR_PROPERTY (PRP_NO, SR_NO, PAR_ID, REC_VALUE) VALUES (@p0, @p1, @p2, @p3)", 3021, 3021, "P3021", "1200");
 
             string request = Window("2003-05-01", "2003-06-01");
             JArray results = Records(Call("GetSegmentResults", request));
@@ -78,9 +82,12 @@ namespace PrilaRo.Mes.WebServer.Tests
         {
             AddOrder(3031, "2003-07-02");
             MesServer.Execute("INSERT INTO PP_PRODUCTION_REPORT (PR_NO, DEF_NO, LOT_NO, PO_NO, POS_NO, PRE_TIME, PRA_TIME, PRD_QTY, QLY_QTY, PR_USER) VALUES " +
-                "(3031, 3031, 3031, 3031, 3031, '2003-07-05 08:00:00', '2003-07-05 08:00:00', 4, 3, 'u1'), " +
-                "(3032, 3031, 3031, 3031, 3031, '2003-07-25 08:00:00', '2003-07-25 08:00:00', 1, 1, 'u2'), " +
-                "(3033, 3031, 3031, 3031, 3031, '2003-08-05 08:00:00', '2003-08-05 08:00:00', 1, 1, 'u3')");
+                "(@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9), " +
+                "(@p10, @p11, @p12, @p13, @p14, @p15, @p16, @p17, @p18, @p19), " +
+                "(@p20, @p21, @p22, @p23, @p24, @p25, @p26, @p27, @p28, @p29)",
+                3031, 3031, 3031, 3031, 3031, new DateTime(2003, 7, 5, 8, 0, 0), new DateTime(2003, 7, 5, 8, 0, 0), 4, 3, "u1",
+                3032, 3031, 3031, 3031, 3031, new DateTime(2003, 7, 25, 8, 0, 0), new DateTime(2003, 7, 25, 8, 0, 0), 1, 1, "u2",
+                3033, 3031, 3031, 3031, 3031, new DateTime(2003, 8, 5, 8, 0, 0), new DateTime(2003, 8, 5, 8, 0, 0), 1, 1, "u3");
 
             string request = Window("2003-07-01", "2003-08-01");
             JArray reports = Records(Call("GetProductionReports", request));
@@ -98,12 +105,16 @@ namespace PrilaRo.Mes.WebServer.Tests
         {
             AddOrder(3041, "2003-09-02");
             MesServer.Execute("INSERT INTO QC_INSP_ORDER (INSP_ORDER_NO, INSP_ORDER_ID, DEF_NO, LOT_NO, PO_NO, POS_NO, INSP_QTY, START_TIME, RESULT) VALUES " +
-                "(3041, 'INSP3041', 3041, 3041, 3041, 3041, 2, '2003-09-05 08:00:00', 'OK'), (3042, 'INSP3042', 3041, 3041, 3041, 3041, NULL, '2003-09-20 08:00:00', 'NG'), " +
-                "(3043, 'INSP3043', 3041, 3041, 3041, 3041, 1, '2003-10-05 08:00:00', 'OK')");
-            MesServer.Execute("INSERT INTO MM_SAMPLE (SMP_NO, INSP_ORDER_NO) VALUES (3041, 3041)");
-            MesServer.Execute("INSERT INTO MM_SMP_TST_RESULT (TR_NO, SMP_NO, TEST_ID, TEST_NAME) VALUES (3041, 3041, 'T3041', '尺寸检验')");
-            MesServer.Execute("INSERT INTO MM_SMP_TR_PROPERTY (PRP_NO, TR_NO, PAR_ID, PAR_NAME, REC_VALUE) VALUES (3041, 3041, 'D3041', '外径', '20.1')");
-            MesServer.Execute("INSERT INTO QC_INSP_ORDER_FILE (FILE_NO, INSP_ORDER_NO, PATH) VALUES (3041, 3041, 'insp3041/report.txt'), (3042, 3041, 'insp3041/missing.txt')");
+                "(@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8), (@p9, @p10, @p11, @p12, @p13, @p14, NULL, @p15, @p16), " +
+                "(@p17, @p18, @p19, @p20, @p21, @p22, @p23, @p24, @p25)",
+                3041, "INSP3041", 3041, 3041, 3041, 3041, 2, new DateTime(2003, 9, 5, 8, 0, 0), "OK",
+                3042, "INSP3042", 3041, 3041, 3041, 3041, new DateTime(2003, 9, 20, 8, 0, 0), "NG",
+                3043, "INSP3043", 3041, 3041, 3041, 3041, 1, new DateTime(2003, 10, 5, 8, 0, 0), "OK");
+            MesServer.Execute("INSERT INTO MM_SAMPLE (SMP_NO, INSP_ORDER_NO) VALUES (@p0, @p1)", 3041, 3041);
+            MesServer.Execute("INSERT INTO MM_SMP_TST_RESULT (TR_NO, SMP_NO, TEST_ID, TEST_NAME) VALUES (@p0, @p1, @p2, @p3)", 3041, 3041, "T3041", "尺寸检验");
+            MesServer.Execute("INSERT INTO MM_SMP_TR_PROPERTY (PRP_NO, TR_NO, PAR_ID, PAR_NAME, REC_VALUE) VALUES (@p0, @p1, @p2, @p3, @p4)", 3041, 3041, "D3041", "外径", "20.1");
+            MesServer.Execute("INSERT INTO QC_INSP_ORDER_FILE (FILE_NO, INSP_ORDER_NO, PATH) VALUES (@p0, @p1, @p2), (@p3, @p4, @p5)",
+                3041, 3041, "insp3041/report.txt", 3042, 3041, "insp3041/missing.txt");
             string attachments = Path.Combine(MesServer.Root, "src", "Desktop", "Files", "QC_INSP_ORDER_FILE", "insp3041");
             Directory.CreateDirectory(attachments);
             File.WriteAllText(Path.Combine(attachments, "report.txt"), "检验报告3041");
@@ -157,12 +168,12 @@ namespace PrilaRo.Mes.WebServer.Tests
 
         private static void AddOrder(int no, string startDate, string status = "N")
         {
-            MesServer.Execute("INSERT INTO MM_DEFINITION (DEF_NO, DEF_ID, DEF_NAME, PDW_ID, EXT_VALUE01) VALUES (@p0, @p1, '壳体', 'PDW', 'P')", no, "M" + no);
-            MesServer.Execute("INSERT INTO PDM_PRODUCTION_ROUTE (PPR_NO, PPR_ID, PPR_NAME, VERSION) VALUES (@p0, @p1, '工艺', 'A')", no, "R" + no);
+            MesServer.Execute("INSERT INTO MM_DEFINITION (DEF_NO, DEF_ID, DEF_NAME, PDW_ID, EXT_VALUE01) VALUES (@p0, @p1, @p2, @p3, @p4)", no, "M" + no, "壳体", "PDW", "P");
+            MesServer.Execute("INSERT INTO PDM_PRODUCTION_ROUTE (PPR_NO, PPR_ID, PPR_NAME, VERSION) VALUES (@p0, @p1, @p2, @p3)", no, "R" + no, "工艺", "A");
             MesServer.Execute("INSERT INTO PO_PRODUCTION_ORDER (PO_NO, PO_ID, DEF_NO, PPR_NO, QUANTITY, UOM_ID, START_TIME, DUE_DATE, STATUS, EXT_VALUE02, EXT_VALUE03) " +
-                "VALUES (@p0, @p1, @p0, @p0, 5, 'PCS', @p2, @p2, @p3, @p4, @p5)", no, "PO" + no, DateTime.Parse(startDate).AddHours(8), status, "T" + no, "B" + no);
-            MesServer.Execute("INSERT INTO PO_SEGMENT (POS_NO, PO_NO, POS_ID, POS_NAME, PS_CODE) VALUES (@p0, @p0, '0010', '车削', @p1)", no, "PS" + no);
-            MesServer.Execute("INSERT INTO MM_LOT (LOT_NO, LOT_ID, LOT_NAME, DEF_NO, PO_NO, QUANTITY, UOM_ID) VALUES (@p0, @p1, @p1, @p0, @p0, 5, 'PCS')", no, "L" + no);
+                "VALUES (@p0, @p1, @p0, @p0, @p2, @p3, @p4, @p4, @p5, @p6, @p7)", no, "PO" + no, 5, "PCS", DateTime.Parse(startDate).AddHours(8), status, "T" + no, "B" + no);
+            MesServer.Execute("INSERT INTO PO_SEGMENT (POS_NO, PO_NO, POS_ID, POS_NAME, PS_CODE) VALUES (@p0, @p0, @p1, @p2, @p3)", no, "0010", "车削", "PS" + no);
+            MesServer.Execute("INSERT INTO MM_LOT (LOT_NO, LOT_ID, LOT_NAME, DEF_NO, PO_NO, QUANTITY, UOM_ID) VALUES (@p0, @p1, @p1, @p0, @p0, @p2, @p3)", no, "L" + no, 5, "PCS");
         }
 
         private static string Window(string start, string end)
@@ -183,7 +194,7 @@ namespace PrilaRo.Mes.WebServer.Tests
 
         private static string LogStatus(string bizType, string request)
         {
-            return (string)MesServer.Query("SELECT STATUS FROM USER_IF_COM_SYS_LOG WHERE SYS_ID = 'INDATAX' AND BIZ_TYPE = @p0 AND REQUEST_JSON = @p1", bizType, request).Single()[0];
+            return (string)MesServer.Query("SELECT STATUS FROM USER_IF_COM_SYS_LOG WHERE SYS_ID = @p0 AND BIZ_TYPE = @p1 AND REQUEST_JSON = @p2", "INDATAX", bizType, request).Single()[0];
         }
     }
 }

@@ -14,46 +14,54 @@ namespace PrilaRo.Mes.WebServer.Tests
         [Fact]
         public void MaterialSyncCopiesNewPartsThenChangedPartsOnce()
         {
-            MesServer.Execute("INSERT INTO MD_DOM_VALUE (DOM_VAL_NO, DOM_ID, DOM_VAL_POS, VALUE, DESCRIPTION, VALID_YN) VALUES (10001, 'MM_PRD_TYPE', 1, 'F', '成品', 'Y'), (10002, 'MM_PRD_TYPE', 5, 'S', '半成品', 'Y')");
-            MesServer.Execute("INSERT INTO A_PART_INFO (PARTNUMBER, PARTNAME, VERSION, STATE, MANUFACTURERMODEL, DEFAULTUNIT, CREATESTAMP, CREATOR) VALUES ('M10001', '电机', 'A', '已发布', 'YE3-90', '台', '2026-01-02 03:04:05', 'plm')");
-            MesServer.Execute("INSERT INTO A_PURCHASE_PART_INFO (PARTNUMBER, PARTNAME, VERSION, STATE, DEFAULTUNIT) VALUES ('M10101', '轴承', 'A', NULL, '个')");
+            MesServer.Execute("INSERT INTO MD_DOM_VALUE (DOM_VAL_NO, DOM_ID, DOM_VAL_POS, VALUE, DESCRIPTION, VALID_YN) VALUES (@p0, @p1, @p2, @p3, @p4, @p5), (@p6, @p7, @p8, @p9, @p10, @p11)",
+                10001, "MM_PRD_TYPE", 1, "F", "成品", "Y", 10002, "MM_PRD_TYPE", 5, "S", "半成品", "Y");
+            MesServer.Execute("INSERT INTO A_PART_INFO (PARTNUMBER, PARTNAME, VERSION, STATE, MANUFACTURERMODEL, DEFAULTUNIT, CREATESTAMP, CREATOR) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7)",
+                "M10001", "电机", "A", "已发布", "YE3-90", "台", new DateTime(2026, 1, 2, 3, 4, 5), "plm");
+            MesServer.Execute("INSERT INTO A_PURCHASE_PART_INFO (PARTNUMBER, PARTNAME, VERSION, STATE, DEFAULTUNIT) VALUES (@p0, @p1, @p2, NULL, @p3)", "M10101", "轴承", "A", "个");
 
             Assert.Equal("同步成功。新增了2条物料,更新了0条物料。", MesServer.Get("Services/DataTransferService.asmx/GetDefDataTransferResult"));
-            var part = MesServer.Query("SELECT DEF_NAME, STATUS, PRD_TYPE, DEF_SPEC, UOM_ID FROM MM_DEFINITION WHERE DEF_ID = 'M10001' AND VERSION = 'A'").Single();
+            var part = MesServer.Query("SELECT DEF_NAME, STATUS, PRD_TYPE, DEF_SPEC, UOM_ID FROM MM_DEFINITION WHERE DEF_ID = @p0 AND VERSION = @p1", "M10001", "A").Single();
             Assert.Equal(new object[] { "电机", "A", "-", "YE3-90", "台" }, part);
-            var purchaseType = MesServer.Query("SELECT VALUE, DOM_VAL_POS FROM MD_DOM_VALUE WHERE DOM_ID = 'MM_PRD_TYPE' AND DESCRIPTION = '采购件'").Single();
+            var purchaseType = MesServer.Query("SELECT VALUE, DOM_VAL_POS FROM MD_DOM_VALUE WHERE DOM_ID = @p0 AND DESCRIPTION = @p1", "MM_PRD_TYPE", "采购件").Single();
             Assert.Equal((short)6, Convert.ToInt16(purchaseType[1]));
-            Assert.Equal(purchaseType[0], Scalar("SELECT PRD_TYPE FROM MM_DEFINITION WHERE DEF_ID = 'M10101'"));
+            Assert.Equal(purchaseType[0], Scalar("SELECT PRD_TYPE FROM MM_DEFINITION WHERE DEF_ID = @p0", "M10101"));
             Assert.Equal(0L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM A_PART_INFO WHERE MESSTATE IS NULL")));
             Assert.Equal(0L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM A_PURCHASE_PART_INFO WHERE MESSTATE IS NULL")));
 
             // PLM sends the part again, now scrapped, and one more purchase part
-            MesServer.Execute("INSERT INTO A_PART_INFO (PARTNUMBER, PARTNAME, VERSION, STATE, MANUFACTURERMODEL, DEFAULTUNIT, CREATESTAMP, CREATOR) VALUES ('M10001', '电机(停用)', 'A', '已作废', 'YE3-100', '台', '2026-01-02 03:04:05', 'plm')");
-            MesServer.Execute("INSERT INTO A_PURCHASE_PART_INFO (PARTNUMBER, PARTNAME, VERSION, STATE, DEFAULTUNIT) VALUES ('M10102', '垫圈', 'A', NULL, '个')");
+            MesServer.Execute("INSERT INTO A_PART_INFO (PARTNUMBER, PARTNAME, VERSION, STATE, MANUFACTURERMODEL, DEFAULTUNIT, CREATESTAMP, CREATOR) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7)",
+                "M10001", "电机(停用)", "A", "已作废", "YE3-100", "台", new DateTime(2026, 1, 2, 3, 4, 5), "plm");
+            MesServer.Execute("INSERT INTO A_PURCHASE_PART_INFO (PARTNUMBER, PARTNAME, VERSION, STATE, DEFAULTUNIT) VALUES (@p0, @p1, @p2, NULL, @p3)", "M10102", "垫圈", "A", "个");
 
             string answer = MesServer.Get("Services/DataTransferService.asmx/GetDefDataTransferResult");
             Assert.Equal("同步成功。新增了1条物料,更新了1条物料。", answer);
-            part = MesServer.Query("SELECT DEF_NAME, STATUS, PRD_TYPE, DEF_SPEC, UOM_ID FROM MM_DEFINITION WHERE DEF_ID = 'M10001'").Single();
+            part = MesServer.Query("SELECT DEF_NAME, STATUS, PRD_TYPE, DEF_SPEC, UOM_ID FROM MM_DEFINITION WHERE DEF_ID = @p0", "M10001").Single();
             Assert.Equal(new object[] { "电机(停用)", "C", "-", "YE3-100", "台" }, part);
-            Assert.Equal(1L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM MD_DOM_VALUE WHERE DOM_ID = 'MM_PRD_TYPE' AND DESCRIPTION = '采购件'")));
-            Assert.Equal(purchaseType[0], Scalar("SELECT PRD_TYPE FROM MM_DEFINITION WHERE DEF_ID = 'M10102'"));
-            Assert.Equal("成功", Scalar("SELECT RESULT FROM USER_DATATRANSFER_RECORD WHERE TYPE = '物料' AND DESCRIPTION = @p0", answer));
+            Assert.Equal(1L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM MD_DOM_VALUE WHERE DOM_ID = @p0 AND DESCRIPTION = @p1", "MM_PRD_TYPE", "采购件")));
+            Assert.Equal(purchaseType[0], Scalar("SELECT PRD_TYPE FROM MM_DEFINITION WHERE DEF_ID = @p0", "M10102"));
+            Assert.Equal("成功", Scalar("SELECT RESULT FROM USER_DATATRANSFER_RECORD WHERE TYPE = @p0 AND DESCRIPTION = @p1", "物料", answer));
         }
 
         [Fact]
         public void BomSyncBuildsOneBomForTheTopPartLevelByLevelAndSkipsUnknownParts()
         {
             MesServer.Execute("INSERT INTO MM_DEFINITION (DEF_NO, DEF_ID, DEF_NAME, VERSION, DEF_TYPE, PRD_TYPE, STATUS, UOM_ID, UPDATE_TIME) VALUES " +
-                "(10011, 'B10001', '水泵', 'A', '-', '-', 'A', '台', '2026-01-01'), (10012, 'B10002', '泵体组件', 'A', '-', '-', 'A', '件', '2026-01-01'), " +
-                "(10013, 'B10003', '叶轮', 'A', '-', '-', 'A', '个', '2026-01-01'), (10014, 'B10003', '叶轮', 'B', '-', '-', 'A', '个', '2026-02-01')");
-            MesServer.Execute("INSERT INTO A_BOM_INFO (PARENT_NUMBER, CHILD_NUMBER, ACOUNT, UNIT) VALUES ('B10001', 'B10002', 2, '件'), ('B10002', 'B10003', 1.5, '个'), ('B10002', 'B10999', 1, '个')");
+                "(@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8), (@p9, @p10, @p11, @p12, @p13, @p14, @p15, @p16, @p17), " +
+                "(@p18, @p19, @p20, @p21, @p22, @p23, @p24, @p25, @p26), (@p27, @p28, @p29, @p30, @p31, @p32, @p33, @p34, @p35)",
+                10011, "B10001", "水泵", "A", "-", "-", "A", "台", new DateTime(2026, 1, 1),
+                10012, "B10002", "泵体组件", "A", "-", "-", "A", "件", new DateTime(2026, 1, 1),
+                10013, "B10003", "叶轮", "A", "-", "-", "A", "个", new DateTime(2026, 1, 1),
+                10014, "B10003", "叶轮", "B", "-", "-", "A", "个", new DateTime(2026, 2, 1));
+            MesServer.Execute("INSERT INTO A_BOM_INFO (PARENT_NUMBER, CHILD_NUMBER, ACOUNT, UNIT) VALUES (@p0, @p1, @p2, @p3), (@p4, @p5, @p6, @p7), (@p8, @p9, @p10, @p11)",
+                "B10001", "B10002", 2, "件", "B10002", "B10003", 1.5m, "个", "B10002", "B10999", 1, "个");
 
             Assert.Equal("同步成功。新增了1条BOM。", MesServer.Get("Services/DataTransferService.asmx/GetBomDataTransferResult"));
 
-            var bom = MesServer.Query("SELECT BOM_NO, DEF_NO, BOM_NAME FROM MM_BOM WHERE BOM_ID = 'B10001'").Single();
+            var bom = MesServer.Query("SELECT BOM_NO, DEF_NO, BOM_NAME FROM MM_BOM WHERE BOM_ID = @p0", "B10001").Single();
             Assert.Equal(10011m, bom[1]);
             Assert.Equal("水泵", bom[2]);
-            Assert.Empty(MesServer.Query("SELECT BOM_NO FROM MM_BOM WHERE BOM_ID IN ('B10002', 'B10003')"));
+            Assert.Empty(MesServer.Query("SELECT BOM_NO FROM MM_BOM WHERE BOM_ID IN (@p0, @p1)", "B10002", "B10003"));
             var items = MesServer.Query("SELECT DEF_NO, QUANTITY, UOM_ID, PARENT_NO FROM MM_BOM_ITEM WHERE BOM_NO = @p0 ORDER BY BOMI_NO", bom[0]);
             Assert.Equal(3, items.Count);
             Assert.Equal(new object[] { 10011m, 1m, "台", DBNull.Value }, items[0]);
@@ -61,9 +69,9 @@ namespace PrilaRo.Mes.WebServer.Tests
             Assert.Equal(new object[] { 10014m, 1.5m, "个", 10012m }, items[2]);
 
             // the line whose part MES does not know stays unflagged for a later run
-            var states = MesServer.Query("SELECT CHILD_NUMBER, MESSTATE FROM A_BOM_INFO WHERE PARENT_NUMBER IN ('B10001', 'B10002') ORDER BY CHILD_NUMBER");
+            var states = MesServer.Query("SELECT CHILD_NUMBER, MESSTATE FROM A_BOM_INFO WHERE PARENT_NUMBER IN (@p0, @p1) ORDER BY CHILD_NUMBER", "B10001", "B10002");
             Assert.Equal(new[] { "B10002:1", "B10003:1", "B10999:" }, states.Select(r => r[0] + ":" + r[1]).ToArray());
-            Assert.Equal("成功", Scalar("SELECT RESULT FROM USER_DATATRANSFER_RECORD WHERE TYPE = 'BOM' AND DESCRIPTION = '同步成功。新增了1条BOM。'"));
+            Assert.Equal("成功", Scalar("SELECT RESULT FROM USER_DATATRANSFER_RECORD WHERE TYPE = @p0 AND DESCRIPTION = @p1", "BOM", "同步成功。新增了1条BOM。"));
         }
     }
 }

@@ -19,16 +19,16 @@ namespace PrilaRo.Mes.WebServer.Tests
             XElement result = Release(plan);
 
             Assert.Equal("S", (string)result.Element("RESCODE"));
-            object[] row = MesServer.Query("SELECT STATUS, VBKZ, LTXA1, PSPID FROM IF_ERP_SIMP_PLAN WHERE AUFPL = 'N4001'").Single();
+            object[] row = MesServer.Query("SELECT STATUS, VBKZ, LTXA1, PSPID FROM IF_ERP_SIMP_PLAN WHERE AUFPL = @p0", "N4001").Single();
             Assert.Equal(new object[] { "N", "I", "车削", "P4001" }, row);
-            Assert.Equal("F", MesServer.Query("SELECT STATUS FROM IF_ERP_SIMP_LOG WHERE TYPE = 'PLAN' AND REQUEST_JSON = @p0", plan).Single()[0]);
+            Assert.Equal("F", MesServer.Query("SELECT STATUS FROM IF_ERP_SIMP_LOG WHERE TYPE = @p0 AND REQUEST_JSON = @p1", "PLAN", plan).Single()[0]);
 
             XElement message = null;
             List<object[]> platformLog = null;
             for (int i = 0; i < 60 && (message == null || platformLog.Count == 0); i++, Thread.Sleep(500))
             {
                 message = MesServer.TibcoMessages("bizOperation").LastOrDefault(p => Field(p, "bizData") == plan);
-                platformLog = MesServer.Query("SELECT DIRECTION, STATUS FROM USER_IF_COM_SYS_LOG WHERE BIZ_TYPE = 'PLAN' AND REQUEST_JSON = @p0", plan);
+                platformLog = MesServer.Query("SELECT DIRECTION, STATUS FROM USER_IF_COM_SYS_LOG WHERE BIZ_TYPE = @p0 AND REQUEST_JSON = @p1", "PLAN", plan);
             }
             Assert.NotNull(message);
             Assert.Equal("PostPlan", Field(message, "bizOperation"));
@@ -41,29 +41,29 @@ namespace PrilaRo.Mes.WebServer.Tests
         {
             Release(Plan("N4002", "I", "车削"));
             Assert.Equal("S", (string)Release(Plan("N4002", "U", "铣削")).Element("RESCODE"));
-            object[] row = MesServer.Query("SELECT LTXA1, VBKZ FROM IF_ERP_SIMP_PLAN WHERE AUFPL = 'N4002'").Single();
+            object[] row = MesServer.Query("SELECT LTXA1, VBKZ FROM IF_ERP_SIMP_PLAN WHERE AUFPL = @p0", "N4002").Single();
             Assert.Equal(new object[] { "铣削", "U" }, row);
 
-            MesServer.Execute("UPDATE IF_ERP_SIMP_PLAN SET STATUS = 'A' WHERE AUFPL = 'N4002'");
+            MesServer.Execute("UPDATE IF_ERP_SIMP_PLAN SET STATUS = @p0 WHERE AUFPL = @p1", "A", "N4002");
             XElement result = Release(Plan("N4002", "U", "磨削"));
             Assert.Equal("E", (string)result.Element("RESCODE"));
             Assert.Contains("无法进行更新", (string)result.Element("ERRMSG"));
-            Assert.Equal("铣削", MesServer.Query("SELECT LTXA1 FROM IF_ERP_SIMP_PLAN WHERE AUFPL = 'N4002'").Single()[0]);
+            Assert.Equal("铣削", MesServer.Query("SELECT LTXA1 FROM IF_ERP_SIMP_PLAN WHERE AUFPL = @p0", "N4002").Single()[0]);
         }
 
         [Fact]
         public void ACancelClosesThePlanAndMovesItsNewOrdersToO()
         {
             Release(Plan("N4003", "I", "车削"));
-            decimal planNo = (decimal)MesServer.Query("SELECT PLAN_NO FROM IF_ERP_SIMP_PLAN WHERE AUFPL = 'N4003'").Single()[0];
+            decimal planNo = (decimal)MesServer.Query("SELECT PLAN_NO FROM IF_ERP_SIMP_PLAN WHERE AUFPL = @p0", "N4003").Single()[0];
             AddOrder(4031, planNo, "N");
             AddOrder(4032, planNo, "R");
 
             Assert.Equal("S", (string)Release(Plan("N4003", "D", "车削")).Element("RESCODE"));
 
             Assert.Equal(new object[] { "C", "根据SAP接口取消" }, MesServer.Query("SELECT STATUS, REMARK FROM IF_ERP_SIMP_PLAN WHERE PLAN_NO = @p0", planNo).Single());
-            Assert.Equal(new[] { "O", "R" }, MesServer.Query("SELECT STATUS FROM PO_PRODUCTION_ORDER WHERE PO_NO IN (4031, 4032) ORDER BY PO_NO").Select(p => (string)p[0]));
-            object[] record = MesServer.Query("SELECT PO_NO, PRED_STATUS, SUCC_STATUS FROM PO_PO_STATUS_RECORD WHERE PO_NO IN (4031, 4032)").Single();
+            Assert.Equal(new[] { "O", "R" }, MesServer.Query("SELECT STATUS FROM PO_PRODUCTION_ORDER WHERE PO_NO IN (@p0, @p1) ORDER BY PO_NO", 4031, 4032).Select(p => (string)p[0]));
+            object[] record = MesServer.Query("SELECT PO_NO, PRED_STATUS, SUCC_STATUS FROM PO_PO_STATUS_RECORD WHERE PO_NO IN (@p0, @p1)", 4031, 4032).Single();
             Assert.Equal(new object[] { 4031m, "N", "O" }, record);
         }
 
@@ -75,7 +75,7 @@ namespace PrilaRo.Mes.WebServer.Tests
 
             Assert.Equal("E", (string)result.Element("RESCODE"));
             Assert.Contains("[KTEXT]", (string)result.Element("ERRMSG"));
-            Assert.Empty(MesServer.Query("SELECT PLAN_NO FROM IF_ERP_SIMP_PLAN WHERE AUFPL = 'N4004'"));
+            Assert.Empty(MesServer.Query("SELECT PLAN_NO FROM IF_ERP_SIMP_PLAN WHERE AUFPL = @p0", "N4004"));
             Assert.Equal("E", MesServer.Query("SELECT STATUS FROM IF_ERP_SIMP_LOG WHERE REQUEST_JSON = @p0", plan).Single()[0]);
         }
 
@@ -83,7 +83,8 @@ namespace PrilaRo.Mes.WebServer.Tests
         public void PostProductionReportSendsThePlanAndItsOrdersToSap()
         {
             MesServer.Execute("INSERT INTO IF_ERP_SIMP_PLAN (PLAN_NO, AUFPL, APLZL, STATUS, PRD_QTY, START_TIME, END_TIME) " +
-                "VALUES (4050, 'N4050', '0010', 'A', 5, '2026-03-15 12:00:00', '2026-03-20 12:00:00')");
+                "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6)",
+                4050, "N4050", "0010", "A", 5, new DateTime(2026, 3, 15, 12, 0, 0), new DateTime(2026, 3, 20, 12, 0, 0));
             AddOrder(4051, 4050, "F");
             AddOrder(4052, 4050, "F");
 
@@ -98,7 +99,7 @@ namespace PrilaRo.Mes.WebServer.Tests
             Assert.Equal("20260320", (string)item.Element("IEDD"));
             Assert.Equal("PO4051;PO4052", (string)item.Element("ZGDH"));
             Assert.Equal("5", (string)item.Element("ZSL"));
-            Assert.Equal(new object[] { "S", "F" }, MesServer.Query("SELECT DIRECTION, STATUS FROM IF_ERP_SIMP_LOG WHERE TYPE = 'REP' AND REQUEST_JSON LIKE '%N4050%'").Single());
+            Assert.Equal(new object[] { "S", "F" }, MesServer.Query("SELECT DIRECTION, STATUS FROM IF_ERP_SIMP_LOG WHERE TYPE = @p0 AND REQUEST_JSON LIKE @p1", "REP", "%N4050%").Single());
         }
 
         [Fact]
@@ -108,7 +109,7 @@ namespace PrilaRo.Mes.WebServer.Tests
             Assert.Equal("N", (string)response["STATUS"]);
             Assert.Contains("无法匹配到指定的生产计划", (string)response["ERROR_MSG"]);
 
-            MesServer.Execute("INSERT INTO IF_ERP_SIMP_PLAN (PLAN_NO, AUFPL, APLZL, STATUS) VALUES (4099, 'N4099', '0010', 'N')");
+            MesServer.Execute("INSERT INTO IF_ERP_SIMP_PLAN (PLAN_NO, AUFPL, APLZL, STATUS) VALUES (@p0, @p1, @p2, @p3)", 4099, "N4099", "0010", "N");
             response = PostProductionReport(4099);
             Assert.Equal("N", (string)response["STATUS"]);
             Assert.Contains("没有有效的展开工单", (string)response["ERROR_MSG"]);
@@ -130,8 +131,8 @@ namespace PrilaRo.Mes.WebServer.Tests
 
         private static void AddOrder(int no, decimal planNo, string status)
         {
-            MesServer.Execute("INSERT INTO PO_PRODUCTION_ORDER (PO_NO, PO_ID, QUANTITY, DUE_DATE, STATUS, EXT_QTY01) VALUES (@p0, @p1, 1, '2026-03-31', @p2, @p3)",
-                no, "PO" + no, status, planNo);
+            MesServer.Execute("INSERT INTO PO_PRODUCTION_ORDER (PO_NO, PO_ID, QUANTITY, DUE_DATE, STATUS, EXT_QTY01) VALUES (@p0, @p1, @p2, @p3, @p4, @p5)",
+                no, "PO" + no, 1, new DateTime(2026, 3, 31), status, planNo);
         }
 
         private static string Field(XElement message, string name)

@@ -105,19 +105,19 @@ namespace PrilaRo.Mes.WebServer.Tests
         {
             MesServer.Execute("INSERT INTO QC_INSP_ORDER (INSP_ORDER_NO, INSP_ORDER_ID, TEST_TYPE) VALUES (@p0, @p1, @p2);"
                 + "INSERT INTO MM_SAMPLE (SMP_NO, INSP_ORDER_NO) VALUES (@p0, @p0);"
-                + "INSERT INTO MM_SMP_TST_RESULT (TR_NO, SMP_NO, TEST_ID) VALUES (@p0, @p0, 'T1')", orderNo, "QC" + orderNo, type);
+                + "INSERT INTO MM_SMP_TST_RESULT (TR_NO, SMP_NO, TEST_ID) VALUES (@p0, @p0, @p3)", orderNo, "QC" + orderNo, type, "T1");
             for (int i = 0; i < values.Length; i++)
                 AddMeasurement(orderNo, orderNo + i + 1, values[i]);
         }
 
         private static void AddMeasurement(int orderNo, int propertyNo, string value)
         {
-            MesServer.Execute("INSERT INTO MM_SMP_TR_PROPERTY (PRP_NO, TR_NO, PAR_ID, LOW_VALUE, HIGH_VALUE, REC_VALUE) VALUES (@p0, @p1, 'P1', '1', '2', @p2)", propertyNo, orderNo, value);
+            MesServer.Execute("INSERT INTO MM_SMP_TR_PROPERTY (PRP_NO, TR_NO, PAR_ID, LOW_VALUE, HIGH_VALUE, REC_VALUE) VALUES (@p0, @p1, @p2, @p3, @p4, @p5)", propertyNo, orderNo, "P1", "1", "2", value);
         }
 
         private static List<object[]> Extracted()
         {
-            return MesServer.Query("SELECT PRP_NO, INSP_TYPE, INSP_ORDER_ID, REC_VALUE, EXTRACT_STATUS FROM INTF_SPC_DATA WHERE PRP_NO BETWEEN 7000 AND 7999 ORDER BY PRP_NO");
+            return MesServer.Query("SELECT PRP_NO, INSP_TYPE, INSP_ORDER_ID, REC_VALUE, EXTRACT_STATUS FROM INTF_SPC_DATA WHERE PRP_NO BETWEEN @p0 AND @p1 ORDER BY PRP_NO", 7000, 7999);
         }
 
         [Fact]

@@ -1,3 +1,4 @@
+using System;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -8,7 +9,10 @@ namespace PrilaRo.Mes.WebServer.Tests
         [Fact]
         public void GetZDCJSAnswersTheYearsBlowerTestsInTimeOrder()
         {
-            MesServer.Execute("INSERT INTO USER_DEV_INTE_RECORD (REC_NO, REC_YEAR, REC_MONTH, PAR_NAME, EQP_NAME, REC_TIME) VALUES (9101, 2019, 6, '振动', '鼓风机1', '2019-06-20 10:00:00'), (9102, 2019, NULL, '噪声', '鼓风机2', '2019-02-03 09:00:00'), (9103, 2018, 12, '温升', '鼓风机1', '2018-12-30 08:00:00')");
+            MesServer.Execute("INSERT INTO USER_DEV_INTE_RECORD (REC_NO, REC_YEAR, REC_MONTH, PAR_NAME, EQP_NAME, REC_TIME) VALUES (@p0, @p1, @p2, @p3, @p4, @p5), (@p6, @p7, NULL, @p8, @p9, @p10), (@p11, @p12, @p13, @p14, @p15, @p16)",
+                9101, 2019, 6, "振动", "鼓风机1", new DateTime(2019, 6, 20, 10, 0, 0),
+                9102, 2019, "噪声", "鼓风机2", new DateTime(2019, 2, 3, 9, 0, 0),
+                9103, 2018, 12, "温升", "鼓风机1", new DateTime(2018, 12, 30, 8, 0, 0));
 
             var records = JArray.Parse(MesServer.Get("Services/IntegrationCenterService.asmx/getZDCJS?year=2019"));
 

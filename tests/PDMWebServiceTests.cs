@@ -16,24 +16,24 @@ namespace PrilaRo.Mes.WebServer.Tests
             XElement result = ProcessBOMFile(WriteFile("route8000.xml", Export("8000", "1200")));
 
             Assert.Equal("Y", (string)result.Element("Status"));
-            var parts = MesServer.Query("SELECT DEF_ID, DEF_TYPE, UOM_ID, PDW_ID FROM MM_DEFINITION WHERE DEF_ID IN ('B8000', 'C8000') ORDER BY DEF_ID");
+            var parts = MesServer.Query("SELECT DEF_ID, DEF_TYPE, UOM_ID, PDW_ID FROM MM_DEFINITION WHERE DEF_ID IN (@p0, @p1) ORDER BY DEF_ID", "B8000", "C8000");
             Assert.Equal(new object[] { "B8000", "F", "个", "02200200" }, parts[0]);
             Assert.Equal(new object[] { "C8000", "S", "件", "" }, parts[1]);
             var item = MesServer.Query("SELECT d.DEF_ID, i.QUANTITY, i.IS_NECESSARY, i.PRD_TYPE FROM MM_BOM b JOIN MM_BOM_ITEM i ON i.BOM_NO = b.BOM_NO " +
-                "JOIN MM_DEFINITION d ON d.DEF_NO = i.DEF_NO JOIN MM_DEFINITION p ON p.DEF_NO = b.DEF_NO WHERE b.BOM_ID = 'B8000' AND p.DEF_ID = 'B8000'").Single();
+                "JOIN MM_DEFINITION d ON d.DEF_NO = i.DEF_NO JOIN MM_DEFINITION p ON p.DEF_NO = b.DEF_NO WHERE b.BOM_ID = @p0 AND p.DEF_ID = @p0", "B8000").Single();
             Assert.Equal(new object[] { "C8000", 4m, "N", "B" }, item);
             var segments = MesServer.Query("SELECT s.PS_ID, s.PS_POS, s.STD_HOUR, s.IS_KEY_SEG, s.WORK_CENTER FROM PDM_PRODUCT_SEGMENT s " +
-                "JOIN PDM_PRODUCTION_ROUTE r ON r.PPR_NO = s.PPR_NO WHERE r.PPR_ID = 'R8000' ORDER BY s.PS_POS");
+                "JOIN PDM_PRODUCTION_ROUTE r ON r.PPR_NO = s.PPR_NO WHERE r.PPR_ID = @p0 ORDER BY s.PS_POS", "R8000");
             Assert.Equal(new[] { "OP8000A", "OP8000B" }, segments.Select(p => (string)p[0]));
             Assert.Equal(1.5m, segments[0][2]);
             Assert.Equal("Y", segments[0][3]);
             Assert.Equal("02200200", segments[1][4]);
             Assert.Equal(new object[] { "GY", "转速", "1200" }, MesServer.Query("SELECT p.PAR_TYPE, p.PAR_ID, p.STD_VALUE FROM PDM_PS_PARAMETER p " +
-                "JOIN PDM_PRODUCT_SEGMENT s ON s.PS_NO = p.PS_NO WHERE s.PS_ID = 'OP8000A'").Single());
+                "JOIN PDM_PRODUCT_SEGMENT s ON s.PS_NO = p.PS_NO WHERE s.PS_ID = @p0", "OP8000A").Single());
             Assert.Equal(new object[] { "C8000", 4m }, MesServer.Query("SELECT d.DEF_ID, m.QUANTITY FROM PDM_PS_MATERIAL m JOIN MM_DEFINITION d ON d.DEF_NO = m.MAT_DEF_NO " +
-                "JOIN PDM_PRODUCT_SEGMENT s ON s.PS_NO = m.PS_NO WHERE s.PS_ID = 'OP8000B'").Single());
+                "JOIN PDM_PRODUCT_SEGMENT s ON s.PS_NO = m.PS_NO WHERE s.PS_ID = @p0", "OP8000B").Single());
             Assert.Equal("B8000", (string)MesServer.Query("SELECT d.DEF_ID FROM PDM_PPR_DEF x JOIN MM_DEFINITION d ON d.DEF_NO = x.DEF_NO " +
-                "JOIN PDM_PRODUCTION_ROUTE r ON r.PPR_NO = x.PPR_NO WHERE r.PPR_ID = 'R8000'").Single()[0]);
+                "JOIN PDM_PRODUCTION_ROUTE r ON r.PPR_NO = x.PPR_NO WHERE r.PPR_ID = @p0", "R8000").Single()[0]);
         }
 
         [Fact]
@@ -43,10 +43,10 @@ namespace PrilaRo.Mes.WebServer.Tests
             XElement result = ProcessBOMFile(WriteFile("route8010.xml", Export("8010", "1500")));
 
             Assert.Equal("Y", (string)result.Element("Status"));
-            Assert.Single(MesServer.Query("SELECT 1 FROM PDM_PRODUCTION_ROUTE WHERE PPR_ID = 'R8010'"));
-            Assert.Equal(2, MesServer.Query("SELECT 1 FROM PDM_PRODUCT_SEGMENT s JOIN PDM_PRODUCTION_ROUTE r ON r.PPR_NO = s.PPR_NO WHERE r.PPR_ID = 'R8010'").Count);
-            Assert.Equal("1500", (string)MesServer.Query("SELECT p.STD_VALUE FROM PDM_PS_PARAMETER p JOIN PDM_PRODUCT_SEGMENT s ON s.PS_NO = p.PS_NO WHERE s.PS_ID = 'OP8010A'").Single()[0]);
-            Assert.Single(MesServer.Query("SELECT 1 FROM MM_BOM_ITEM i JOIN MM_BOM b ON b.BOM_NO = i.BOM_NO WHERE b.BOM_ID = 'B8010'"));
+            Assert.Single(MesServer.Query("SELECT 1 FROM PDM_PRODUCTION_ROUTE WHERE PPR_ID = @p0", "R8010"));
+            Assert.Equal(2, MesServer.Query("SELECT 1 FROM PDM_PRODUCT_SEGMENT s JOIN PDM_PRODUCTION_ROUTE r ON r.PPR_NO = s.PPR_NO WHERE r.PPR_ID = @p0", "R8010").Count);
+            Assert.Equal("1500", (string)MesServer.Query("SELECT p.STD_VALUE FROM PDM_PS_PARAMETER p JOIN PDM_PRODUCT_SEGMENT s ON s.PS_NO = p.PS_NO WHERE s.PS_ID = @p0", "OP8010A").Single()[0]);
+            Assert.Single(MesServer.Query("SELECT 1 FROM MM_BOM_ITEM i JOIN MM_BOM b ON b.BOM_NO = i.BOM_NO WHERE b.BOM_ID = @p0", "B8010"));
         }
 
         [Fact]
@@ -67,7 +67,7 @@ namespace PrilaRo.Mes.WebServer.Tests
             XElement unknown = ProcessBOMFile(WriteFile("route8030.xml", Export("8030", "1200").Replace("<childfilenumber>C8030", "<childfilenumber>Z8030")));
             Assert.Equal("N", (string)unknown.Element("Status"));
             Assert.Contains("Z8030", (string)unknown.Element("Message"));
-            Assert.Empty(MesServer.Query("SELECT 1 FROM MM_DEFINITION WHERE DEF_ID = 'B8030'"));
+            Assert.Empty(MesServer.Query("SELECT 1 FROM MM_DEFINITION WHERE DEF_ID = @p0", "B8030"));
             Assert.True(File.Exists(Path.Combine(failedFolder, "route8030.xml")));
         }
 
@@ -78,7 +78,7 @@ namespace PrilaRo.Mes.WebServer.Tests
             XElement empty = Call("ReleaseBOMNotify?notifyData=");
 
             Assert.Equal("Y", (string)result.Element("Status"));
-            Assert.Equal(new object[] { "N", "N", "-" }, MesServer.Query("SELECT MSG_STATUS, PROC_YN, MSG_TYPE FROM IF_PDM_NOTIFY_MESSAGE WHERE CONTENT = 'R8040_1.xml'").Single());
+            Assert.Equal(new object[] { "N", "N", "-" }, MesServer.Query("SELECT MSG_STATUS, PROC_YN, MSG_TYPE FROM IF_PDM_NOTIFY_MESSAGE WHERE CONTENT = @p0", "R8040_1.xml").Single());
             Assert.Equal("N", (string)empty.Element("Status"));
         }
 

@@ -69,11 +69,11 @@ namespace PrilaRo.Mes.WebServer.Tests
         public void DeleteMM_BOMDeletesTheBomWithItsPropertiesItemsAndTheirPropertiesAndSubstitutes()
         {
             MesServer.Execute("INSERT INTO MM_DEFINITION (DEF_NO) VALUES (@p0)", 15060);
-            MesServer.Execute("INSERT INTO MM_BOM (BOM_NO, DEF_NO, PRIORITY) VALUES (@p0, @p1, 1)", 15061, 15060);
-            MesServer.Execute("INSERT INTO MM_BOM_PROPERTY (PRP_NO, BOM_NO, PAR_POS) VALUES (@p0, @p1, 1)", 15062, 15061);
-            MesServer.Execute("INSERT INTO MM_BOM_ITEM (BOMI_NO, BOM_NO, DEF_NO, QUANTITY) VALUES (@p0, @p1, @p2, 1)", 15063, 15061, 15060);
-            MesServer.Execute("INSERT INTO MM_BOMI_PROPERTY (PRP_NO, BOMI_NO, PAR_POS) VALUES (@p0, @p1, 1)", 15064, 15063);
-            MesServer.Execute("INSERT INTO MM_BOMI_SUBSTITUDE (BOMS_NO, BOMI_NO, PRIORITY) VALUES (@p0, @p1, 1)", 15065, 15063);
+            MesServer.Execute("INSERT INTO MM_BOM (BOM_NO, DEF_NO, PRIORITY) VALUES (@p0, @p1, @p2)", 15061, 15060, 1);
+            MesServer.Execute("INSERT INTO MM_BOM_PROPERTY (PRP_NO, BOM_NO, PAR_POS) VALUES (@p0, @p1, @p2)", 15062, 15061, 1);
+            MesServer.Execute("INSERT INTO MM_BOM_ITEM (BOMI_NO, BOM_NO, DEF_NO, QUANTITY) VALUES (@p0, @p1, @p2, @p3)", 15063, 15061, 15060, 1);
+            MesServer.Execute("INSERT INTO MM_BOMI_PROPERTY (PRP_NO, BOMI_NO, PAR_POS) VALUES (@p0, @p1, @p2)", 15064, 15063, 1);
+            MesServer.Execute("INSERT INTO MM_BOMI_SUBSTITUDE (BOMS_NO, BOMI_NO, PRIORITY) VALUES (@p0, @p1, @p2)", 15065, 15063, 1);
 
             AssertCascadeDeletes("DeleteMM_BOM", "bomNumber=15061M", ("MM_BOM", "BOM_NO", 15061), ("MM_BOM_PROPERTY", "PRP_NO", 15062),
                 ("MM_BOM_ITEM", "BOMI_NO", 15063), ("MM_BOMI_PROPERTY", "PRP_NO", 15064), ("MM_BOMI_SUBSTITUDE", "BOMS_NO", 15065));
@@ -84,10 +84,10 @@ namespace PrilaRo.Mes.WebServer.Tests
         public void DeleteMM_RECIPEDeletesTheRecipeWithItsPropertiesItemsAndTheirProperties()
         {
             MesServer.Execute("INSERT INTO MM_DEFINITION (DEF_NO) VALUES (@p0)", 15070);
-            MesServer.Execute("INSERT INTO MM_RECIPE (RCP_NO, DEF_NO, PRIORITY, QUANTITY) VALUES (@p0, @p1, 1, 1)", 15071, 15070);
-            MesServer.Execute("INSERT INTO MM_RECIPE_PROPERTY (PRP_NO, RCP_NO, PAR_POS) VALUES (@p0, @p1, 1)", 15072, 15071);
-            MesServer.Execute("INSERT INTO MM_RECIPE_ITEM (RCPI_NO, RCP_NO, FEED_POS) VALUES (@p0, @p1, 1)", 15073, 15071);
-            MesServer.Execute("INSERT INTO MM_RCP_ITEM_PROPERTY (PRP_NO, RCPI_NO, PAR_POS) VALUES (@p0, @p1, 1)", 15074, 15073);
+            MesServer.Execute("INSERT INTO MM_RECIPE (RCP_NO, DEF_NO, PRIORITY, QUANTITY) VALUES (@p0, @p1, @p2, @p3)", 15071, 15070, 1, 1);
+            MesServer.Execute("INSERT INTO MM_RECIPE_PROPERTY (PRP_NO, RCP_NO, PAR_POS) VALUES (@p0, @p1, @p2)", 15072, 15071, 1);
+            MesServer.Execute("INSERT INTO MM_RECIPE_ITEM (RCPI_NO, RCP_NO, FEED_POS) VALUES (@p0, @p1, @p2)", 15073, 15071, 1);
+            MesServer.Execute("INSERT INTO MM_RCP_ITEM_PROPERTY (PRP_NO, RCPI_NO, PAR_POS) VALUES (@p0, @p1, @p2)", 15074, 15073, 1);
 
             AssertCascadeDeletes("DeleteMM_RECIPE", "recipeNumber=15071M", ("MM_RECIPE", "RCP_NO", 15071), ("MM_RECIPE_PROPERTY", "PRP_NO", 15072),
                 ("MM_RECIPE_ITEM", "RCPI_NO", 15073), ("MM_RCP_ITEM_PROPERTY", "PRP_NO", 15074));
@@ -98,7 +98,7 @@ namespace PrilaRo.Mes.WebServer.Tests
         {
             MesServer.Execute("INSERT INTO PM_PROCESS_SEGMENT (PS_NO) VALUES (@p0), (@p1)", 15080, 15089);
             MesServer.Execute("INSERT INTO PM_PS_EQUIPMENT (PS_EQP_NO, PS_NO) VALUES (@p0, @p1)", 15081, 15080);
-            MesServer.Execute("INSERT INTO PM_PS_EQP_PARAMETER (PAR_NO, PS_EQP_NO, PAR_POS) VALUES (@p0, @p1, 1)", 15082, 15081);
+            MesServer.Execute("INSERT INTO PM_PS_EQP_PARAMETER (PAR_NO, PS_EQP_NO, PAR_POS) VALUES (@p0, @p1, @p2)", 15082, 15081, 1);
             MesServer.Execute("INSERT INTO PM_PS_RULE (RL_NO, PS_NO) VALUES (@p0, @p1), (@p2, @p3)", 15083, 15080, 15088, 15089);
 
             AssertCascadeDeletes("DeletePM_PROCESS_SEGMENT", "segmentNumber=15080M", ("PM_PROCESS_SEGMENT", "PS_NO", 15080), ("PM_PS_EQUIPMENT", "PS_EQP_NO", 15081),
@@ -109,11 +109,11 @@ namespace PrilaRo.Mes.WebServer.Tests
         [Fact]
         public void DeletePDM_PRODCUTION_ROUTEDeletesTheRouteWithItsParametersSegmentsAndTheirRows()
         {
-            MesServer.Execute("INSERT INTO PDM_PRODUCTION_ROUTE (PPR_NO, PRIORITY) VALUES (@p0, 1)", 15090);
-            MesServer.Execute("INSERT INTO PDM_PRODUCT_SEGMENT (PS_NO, PPR_NO, PS_POS) VALUES (@p0, @p2, 1), (@p1, @p2, 2)", 15091, 15092, 15090);
-            MesServer.Execute("INSERT INTO PDM_PPR_PARAMETER (PAR_NO, PPR_NO, PAR_POS) VALUES (@p0, @p1, 1)", 15093, 15090);
-            MesServer.Execute("INSERT INTO PDM_PS_OPERATION (PS_OP_NO, PS_NO, OP_POS) VALUES (@p0, @p1, 1)", 15094, 15091);
-            MesServer.Execute("INSERT INTO PDM_PS_OP_PARAMETER (PAR_NO, PS_OP_NO, PAR_POS) VALUES (@p0, @p1, 1)", 15095, 15094);
+            MesServer.Execute("INSERT INTO PDM_PRODUCTION_ROUTE (PPR_NO, PRIORITY) VALUES (@p0, @p1)", 15090, 1);
+            MesServer.Execute("INSERT INTO PDM_PRODUCT_SEGMENT (PS_NO, PPR_NO, PS_POS) VALUES (@p0, @p2, @p3), (@p1, @p2, @p4)", 15091, 15092, 15090, 1, 2);
+            MesServer.Execute("INSERT INTO PDM_PPR_PARAMETER (PAR_NO, PPR_NO, PAR_POS) VALUES (@p0, @p1, @p2)", 15093, 15090, 1);
+            MesServer.Execute("INSERT INTO PDM_PS_OPERATION (PS_OP_NO, PS_NO, OP_POS) VALUES (@p0, @p1, @p2)", 15094, 15091, 1);
+            MesServer.Execute("INSERT INTO PDM_PS_OP_PARAMETER (PAR_NO, PS_OP_NO, PAR_POS) VALUES (@p0, @p1, @p2)", 15095, 15094, 1);
             MesServer.Execute("INSERT INTO PDM_PS_DEPENDENCY (PSD_NO, PPR_NO, SRC_PS_NO, TGT_PS_NO) VALUES (@p0, @p1, @p2, @p3)", 15096, 15090, 15091, 15092);
             MesServer.Execute("INSERT INTO PDM_PS_TRANSITION (TRS_NO, SRC_PS_NO, TGT_PS_NO) VALUES (@p0, @p1, @p2)", 15097, 15091, 15092);
             MesServer.Execute("INSERT INTO PDM_PS_FILE (FILE_NO, PS_NO) VALUES (@p0, @p1)", 15098, 15092);
@@ -126,10 +126,10 @@ namespace PrilaRo.Mes.WebServer.Tests
         [Fact]
         public void DeletePDM_PRODUCT_SEGMENTDeletesTheSegmentWithItsRowsAndTransitionsButKeepsTheRoute()
         {
-            MesServer.Execute("INSERT INTO PDM_PRODUCTION_ROUTE (PPR_NO, PRIORITY) VALUES (@p0, 1)", 15110);
-            MesServer.Execute("INSERT INTO PDM_PRODUCT_SEGMENT (PS_NO, PPR_NO, PS_POS) VALUES (@p0, @p2, 1), (@p1, @p2, 2)", 15111, 15112, 15110);
+            MesServer.Execute("INSERT INTO PDM_PRODUCTION_ROUTE (PPR_NO, PRIORITY) VALUES (@p0, @p1)", 15110, 1);
+            MesServer.Execute("INSERT INTO PDM_PRODUCT_SEGMENT (PS_NO, PPR_NO, PS_POS) VALUES (@p0, @p2, @p3), (@p1, @p2, @p4)", 15111, 15112, 15110, 1, 2);
             MesServer.Execute("INSERT INTO PDM_PS_TRANSITION (TRS_NO, SRC_PS_NO, TGT_PS_NO) VALUES (@p0, @p1, @p2)", 15113, 15112, 15111);
-            MesServer.Execute("INSERT INTO PDM_PS_OPERATION (PS_OP_NO, PS_NO, OP_POS) VALUES (@p0, @p1, 1), (@p2, @p3, 1)", 15114, 15111, 15115, 15112);
+            MesServer.Execute("INSERT INTO PDM_PS_OPERATION (PS_OP_NO, PS_NO, OP_POS) VALUES (@p0, @p1, @p2), (@p3, @p4, @p5)", 15114, 15111, 1, 15115, 15112, 1);
 
             AssertCascadeDeletes("DeletePDM_PRODUCT_SEGMENT", "segmentNumber=15111M", ("PDM_PRODUCT_SEGMENT", "PS_NO", 15111), ("PDM_PS_TRANSITION", "TRS_NO", 15113),
                 ("PDM_PS_OPERATION", "PS_OP_NO", 15114));
@@ -141,11 +141,11 @@ namespace PrilaRo.Mes.WebServer.Tests
         [Fact]
         public void DeletePO_SEGMENTDeletesTheSegmentWithItsPropertiesDependenciesAndDispatches()
         {
-            MesServer.Execute("INSERT INTO PO_PRODUCTION_ORDER (PO_NO, PO_ID, QUANTITY, DUE_DATE) VALUES (@p0, @p1, 10, @p2)", 15010, "PO15010", DateTime.Today);
+            MesServer.Execute("INSERT INTO PO_PRODUCTION_ORDER (PO_NO, PO_ID, QUANTITY, DUE_DATE) VALUES (@p0, @p1, @p2, @p3)", 15010, "PO15010", 10, DateTime.Today);
             MesServer.Execute("INSERT INTO PO_SEGMENT (POS_NO, PO_NO) VALUES (@p0, @p2), (@p1, @p2)", 15011, 15012, 15010);
             MesServer.Execute("INSERT INTO PO_POS_PROPERTY (PROP_NO, POS_NO) VALUES (@p0, @p1)", 15013, 15011);
             MesServer.Execute("INSERT INTO PO_POS_DEPENDENCY (DEP_NO, PO_NO, SRC_POS_NO, TGT_POS_NO) VALUES (@p0, @p1, @p2, @p3)", 15014, 15010, 15012, 15011);
-            MesServer.Execute("INSERT INTO PO_DISPATCH_ORDER (DSPO_NO, POS_NO, QUANTITY) VALUES (@p0, @p1, 5)", 15015, 15011);
+            MesServer.Execute("INSERT INTO PO_DISPATCH_ORDER (DSPO_NO, POS_NO, QUANTITY) VALUES (@p0, @p1, @p2)", 15015, 15011, 5);
 
             AssertCascadeDeletes("DeletePO_SEGMENT", "segmentNumber=15011M", ("PO_SEGMENT", "POS_NO", 15011), ("PO_POS_PROPERTY", "PROP_NO", 15013),
                 ("PO_POS_DEPENDENCY", "DEP_NO", 15014), ("PO_DISPATCH_ORDER", "DSPO_NO", 15015));
@@ -171,7 +171,7 @@ namespace PrilaRo.Mes.WebServer.Tests
             MesServer.Execute("INSERT INTO QC_STANDARD (STD_NO) VALUES (@p0)", 15030);
             MesServer.Execute("INSERT INTO QC_STANDARD_ITEM (STDI_NO, STD_NO) VALUES (@p0, @p1)", 15031, 15030);
             MesServer.Execute("INSERT INTO MM_DEFINITION (DEF_NO) VALUES (@p0)", 15032);
-            MesServer.Execute("INSERT INTO MM_DEF_INSP_STANDARD (DSTD_NO, DEF_NO, STD_NO, PRIORITY) VALUES (@p0, @p1, @p2, 1)", 15033, 15032, 15030);
+            MesServer.Execute("INSERT INTO MM_DEF_INSP_STANDARD (DSTD_NO, DEF_NO, STD_NO, PRIORITY) VALUES (@p0, @p1, @p2, @p3)", 15033, 15032, 15030, 1);
 
             AssertCascadeDeletes("DeleteQC_STANDARD", "standardNumber=15030M", ("QC_STANDARD", "STD_NO", 15030), ("QC_STANDARD_ITEM", "STDI_NO", 15031),
                 ("MM_DEF_INSP_STANDARD", "DSTD_NO", 15033));
@@ -214,11 +214,11 @@ namespace PrilaRo.Mes.WebServer.Tests
         [Fact]
         public void ProductionOrderProgressSumsTheReportsAndDispatchesOfItsSegments()
         {
-            MesServer.Execute("INSERT INTO PO_PRODUCTION_ORDER (PO_NO, PO_ID, QUANTITY, DUE_DATE) VALUES (@p0, @p1, 100, @p2)", 15100, "PO15100", DateTime.Today);
-            MesServer.Execute("INSERT INTO PO_SEGMENT (POS_NO, PO_NO, POS_ID, PS_POS) VALUES (@p0, @p2, 'POS15101', 1), (@p1, @p2, 'POS15102', 2)", 15101, 15102, 15100);
-            MesServer.Execute("INSERT INTO PP_PRODUCTION_REPORT (PR_NO, PO_NO, POS_NO, PRA_TIME, PRD_QTY, QLY_QTY, SCRAP_QTY) VALUES (@p0, @p2, @p3, @p5, 80, 70, 5), (@p1, @p2, @p4, @p5, 50, 45, 2)",
-                15103, 15104, 15100, 15101, 15102, DateTime.Now);
-            MesServer.Execute("INSERT INTO PO_DISPATCH_ORDER (DSPO_NO, POS_NO, QUANTITY) VALUES (@p0, @p2, 90), (@p1, @p3, 60)", 15105, 15106, 15101, 15102);
+            MesServer.Execute("INSERT INTO PO_PRODUCTION_ORDER (PO_NO, PO_ID, QUANTITY, DUE_DATE) VALUES (@p0, @p1, @p2, @p3)", 15100, "PO15100", 100, DateTime.Today);
+            MesServer.Execute("INSERT INTO PO_SEGMENT (POS_NO, PO_NO, POS_ID, PS_POS) VALUES (@p0, @p2, @p3, @p4), (@p1, @p2, @p5, @p6)", 15101, 15102, 15100, "POS15101", 1, "POS15102", 2);
+            MesServer.Execute("INSERT INTO PP_PRODUCTION_REPORT (PR_NO, PO_NO, POS_NO, PRA_TIME, PRD_QTY, QLY_QTY, SCRAP_QTY) VALUES (@p0, @p2, @p3, @p5, @p6, @p7, @p8), (@p1, @p2, @p4, @p5, @p9, @p10, @p11)",
+                15103, 15104, 15100, 15101, 15102, DateTime.Now, 80, 70, 5, 50, 45, 2);
+            MesServer.Execute("INSERT INTO PO_DISPATCH_ORDER (DSPO_NO, POS_NO, QUANTITY) VALUES (@p0, @p2, @p4), (@p1, @p3, @p5)", 15105, 15106, 15101, 15102, 90, 60);
 
             XElement order = XElement.Parse((string)Operation("GetProductionOrderProgress", "productionOrderID='PO15100'"));
             Assert.Equal("false", order.Element(Mes + "Error").Value);

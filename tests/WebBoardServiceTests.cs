@@ -90,11 +90,13 @@ namespace PrilaRo.Mes.WebServer.Tests
         [Fact]
         public void PullDepartmentExcuteDataSumsReportedAndDispatchedQuantitiesOfFlaggedDepartments()
         {
-            MesServer.Execute("INSERT INTO STF_DEPARTMENT (DEPT_NO, DEPT_ID, DEPT_NAME, EXT_TYPE01) VALUES (12001, 'WC12A', '一车间12', 'Y'), (12002, 'WC12B', '二车间12', 'N')");
+            MesServer.Execute("INSERT INTO STF_DEPARTMENT (DEPT_NO, DEPT_ID, DEPT_NAME, EXT_TYPE01) VALUES (@p0, @p1, @p2, @p3), (@p4, @p5, @p6, @p7)",
+                12001, "WC12A", "一车间12", "Y", 12002, "WC12B", "二车间12", "N");
             Order(12001, null, "R", 30);
-            MesServer.Execute("INSERT INTO PO_SEGMENT (POS_NO, PO_NO, PS_CODE, WORK_CENTER) VALUES (12001, 12001, 'OP10', 'WC12A'), (12002, 12001, 'OP20', 'WC12B')");
-            MesServer.Execute("INSERT INTO PO_DISPATCH_ORDER (DSPO_NO, POS_NO, QUANTITY, DISP_TIME) VALUES (12001, 12001, 10, @p0), (12002, 12001, 5, @p0), (12003, 12001, 7, @p1), (12004, 12002, 9, @p0)",
-                Now, Now.AddMonths(-8));
+            MesServer.Execute("INSERT INTO PO_SEGMENT (POS_NO, PO_NO, PS_CODE, WORK_CENTER) VALUES (@p0, @p1, @p2, @p3), (@p4, @p5, @p6, @p7)",
+                12001, 12001, "OP10", "WC12A", 12002, 12001, "OP20", "WC12B");
+            MesServer.Execute("INSERT INTO PO_DISPATCH_ORDER (DSPO_NO, POS_NO, QUANTITY, DISP_TIME) VALUES (@p0, @p1, @p2, @p3), (@p4, @p5, @p6, @p3), (@p7, @p8, @p9, @p10), (@p11, @p12, @p13, @p3)",
+                12001, 12001, 10, Now, 12002, 12001, 5, 12003, 12001, 7, Now.AddMonths(-8), 12004, 12002, 9);
             Report(12001, Now, posNo: 12001, prdQty: 8);
 
             var answer = Board("PullDepartmentExcuteData");
@@ -107,8 +109,8 @@ namespace PrilaRo.Mes.WebServer.Tests
         [Fact]
         public void PullAlarmInfoDataListsTheDowntimeReasonsOfTheLastWeek()
         {
-            MesServer.Execute("INSERT INTO USER_DOWN_TIME_REC (REC_NO, ERR_REASON, REC_TIME) VALUES (12001, '12号机卡料', @p0), (12002, '12号机卡料', @p0), (12003, '12号机超温', @p1)",
-                Now, Now.AddDays(-10));
+            MesServer.Execute("INSERT INTO USER_DOWN_TIME_REC (REC_NO, ERR_REASON, REC_TIME) VALUES (@p0, @p1, @p2), (@p3, @p4, @p2), (@p5, @p6, @p7)",
+                12001, "12号机卡料", Now, 12002, "12号机卡料", 12003, "12号机超温", Now.AddDays(-10));
 
             var reasons = Board("PullAlarmInfoData")["data"].Select(p => (string)p).ToList();
 
@@ -130,7 +132,8 @@ namespace PrilaRo.Mes.WebServer.Tests
         [Fact]
         public void PullModelDataSharesTheOrdersOfTheThreeBiggestModelsByStatus()
         {
-            MesServer.Execute("INSERT INTO MM_DEFINITION (DEF_NO, MODEL_ID) VALUES (12201, 'M12-A'), (12202, 'M12-B'), (12203, 'M12-C'), (12204, 'M12-D')");
+            MesServer.Execute("INSERT INTO MM_DEFINITION (DEF_NO, MODEL_ID) VALUES (@p0, @p1), (@p2, @p3), (@p4, @p5), (@p6, @p7)",
+                12201, "M12-A", 12202, "M12-B", 12203, "M12-C", 12204, "M12-D");
             int poNo = 12200;
             foreach (var status in new[] { "R", "R", "R", "A", "A", "F", "X" })
                 Order(++poNo, 12201, status, 1);
@@ -156,15 +159,17 @@ namespace PrilaRo.Mes.WebServer.Tests
         [Fact]
         public void PullManufactureSituationDataSumsThisMonthsOutputHandoverAndDefectsPerDepartment()
         {
-            MesServer.Execute("INSERT INTO STF_DEPARTMENT (DEPT_NO, DEPT_ID, DEPT_NAME, EXT_TYPE01) VALUES (12301, 'WC12C', '三车间12', 'Y')");
+            MesServer.Execute("INSERT INTO STF_DEPARTMENT (DEPT_NO, DEPT_ID, DEPT_NAME, EXT_TYPE01) VALUES (@p0, @p1, @p2, @p3)", 12301, "WC12C", "三车间12", "Y");
             Order(12301, null, "R", 10);
-            MesServer.Execute("INSERT INTO PO_SEGMENT (POS_NO, PO_NO, PS_CODE, WORK_CENTER) VALUES (12301, 12301, 'OP12-10', 'WC12C')");
+            MesServer.Execute("INSERT INTO PO_SEGMENT (POS_NO, PO_NO, PS_CODE, WORK_CENTER) VALUES (@p0, @p1, @p2, @p3)", 12301, 12301, "OP12-10", "WC12C");
             Report(12301, Now, posNo: 12301, prdQty: 12);
             Report(12302, Now.AddYears(-1), posNo: 12301, prdQty: 50);
-            MesServer.Execute("INSERT INTO USER_PRD_MAT_HANDOVER (HDO_NO, PO_NO, EXT_VALUE01) VALUES (12301, 12301, 'OP12-10'), (12302, 12301, 'OP12-99')");
-            MesServer.Execute("INSERT INTO USER_PRD_MAT_HAND_ITEM (ITEM_NO, HDO_NO, SEND_QTY) VALUES (12301, 12301, 4), (12302, 12301, 3), (12303, 12302, 20)");
-            MesServer.Execute("INSERT INTO MM_LOT (LOT_NO, PO_NO, PCK_NO, CREATE_TIME) VALUES (12301, 12301, 2, @p0), (12302, 12301, 1, @p0), (12303, 12301, 9, @p1)",
-                Now, Now.AddYears(-1));
+            MesServer.Execute("INSERT INTO USER_PRD_MAT_HANDOVER (HDO_NO, PO_NO, EXT_VALUE01) VALUES (@p0, @p1, @p2), (@p3, @p4, @p5)",
+                12301, 12301, "OP12-10", 12302, 12301, "OP12-99");
+            MesServer.Execute("INSERT INTO USER_PRD_MAT_HAND_ITEM (ITEM_NO, HDO_NO, SEND_QTY) VALUES (@p0, @p1, @p2), (@p3, @p4, @p5), (@p6, @p7, @p8)",
+                12301, 12301, 4, 12302, 12301, 3, 12303, 12302, 20);
+            MesServer.Execute("INSERT INTO MM_LOT (LOT_NO, PO_NO, PCK_NO, CREATE_TIME) VALUES (@p0, @p1, @p2, @p3), (@p4, @p5, @p6, @p3), (@p7, @p8, @p9, @p10)",
+                12301, 12301, 2, Now, 12302, 12301, 1, 12303, 12301, 9, Now.AddYears(-1));
 
             var answer = Board("PullManufactureSituationData");
 
@@ -217,7 +222,7 @@ namespace PrilaRo.Mes.WebServer.Tests
         [Fact]
         public void PullModelQualifiedDataAnswersThePassRateOfEachProducingModel()
         {
-            MesServer.Execute("INSERT INTO MM_DEFINITION (DEF_NO, MODEL_ID) VALUES (12601, 'M12-Q'), (12602, 'M12-Z')");
+            MesServer.Execute("INSERT INTO MM_DEFINITION (DEF_NO, MODEL_ID) VALUES (@p0, @p1), (@p2, @p3)", 12601, "M12-Q", 12602, "M12-Z");
             Report(12601, Now, matDefNo: 12601, prdQty: 50, qlyQty: 45);
             Report(12602, Now.AddYears(-2), matDefNo: 12601, prdQty: 30, qlyQty: 27);
             Report(12603, Now, matDefNo: 12602, prdQty: 0, qlyQty: 0);
