@@ -13,7 +13,7 @@ namespace PrilaRo.Mes.WebServer
             Session session = DataHubSession.Current.Connection;
             if (session == null)
             {
-                return;
+                throw new ServiceResultException(StatusCodes.BadNotConnected, "session is null");
             }
             NodeId rootNodeID = new NodeId(Opc.Ua.Objects.RootFolder, 0);
             List<string> nodeNames = new List<string>();
@@ -30,6 +30,10 @@ namespace PrilaRo.Mes.WebServer
                 if (translateResults[i].IsGood)
                 {
                     NodeId_Values_Dic.Add(translateResults[i].Result, new Opc.Ua.DataValue(new Variant(oragionDic[nodeNames[i]]), StatusCodes.Good));
+                }
+                else
+                {
+                    throw new ServiceResultException(translateResults[i].Error);
                 }
             }
             if (NodeId_Values_Dic.Count <= 0)
@@ -49,9 +53,9 @@ namespace PrilaRo.Mes.WebServer
             }
             //write value
             var results = session.WriteAttributes(writeVaues);
-            foreach (var statusCode in results)
+            for (int i_Temp = 0; i_Temp < results.Count; i_Temp++)
             {
-                var i_Temp = results.IndexOf(statusCode);
+                var statusCode = results[i_Temp];
 
                 if (ServiceResult.IsBad(statusCode))
                 {

@@ -554,6 +554,7 @@ namespace PrilaRo.Mes.WebServer
         {
             if (m_configuration == null || !m_configuration.IsValid)
             {
+                IsConnecting = false;
                 return new ServiceResult(StatusCodes.BadConfigurationError);
             }
 
@@ -723,7 +724,8 @@ namespace PrilaRo.Mes.WebServer
             {
                 try
                 {
-                    m_backgroundThread.Join(1000);
+                    // 等待后台线程中正在进行的连接结束，以免停止后它再保存一个打开的会话
+                    m_backgroundThread.Join();
                 }
                 catch
                 {

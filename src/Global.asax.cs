@@ -49,7 +49,9 @@ namespace PrilaRo.Mes.WebServer
 		protected void Application_BeginRequest(Object sender, EventArgs e)
 		{
 			var req = HttpContext.Current.Request;
-			if (req.Headers.AllKeys.Contains("Origin"))
+			// 仅对Web.config中CorsAllowedOrigins列出的来源（逗号分隔）开放跨域访问
+			var allowedOrigins = (ConfigurationManager.AppSettings["CorsAllowedOrigins"] ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+			if (req.Headers.AllKeys.Contains("Origin") && allowedOrigins.Contains(req.Headers["Origin"]))
 			{
 				HttpContext.Current.Response.AddHeader("Access-Control-Allow-Origin", req.Headers["Origin"]);
 				HttpContext.Current.Response.AddHeader("Access-Control-Allow-Credentials", "true");

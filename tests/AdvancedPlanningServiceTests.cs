@@ -53,6 +53,8 @@ namespace PrilaRo.Mes.WebServer.Tests
                 11001, "DEF-11001", "药盒", "A", "-", "-", "A", "个");
             MesServer.Execute("INSERT INTO PM_EQUIPMENT (EQP_NO, EQP_ID, EQP_NAME, EQP_LEVEL, EQP_RTID) VALUES (@p0, @p1, @p2, @p3, @p4), (@p5, @p6, @p7, @p8, @p9), (@p10, @p11, @p12, @p13, @p14)",
                 11100, "APS-LINE", "总装区", "L", "11100.", 11101, "APS-A1", "装配1", "A", "11100.11101.", 11102, "APS-A2", "装配2", "A", "11100.11102.");
+            // a machine not yet placed in the plant structure
+            MesServer.Execute("INSERT INTO PM_EQUIPMENT (EQP_NO, EQP_ID, EQP_NAME, EQP_LEVEL, EQP_RTID) VALUES (@p0, @p1, @p2, @p3, NULL)", 11103, "APS-A3", "装配3", "A");
             MesServer.Execute("INSERT INTO PPA_EQP_CALENDAR (EQP_CALD_NO, EQP_NO, CALD_NO, START_TIME, END_TIME) VALUES (@p0, @p1, @p2, @p3, @p4), (@p5, @p6, @p7, @p8, @p9)",
                 11201, 11101, 11211, new DateTime(2030, 3, 1), new DateTime(2030, 4, 1), 11202, 11102, 11212, new DateTime(2030, 3, 1), new DateTime(2030, 4, 1));
             for (int day = 2; day <= 7; day++)

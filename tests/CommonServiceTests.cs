@@ -194,6 +194,12 @@ namespace PrilaRo.Mes.WebServer.Tests
             Assert.Equal("task file 2", File.ReadAllText(Path.Combine(store, "USER_UNIT_TASK_FILE", "task5222.txt")));
             Assert.Equal("result file", File.ReadAllText(Path.Combine(store, "USER_UNIT_TASK_RST_FILE", "result5251.txt")));
             Assert.False(File.Exists(Path.Combine(store, "USER_UNIT_TASK_RST_FILE", "task5221.txt")));
+
+            // A task sent before it has a result or any child rows
+            string bare = new XElement("UnitTask", new XElement("Task", new XElement("TASK_NO", 5202), new XElement("TASK_NUM", "T5202"))).ToString();
+            XElement bareAnswer = XElement.Parse(MesServer.Soap("CommonService.asmx", "ReceiveUnitTaskData", new Dictionary<string, string> { { "xmlData", bare } }));
+            Assert.Equal("Y", (string)bareAnswer.Element("Status"));
+            Assert.Equal("T5202", MesServer.Query("SELECT TASK_NUM FROM USER_UNIT_TASK WHERE TASK_NO = @p0", 5202)[0][0]);
         }
 
         [Fact]

@@ -115,13 +115,13 @@ namespace PrilaRo.Mes.WebServer.Tests
         }
 
         /// <summary>
-        /// A data package: materials M{n} and the BOM item's material, BOM BOM{n} of M{n} with one
+        /// A data package: materials M{n} (listed twice) and the BOM item's material, BOM BOM{n} of M{n} with one
         /// item (parent M{n}), plan set PS{n} with plan P{n} of M{n}, and a route package with route R{n}.
         /// </summary>
         private static byte[] Package(string n, string itemMaterial)
         {
-            string materials = "[{\"DEF_ID\":\"M" + n + "\",\"DEF_NAME\":\"物料" + n + "\",\"VERSION\":\"A\",\"IS_CURRENT\":\"A\"}," +
-                "{\"DEF_ID\":\"M" + (int.Parse(n) + 1) + "\",\"VERSION\":\"A\"}]";
+            string material = "{\"DEF_ID\":\"M" + n + "\",\"DEF_NAME\":\"物料" + n + "\",\"VERSION\":\"A\",\"IS_CURRENT\":\"A\"}";
+            string materials = "[" + material + "," + material + ",{\"DEF_ID\":\"M" + (int.Parse(n) + 1) + "\",\"VERSION\":\"A\"}]";
             string boms = "[{\"BOM_ID\":\"BOM" + n + "\",\"VERSION\":\"1\",\"DEF_NO\":1,\"PRIORITY\":1,\"DEF_NONavigation\":{\"DEF_ID\":\"M" + n + "\"}," +
                 "\"MM_BOM_ITEM\":[{\"DEF_NO\":2,\"PARENT_NO\":1,\"QUANTITY\":3,\"DEF_NONavigation\":{\"DEF_ID\":\"" + itemMaterial + "\"}}]}]";
             string plans = "[{\"PSET_ID\":\"PS" + n + "\",\"STATUS\":\"N\",\"SP_PRODUCE_PLAN\":[{\"PLAN_ID\":\"P" + n + "\",\"QUANTITY\":5," +

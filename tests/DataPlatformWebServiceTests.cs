@@ -81,6 +81,8 @@ namespace PrilaRo.Mes.WebServer.Tests
         public void GetProductionReportsAnswersTheReportsOfTheWindow()
         {
             AddOrder(3031, "2003-07-02");
+            // the lot is not linked to the order; the report is
+            MesServer.Execute("UPDATE MM_LOT SET PO_NO = NULL WHERE LOT_NO = @p0", 3031);
             MesServer.Execute("INSERT INTO PP_PRODUCTION_REPORT (PR_NO, DEF_NO, LOT_NO, PO_NO, POS_NO, PRE_TIME, PRA_TIME, PRD_QTY, QLY_QTY, PR_USER) VALUES " +
                 "(@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9), " +
                 "(@p10, @p11, @p12, @p13, @p14, @p15, @p16, @p17, @p18, @p19), " +

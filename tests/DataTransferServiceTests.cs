@@ -18,9 +18,11 @@ namespace PrilaRo.Mes.WebServer.Tests
                 10001, "MM_PRD_TYPE", 1, "F", "成品", "Y", 10002, "MM_PRD_TYPE", 5, "S", "半成品", "Y");
             MesServer.Execute("INSERT INTO A_PART_INFO (PARTNUMBER, PARTNAME, VERSION, STATE, MANUFACTURERMODEL, DEFAULTUNIT, CREATESTAMP, CREATOR) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7)",
                 "M10001", "电机", "A", "已发布", "YE3-90", "台", new DateTime(2026, 1, 2, 3, 4, 5), "plm");
-            MesServer.Execute("INSERT INTO A_PURCHASE_PART_INFO (PARTNUMBER, PARTNAME, VERSION, STATE, DEFAULTUNIT) VALUES (@p0, @p1, @p2, NULL, @p3)", "M10101", "轴承", "A", "个");
+            // M10001 comes in both tables: one definition, updated by the second row
+            MesServer.Execute("INSERT INTO A_PURCHASE_PART_INFO (PARTNUMBER, PARTNAME, VERSION, STATE, DEFAULTUNIT) VALUES (@p0, @p1, @p2, NULL, @p3), (@p4, @p5, @p6, NULL, @p7)",
+                "M10101", "轴承", "A", "个", "M10001", "电机", "A", "台");
 
-            Assert.Equal("同步成功。新增了2条物料,更新了0条物料。", MesServer.Get("Services/DataTransferService.asmx/GetDefDataTransferResult"));
+            Assert.Equal("同步成功。新增了2条物料,更新了1条物料。", MesServer.Get("Services/DataTransferService.asmx/GetDefDataTransferResult"));
             var part = MesServer.Query("SELECT DEF_NAME, STATUS, PRD_TYPE, DEF_SPEC, UOM_ID FROM MM_DEFINITION WHERE DEF_ID = @p0 AND VERSION = @p1", "M10001", "A").Single();
             Assert.Equal(new object[] { "电机", "A", "-", "YE3-90", "台" }, part);
             var purchaseType = MesServer.Query("SELECT VALUE, DOM_VAL_POS FROM MD_DOM_VALUE WHERE DOM_ID = @p0 AND DESCRIPTION = @p1", "MM_PRD_TYPE", "采购件").Single();
@@ -72,6 +74,16 @@ namespace PrilaRo.Mes.WebServer.Tests
             var states = MesServer.Query("SELECT CHILD_NUMBER, MESSTATE FROM A_BOM_INFO WHERE PARENT_NUMBER IN (@p0, @p1) ORDER BY CHILD_NUMBER", "B10001", "B10002");
             Assert.Equal(new[] { "B10002:1", "B10003:1", "B10999:" }, states.Select(r => r[0] + ":" + r[1]).ToArray());
             Assert.Equal("成功", Scalar("SELECT RESULT FROM USER_DATATRANSFER_RECORD WHERE TYPE = @p0 AND DESCRIPTION = @p1", "BOM", "同步成功。新增了1条BOM。"));
+
+            // A run whose BOM items cannot be saved leaves the interface rows unflagged for the next run
+            MesServer.Execute("INSERT INTO MM_DEFINITION (DEF_NO, DEF_ID, DEF_NAME, VERSION, DEF_TYPE, PRD_TYPE, STATUS, UOM_ID) VALUES (@p0, @p1, @p2, @p3, @p4, @p4, @p5, @p6), (@p7, @p8, @p2, @p3, @p4, @p4, @p5, @p6)",
+                10021, "B10021", "阀", "A", "-", "A", "个", 10022, "B10022");
+            MesServer.Execute("INSERT INTO A_BOM_INFO (PARENT_NUMBER, CHILD_NUMBER, ACOUNT, UNIT) VALUES (@p0, @p1, @p2, @p3)", "B10021", "B10022", 1e15, "个");
+            Assert.StartsWith("同步失败", MesServer.Get("Services/DataTransferService.asmx/GetBomDataTransferResult"));
+            Assert.Equal(DBNull.Value, Scalar("SELECT MESSTATE FROM A_BOM_INFO WHERE PARENT_NUMBER = @p0", "B10021"));
+            MesServer.Execute("UPDATE A_BOM_INFO SET ACOUNT = @p1 WHERE PARENT_NUMBER = @p0", "B10021", 3);
+            Assert.StartsWith("同步成功", MesServer.Get("Services/DataTransferService.asmx/GetBomDataTransferResult"));
+            Assert.Equal(1, Scalar("SELECT MESSTATE FROM A_BOM_INFO WHERE PARENT_NUMBER = @p0", "B10021"));
         }
     }
 }

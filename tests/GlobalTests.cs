@@ -43,26 +43,33 @@ namespace PrilaRo.Mes.WebServer.Tests
         }
 
         [Fact]
-        public void RequestsWithAnOriginGetTheCorsHeaders()
+        public void RequestsWithAnAllowedOriginGetTheCorsHeaders()
         {
             var request = new HttpRequestMessage(HttpMethod.Get, "Services/CaAuthService.asmx/GetIdentifyWE");
-            request.Headers.Add("Origin", "http://board.example");
+            request.Headers.Add("Origin", "http://localhost:8080");
             var response = MesServer.Send(request);
-            Assert.Equal("http://board.example", response.Headers.GetValues("Access-Control-Allow-Origin").Single());
+            Assert.Equal("http://localhost:8080", response.Headers.GetValues("Access-Control-Allow-Origin").Single());
             Assert.Equal("true", response.Headers.GetValues("Access-Control-Allow-Credentials").Single());
             Assert.False(response.Headers.Contains("Access-Control-Allow-Methods"));
 
             request = new HttpRequestMessage(HttpMethod.Options, "Services/CaAuthService.asmx/GetIdentifyWE");
-            request.Headers.Add("Origin", "http://board.example");
+            request.Headers.Add("Origin", "http://localhost:8080");
             request.Headers.Add("Access-Control-Request-Headers", "X-Board");
             response = MesServer.Send(request);
-            Assert.Equal("http://board.example", response.Headers.GetValues("Access-Control-Allow-Origin").Single());
+            Assert.Equal("http://localhost:8080", response.Headers.GetValues("Access-Control-Allow-Origin").Single());
             Assert.Equal("X-Board", response.Headers.GetValues("Access-Control-Allow-Headers").Single());
             Assert.Equal("GET, POST, PUT, DELETE", response.Headers.GetValues("Access-Control-Allow-Methods").Single());
             Assert.Equal("", response.Content.ReadAsStringAsync().Result);
 
             request = new HttpRequestMessage(HttpMethod.Get, "Services/CaAuthService.asmx/GetIdentifyWE");
             Assert.False(MesServer.Send(request).Headers.Contains("Access-Control-Allow-Origin"));
+
+            // An origin not listed in CorsAllowedOrigins gets no CORS headers
+            request = new HttpRequestMessage(HttpMethod.Get, "Services/CaAuthService.asmx/GetIdentifyWE");
+            request.Headers.Add("Origin", "http://board.example");
+            response = MesServer.Send(request);
+            Assert.False(response.Headers.Contains("Access-Control-Allow-Origin"));
+            Assert.False(response.Headers.Contains("Access-Control-Allow-Credentials"));
         }
 
         /// <summary>Asks the DataHub server stand-in (stubs/OpcUa) a question of its line protocol.</summary>

@@ -13,7 +13,9 @@ namespace PrilaRo.Mes.WebServer.Tests
         [Fact]
         public void ProcessBOMFileImportsPartsBomAndRouteWithItsOperationsInIndexOrder()
         {
-            XElement result = ProcessBOMFile(WriteFile("route8000.xml", Export("8000", "1200")));
+            string checks = string.Concat(new[] { "6", "7", "8" }.Select(t => "<checking><position>J" + t + "</position><type>" + t + "</type></checking>"));
+            XElement result = ProcessBOMFile(WriteFile("route8000.xml", Export("8000", "1200")
+                .Replace("<hourquota>1.5</hourquota>", "<hourquota>1.5</hourquota><steplist><step><number>ST8000</number><checkinglist>" + checks + "</checkinglist></step></steplist>")));
 
             Assert.Equal("Y", (string)result.Element("Status"));
             var parts = MesServer.Query("SELECT DEF_ID, DEF_TYPE, UOM_ID, PDW_ID FROM MM_DEFINITION WHERE DEF_ID IN (@p0, @p1) ORDER BY DEF_ID", "B8000", "C8000");
@@ -30,6 +32,9 @@ namespace PrilaRo.Mes.WebServer.Tests
             Assert.Equal("02200200", segments[1][4]);
             Assert.Equal(new object[] { "GY", "转速", "1200" }, MesServer.Query("SELECT p.PAR_TYPE, p.PAR_ID, p.STD_VALUE FROM PDM_PS_PARAMETER p " +
                 "JOIN PDM_PRODUCT_SEGMENT s ON s.PS_NO = p.PS_NO WHERE s.PS_ID = @p0", "OP8000A").Single());
+            // check types 6, 7 and 8: single bound closed on the left, open on the right, closed on the right
+            Assert.Equal(new[] { "J6 [)", "J7 ()", "J8 (]" }, MesServer.Query("SELECT p.PAR_ID, p.RANGE_TYPE FROM PDM_PS_OP_PARAMETER p JOIN PDM_PS_OPERATION o ON o.PS_OP_NO = p.PS_OP_NO " +
+                "WHERE o.PS_OP_ID = @p0 ORDER BY p.PAR_POS", "ST8000").Select(r => r[0] + " " + r[1]));
             Assert.Equal(new object[] { "C8000", 4m }, MesServer.Query("SELECT d.DEF_ID, m.QUANTITY FROM PDM_PS_MATERIAL m JOIN MM_DEFINITION d ON d.DEF_NO = m.MAT_DEF_NO " +
                 "JOIN PDM_PRODUCT_SEGMENT s ON s.PS_NO = m.PS_NO WHERE s.PS_ID = @p0", "OP8000B").Single());
             Assert.Equal("B8000", (string)MesServer.Query("SELECT d.DEF_ID FROM PDM_PPR_DEF x JOIN MM_DEFINITION d ON d.DEF_NO = x.DEF_NO " +

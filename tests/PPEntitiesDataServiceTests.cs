@@ -259,6 +259,8 @@ namespace PrilaRo.Mes.WebServer.Tests
         [Fact]
         public void FileIsUploadedReadAndDeleted()
         {
+            string openSessions = "SELECT SESSION_NO FROM USER_SESSION WHERE LOGOUT_TIME IS NULL";
+            int sessionsBefore = MesServer.Query(openSessions).Count;
             MesServer.Execute("INSERT INTO QC_INSP_ORDER (INSP_ORDER_NO) VALUES (@p0)", 15201);
             string slug = string.Concat(Encoding.UTF8.GetBytes("15200:insp15200/report.txt:15201").Select(b => b.ToString("X2")));
             var created = Call(HttpMethod.Post, "QC_INSP_ORDER_FILE", "inspection report", slug);
@@ -272,6 +274,8 @@ namespace PrilaRo.Mes.WebServer.Tests
             Assert.Equal(HttpStatusCode.NoContent, Call(HttpMethod.Delete, "QC_INSP_ORDER_FILE(15200M)").Status);
             Assert.Equal(0, Count("QC_INSP_ORDER_FILE", "FILE_NO", 15200));
             Assert.False(System.IO.File.Exists(file));
+            // each write request ends every user session it registered
+            Assert.Equal(sessionsBefore, MesServer.Query(openSessions).Count);
         }
 
         [Fact]

@@ -180,10 +180,10 @@ namespace PrilaRo.Mes.WebServer.Tests
             MesServer.Execute("INSERT INTO PO_SEGMENT (POS_NO, PO_NO, PS_CODE, WORK_CENTER) VALUES (@p0, @p1, @p2, @p3)", 12301, 12301, "OP12-10", "WC12C");
             Report(12301, Now, posNo: 12301, prdQty: 12);
             Report(12302, Now.AddYears(-1), posNo: 12301, prdQty: 50);
-            MesServer.Execute("INSERT INTO USER_PRD_MAT_HANDOVER (HDO_NO, PO_NO, EXT_VALUE01) VALUES (@p0, @p1, @p2), (@p3, @p4, @p5)",
-                12301, 12301, "OP12-10", 12302, 12301, "OP12-99");
-            MesServer.Execute("INSERT INTO USER_PRD_MAT_HAND_ITEM (ITEM_NO, HDO_NO, SEND_QTY) VALUES (@p0, @p1, @p2), (@p3, @p4, @p5), (@p6, @p7, @p8)",
-                12301, 12301, 4, 12302, 12301, 3, 12303, 12302, 20);
+            MesServer.Execute("INSERT INTO USER_PRD_MAT_HANDOVER (HDO_NO, PO_NO, EXT_VALUE01, CREATE_TIME) VALUES (@p0, @p1, @p2, @p6), (@p3, @p4, @p5, @p6), (@p7, @p1, @p2, @p8)",
+                12301, 12301, "OP12-10", 12302, 12301, "OP12-99", Now, 12303, Now.AddYears(-1));
+            MesServer.Execute("INSERT INTO USER_PRD_MAT_HAND_ITEM (ITEM_NO, HDO_NO, SEND_QTY) VALUES (@p0, @p1, @p2), (@p3, @p4, @p5), (@p6, @p7, @p8), (@p9, @p10, @p11)",
+                12301, 12301, 4, 12302, 12301, 3, 12303, 12302, 20, 12304, 12303, 30);
             MesServer.Execute("INSERT INTO MM_LOT (LOT_NO, PO_NO, PCK_NO, CREATE_TIME) VALUES (@p0, @p1, @p2, @p3), (@p4, @p5, @p6, @p3), (@p7, @p8, @p9, @p10)",
                 12301, 12301, 2, Now, 12302, 12301, 1, 12303, 12301, 9, Now.AddYears(-1));
 

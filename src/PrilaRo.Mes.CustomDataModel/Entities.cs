@@ -630,6 +630,7 @@ namespace PrilaRo.Mes.CustomDataModel
         public decimal HDO_NO { get; set; }
         public decimal? PO_NO { get; set; }
         public string EXT_VALUE01 { get; set; }
+        public DateTime? CREATE_TIME { get; set; }
     }
 
     [HasStream]

@@ -261,11 +261,12 @@ namespace PrilaRo.Mes.WebServer.Services
 
             VerifyUserAuthenticated();
 
-            PPEntities ctxPP = CreatePPDataSource();
-
-            Web.Core.Business.CodeRule.CodeGenerator generator =
-                new Web.Core.Business.CodeRule.CodeGenerator(ctxPP);
-            return generator.GenerateCodeValue(codeRuleId, bizContext);
+            using (PPEntities ctxPP = CreatePPDataSource())
+            {
+                Web.Core.Business.CodeRule.CodeGenerator generator =
+                    new Web.Core.Business.CodeRule.CodeGenerator(ctxPP);
+                return generator.GenerateCodeValue(codeRuleId, bizContext);
+            }
         }
 
         private void VerifyUserAuthenticated()
@@ -275,6 +276,8 @@ namespace PrilaRo.Mes.WebServer.Services
 
         private void RegisterUserToDatabase()
         {
+            // 请求与其变更集各触发一次注册：已登记的会话沿用，不覆盖（否则前一个会话无法注销）
+            if (m_sessionId != decimal.MinValue) return;
             try
             {
                 m_sessionId = CurrentDataSource.RegisterUserSession(HttpContext.Current.User.Identity.Name);

@@ -29,9 +29,8 @@ namespace PrilaRo.Mes.WebServer.Services
             {
                 using (CustomEntities dbEntities = new CustomEntities())
                 {
-                    // Loaded once per run, so lookups in both loops see only the definitions that
-                    // existed before this call. Definitions added during the run are not found
-                    // again.
+                    // Loaded once per run; definitions added during the run are appended, so a
+                    // part sent twice, or in both tables, is found again and updated.
                     List<MM_DEFINITION> defs = dbEntities.MM_DEFINITION.ToList();
 
                     using (InterfaceEntities interfaceEntities = new InterfaceEntities())
@@ -82,6 +81,7 @@ namespace PrilaRo.Mes.WebServer.Services
                                 newDef.UPDATE_TIME = DateTime.UtcNow;
                                     newDef.UPDATE_USER = "plm2erp";
                                 dbEntities.MM_DEFINITION.Add(newDef);
+                                defs.Add(newDef);
 
                                 item.MESSTATE = 1;
                                 insertedCount++;
@@ -144,6 +144,7 @@ namespace PrilaRo.Mes.WebServer.Services
                                 newDef.UPDATE_TIME = DateTime.UtcNow;
                                 newDef.UPDATE_USER = "plm2erp";
                                 dbEntities.MM_DEFINITION.Add(newDef);
+                                defs.Add(newDef);
 
                                 item.MESSTATE = 1;
                                 insertedCount++;
@@ -216,6 +217,7 @@ namespace PrilaRo.Mes.WebServer.Services
 
 
                     using (InterfaceEntities interfaceEntities = new InterfaceEntities())
+                    using (var interfaceTransaction = interfaceEntities.Database.BeginTransaction())
                     {
                         List<A_BOM_INFO> BOMDatas_All = interfaceEntities.A_BOM_INFO.ToList().Distinct().ToList();
                         // Only rows not yet flagged 1 count toward the parent and child lists.
@@ -302,9 +304,8 @@ namespace PrilaRo.Mes.WebServer.Services
                                 
                                 dbEntities.MM_BOM_ITEM.Add(newBomi);
                                 items.Add(newBomi);
-                                // ExecuteSQL runs right away instead of waiting for SaveChanges.
-                                // So the interface row is flagged even if the later save of the
-                                // BOM items fails.
+                                // ExecuteSQL runs right away in the interface transaction, which
+                                // is committed only after the BOM items are saved.
                                 interfaceEntities.ExecuteSQL(string.Format("UPDATE A_BOM_INFO SET MESSTATE=1 where PARENT_NUMBER='{0}' and CHILD_NUMBER='{1}'", EscapeSqlLiteral(parentDef.DEF_ID), EscapeSqlLiteral(bomi.CHILD_NUMBER)));
                             }
                         }
@@ -318,6 +319,7 @@ namespace PrilaRo.Mes.WebServer.Services
                         }
                         dbEntities.SaveChanges();
                         interfaceEntities.SaveChanges();
+                        interfaceTransaction.Commit();
 
                         DateTime endTime = DateTime.UtcNow;
                         //更新数据交换记录表

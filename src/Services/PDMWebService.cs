@@ -55,17 +55,19 @@ namespace PrilaRo.Mes.WebServer.Services
                 DateTime now = DateTime.Now;
                 string messageId = "ROUTE_" + now.ToString("yyyyMMddHHmmss");
                 string messageContent = notifyData;
-                CustomEntities context = new CustomEntities();
-                IF_PDM_NOTIFY_MESSAGE newMessage = new IF_PDM_NOTIFY_MESSAGE();
-                newMessage.MSG_NO = context.GetSequenceNextValue("USER_SEQ_NO");
-                newMessage.MSG_TIME = now.ToUniversalTime();
-                newMessage.MSG_ID = messageId;
-                newMessage.MSG_TYPE = CustomDomUtils.ProductSegmentType.Null;
-                newMessage.MSG_STATUS = CustomDomUtils.IntfMessageStatus.New;
-                newMessage.CONTENT = messageContent;
-                newMessage.PROC_YN = CustomDomUtils.BooleanChar.False;
-                context.IF_PDM_NOTIFY_MESSAGE.Add(newMessage);
-                context.SaveChanges();
+                using (CustomEntities context = new CustomEntities())
+                {
+                    IF_PDM_NOTIFY_MESSAGE newMessage = new IF_PDM_NOTIFY_MESSAGE();
+                    newMessage.MSG_NO = context.GetSequenceNextValue("USER_SEQ_NO");
+                    newMessage.MSG_TIME = now.ToUniversalTime();
+                    newMessage.MSG_ID = messageId;
+                    newMessage.MSG_TYPE = CustomDomUtils.ProductSegmentType.Null;
+                    newMessage.MSG_STATUS = CustomDomUtils.IntfMessageStatus.New;
+                    newMessage.CONTENT = messageContent;
+                    newMessage.PROC_YN = CustomDomUtils.BooleanChar.False;
+                    context.IF_PDM_NOTIFY_MESSAGE.Add(newMessage);
+                    context.SaveChanges();
+                }
                 return XmlSerializeUtil.Serializer(typeof(TibcoResult), successResult);
             }
             catch (Exception ex)
@@ -106,12 +108,14 @@ namespace PrilaRo.Mes.WebServer.Services
         [WebMethod]
         public void Test(int count)
         {
-            CustomEntities context = new CustomEntities();
-            Stopwatch sw = new Stopwatch();
-            sw.Start();
-            context.GetSequenceNextValues("LOT_SEQ_NO", count);
-            sw.Stop();
-            System.Diagnostics.Debug.WriteLine(sw.Elapsed);
+            using (CustomEntities context = new CustomEntities())
+            {
+                Stopwatch sw = new Stopwatch();
+                sw.Start();
+                context.GetSequenceNextValues("LOT_SEQ_NO", count);
+                sw.Stop();
+                System.Diagnostics.Debug.WriteLine(sw.Elapsed);
+            }
         }
 
         /// <summary>

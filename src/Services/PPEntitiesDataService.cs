@@ -352,6 +352,8 @@ namespace PrilaRo.Mes.WebServer.Services
 
         private void RegisterUserToDatabase()
         {
+            // 请求与其变更集各触发一次注册：已登记的会话沿用，不覆盖（否则前一个会话无法注销）
+            if ( m_sessionId != -1 ) return;
             try {
                 m_sessionId = CurrentDataSource.RegisterUserSession(HttpContext.Current.User.Identity.Name);
             }

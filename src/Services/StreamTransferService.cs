@@ -121,8 +121,11 @@ namespace PrilaRo.Mes.WebServer.Services
                     throw new Exception(exceptionMessage);
                 }
 
-                //保存到当前服务器文件目录
-                SaveFileStream(downloadFilePath, fileStream);
+                //保存到当前服务器文件目录，并关闭从数据库服务器取得的流
+                using (fileStream)
+                {
+                    SaveFileStream(downloadFilePath, fileStream);
+                }
 
                 if (!File.Exists(downloadFilePath))
                 {

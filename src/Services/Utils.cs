@@ -318,8 +318,8 @@ namespace PrilaRo.Mes.WebServer.Services
         }
 
         /// <summary>
-        /// Creates an empty file and any missing parent directories, then returns the path as the
-        /// caller passed it.
+        /// Creates an empty file and any missing parent directories, then returns the full path of
+        /// the created file.
         /// </summary>
         private static string CreateFile(FileInfo file, string filePath, bool throwOnError)
         {
@@ -334,16 +334,15 @@ namespace PrilaRo.Mes.WebServer.Services
                 // the file and is closed at once.
                 using (var fs = file.Open(FileMode.CreateNew, FileAccess.ReadWrite))
                 {
-                    return filePath;
+                    return file.FullName;
                 }
             }
             catch (Exception)
             {
-                // When throwOnError is false, failures are swallowed and the path is still
-                // returned, so callers cannot tell creation failed.
+                // When throwOnError is false, a failure returns null, as for a file not found.
                 if (throwOnError) throw;
 
-                return filePath;
+                return null;
             }
         }
 

@@ -38,6 +38,7 @@ namespace PrilaRo.Mes.WebServer.Services
                 var _PillBoxAutoLineService = new PrilaRo.Mes.Business.Service.PillBoxAutoLineReference.mesServiceClient();
               
                 equipData = _PillBoxAutoLineService.sendEquipData(string.Empty);
+                _PillBoxAutoLineService.Close();
             }
             catch (Exception ex)
             {
@@ -294,7 +295,7 @@ namespace PrilaRo.Mes.WebServer.Services
                              .ToDictionary(p => p.type, p => p.count);
                 //查询工单交接数量
                 var datas3 = (from Item in db.USER_PRD_MAT_HAND_ITEM
-                              join Handover in db.USER_PRD_MAT_HANDOVER on Item.HDO_NO equals Handover.HDO_NO
+                              join Handover in db.USER_PRD_MAT_HANDOVER.Where(p => p.CREATE_TIME < endTime && p.CREATE_TIME >= startTime) on Item.HDO_NO equals Handover.HDO_NO
                               join Segment in db.PO_SEGMENT.Where(p => p.WORK_CENTER != null)
                               on new { PO_NO = Handover.PO_NO.Value, CODE = Handover.EXT_VALUE01 }
                               equals new { PO_NO = Segment.PO_NO, CODE = Segment.PS_CODE }

@@ -11,6 +11,7 @@ namespace PrilaRo.Mes.WebServer.Services.Common
     public class DeepCleanData
     {
         private static string connStr = ConfigurationManager.ConnectionStrings["CustomEntities"].ToString();
+        [ThreadStatic]
         private static string Msg = string.Empty;
 
         //Recursion递归
@@ -50,6 +51,10 @@ namespace PrilaRo.Mes.WebServer.Services.Common
 
                 var responseResult = new { STATUS = "N", ERROR_MSG = ex.ToString() };
                 return JsonConvert.SerializeObject(responseResult);
+            }
+            finally
+            {
+                dbEnity.Dispose();
             }
 
         }
@@ -130,6 +135,7 @@ namespace PrilaRo.Mes.WebServer.Services.Common
             {
                 Msg = Msg + ex.ToString() + Environment.NewLine;
                 System.Console.WriteLine(deletesql + ex.ToString());
+                throw;
             }
         }
         //根据主键删除表数据
@@ -151,6 +157,7 @@ namespace PrilaRo.Mes.WebServer.Services.Common
             {
                 Msg = Msg + ex.ToString() + Environment.NewLine;
                 System.Console.WriteLine(deletesql + ex.ToString());
+                throw;
             }
         }
 

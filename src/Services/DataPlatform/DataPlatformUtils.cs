@@ -291,7 +291,7 @@ namespace PrilaRo.Mes.WebServer.Services.DataPlatform
                         PDW_ID = productionReport.MM_DEFINITION.PDW_ID,
                         QUANTITY = productionReport.MM_LOT.QUANTITY.ToString(),
                         UOM_ID = productionReport.MM_LOT.UOM_ID,
-                        PO_ID = productionReport.MM_LOT.PO_PRODUCTION_ORDER.PO_ID,
+                        PO_ID = productionReport.PO_PRODUCTION_ORDER.PO_ID,
                         POS_ID = productionReport.PO_SEGMENT.POS_ID,
                         POS_NAME = productionReport.PO_SEGMENT.POS_NAME,
                         PS_CODE = productionReport.PO_SEGMENT.PS_CODE,
@@ -689,25 +689,26 @@ namespace PrilaRo.Mes.WebServer.Services.DataPlatform
         {
             try
             {
-                CustomEntities customEntities = new CustomEntities();
+                using (CustomEntities customEntities = new CustomEntities())
+                {
+                    USER_IF_COM_SYS_LOG item = new USER_IF_COM_SYS_LOG();
+                    // LOG_NO comes from a database sequence and uses a database round trip before the
+                    // insert.
+                    item.LOG_NO = customEntities.GetSequenceNextValue("USER_SEQ_NO");
+                    // Log time is stored in UTC, matching the other stored times.
+                    item.LOG_TIME = DateTime.UtcNow;
+                    item.SYS_ID = SYS_ID_DATA_PLATFORM;
+                    item.LOG_TYPE = "-";
+                    item.BIZ_TYPE = bizType;
+                    item.DIRECTION = direction;
+                    item.STATUS = status;
+                    item.REQUEST_JSON = request;
+                    item.RESPONSE_JSON = response;
+                    item.ERROR_MSG = errorMsg;
 
-                USER_IF_COM_SYS_LOG item = new USER_IF_COM_SYS_LOG();
-                // LOG_NO comes from a database sequence and uses a database round trip before the
-                // insert.
-                item.LOG_NO = customEntities.GetSequenceNextValue("USER_SEQ_NO");
-                // Log time is stored in UTC, matching the other stored times.
-                item.LOG_TIME = DateTime.UtcNow;
-                item.SYS_ID = SYS_ID_DATA_PLATFORM;
-                item.LOG_TYPE = "-";
-                item.BIZ_TYPE = bizType;
-                item.DIRECTION = direction;
-                item.STATUS = status;
-                item.REQUEST_JSON = request;
-                item.RESPONSE_JSON = response;
-                item.ERROR_MSG = errorMsg;
-
-                customEntities.USER_IF_COM_SYS_LOG.Add(item);
-                customEntities.SaveChanges();
+                    customEntities.USER_IF_COM_SYS_LOG.Add(item);
+                    customEntities.SaveChanges();
+                }
             }
             catch (Exception ex)
             {

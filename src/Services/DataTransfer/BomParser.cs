@@ -221,8 +221,12 @@ namespace PrilaRo.Mes.WebServer.Services.DataTransfer
             {
                 // Only the exception message is returned; the bill code named in the thrown
                 // messages identifies which record stopped the import.
-                errorMessage = string.Format("BOM主数据上传异常，错误信息：{0}", ex.Message);
+                errorMessage = string.Format("BOM主数据上传异常，错误信息：{0}", ex.GetBaseException().Message);
                 return false;
+            }
+            finally
+            {
+                m_dbEntities.Dispose();
             }
         }
     }

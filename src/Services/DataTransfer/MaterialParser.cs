@@ -53,9 +53,10 @@ namespace PrilaRo.Mes.WebServer.Services.DataTransfer
                 foreach (var dataRecord in materialList)
                 {
                     // Records are matched on DEF_ID plus VERSION, so a new version of the same
-                    // identifier becomes a new row. This queries the database, not pending
-                    // additions, so two records in one file with the same key both get inserted.
-                    var existItem = m_dbEntities.MM_DEFINITION.Where(p => p.DEF_ID == dataRecord.DEF_ID && p.VERSION == dataRecord.VERSION).FirstOrDefault();
+                    // identifier becomes a new row. Pending additions are looked at first, so a
+                    // second record in one file with the same key updates the first.
+                    var existItem = m_dbEntities.MM_DEFINITION.Local.Where(p => p.DEF_ID == dataRecord.DEF_ID && p.VERSION == dataRecord.VERSION).FirstOrDefault()
+                        ?? m_dbEntities.MM_DEFINITION.Where(p => p.DEF_ID == dataRecord.DEF_ID && p.VERSION == dataRecord.VERSION).FirstOrDefault();
                     if (existItem == null)
                     {
                         existItem = new PrilaRo.Mes.CustomDataModel.MM_DEFINITION();
@@ -117,10 +118,13 @@ namespace PrilaRo.Mes.WebServer.Services.DataTransfer
             }
             catch (Exception exc)
             {
-                // Only the top-level exception message is reported; inner exception details are
-                // not included.
-                errorMessage = string.Format("物料主数据上传异常，错误信息：{0}", exc.Message);
+                // The innermost exception's message is reported, as it holds the real cause.
+                errorMessage = string.Format("物料主数据上传异常，错误信息：{0}", exc.GetBaseException().Message);
                 return false;
+            }
+            finally
+            {
+                m_dbEntities.Dispose();
             }
         }
     }

@@ -52,10 +52,10 @@ namespace PrilaRo.Mes.WebServer.Services.DataTransfer
 
                 foreach(Models.SP_PROD_PLAN_SET dataRecord in planRecords)
                 {
-                    // Sets are matched by PSET_ID; a file listing the same ID twice queries the
-                    // database again, so a second new record with that ID is not seen and another
-                    // set is added.
-                    CustomDataModel.SP_PROD_PLAN_SET planSetRecord = m_dbEntities.SP_PROD_PLAN_SET.Where(p => p.PSET_ID == dataRecord.PSET_ID).FirstOrDefault();
+                    // Sets are matched by PSET_ID, pending additions first, so a file listing the
+                    // same ID twice finds the set added for the first record.
+                    CustomDataModel.SP_PROD_PLAN_SET planSetRecord = m_dbEntities.SP_PROD_PLAN_SET.Local.Where(p => p.PSET_ID == dataRecord.PSET_ID).FirstOrDefault()
+                        ?? m_dbEntities.SP_PROD_PLAN_SET.Where(p => p.PSET_ID == dataRecord.PSET_ID).FirstOrDefault();
                     if (planSetRecord == null)
                     {
                         //新增计划集合
@@ -203,8 +203,12 @@ namespace PrilaRo.Mes.WebServer.Services.DataTransfer
             }
             catch (Exception ex)
             {
-                errorMessage = string.Format("生产计划上传异常，错误信息：{0}", ex.Message);
+                errorMessage = string.Format("生产计划上传异常，错误信息：{0}", ex.GetBaseException().Message);
                 return false;
+            }
+            finally
+            {
+                m_dbEntities.Dispose();
             }
         }
     }

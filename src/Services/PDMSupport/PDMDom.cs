@@ -53,16 +53,19 @@ namespace PrilaRo.Mes.WebServer.Services.PDMSupport
         /// </summary>
         public static void UpdateDicProductDepartments()
         {
-            // Reads every department row of the dictionary domain into memory; the context created
-            // here is never disposed.
-            var productDepartments = (new CustomEntities()).MD_DOM_VALUE.Where(p => p.DOM_ID == PDMDom.DOMID_USER_PDM_IF_DEPARTMENT).ToList();
+            // Reads every department row of the dictionary domain into memory.
+            List<MD_DOM_VALUE> productDepartments;
+            using (var context = new CustomEntities())
+            {
+                productDepartments = context.MD_DOM_VALUE.Where(p => p.DOM_ID == PDMDom.DOMID_USER_PDM_IF_DEPARTMENT).ToList();
+            }
             // When the query returns no rows, the built-in table above is kept, so an empty domain
             // never wipes the mapping.
             if (productDepartments != null && productDepartments.Count > 0)
             {
                 // A new dictionary is built and then swapped in, so entries of the built-in table
                 // that the database lacks are dropped.
-                DicProductDepartments = new Dictionary<string, string>();
+                var departments = new Dictionary<string, string>();
                 foreach (var pd in productDepartments)
                 {
                     // Rows missing either the name or the code are skipped rather than mapped to
@@ -70,8 +73,9 @@ namespace PrilaRo.Mes.WebServer.Services.PDMSupport
                     if (string.IsNullOrEmpty(pd.VALUE) || string.IsNullOrEmpty(pd.DESCRIPTION)) { continue; }
                     // Indexer assignment lets a later duplicate name overwrite an earlier one
                     // instead of throwing.
-                    DicProductDepartments[pd.VALUE] = pd.DESCRIPTION;                    
+                    departments[pd.VALUE] = pd.DESCRIPTION;                    
                 }
+                DicProductDepartments = departments;
             }
         }
 
@@ -130,11 +134,11 @@ namespace PrilaRo.Mes.WebServer.Services.PDMSupport
                 case "5":
                     return "[)";
                 case "6":
-                    return "()";
+                    return "[)";
                 case "7":
-                    return "(]";
-                case "8":
                     return "()";
+                case "8":
+                    return "(]";
                 default:
                     break;
             }
@@ -160,7 +164,8 @@ namespace PrilaRo.Mes.WebServer.Services.PDMSupport
             if (string.IsNullOrEmpty(department)) { return string.Empty; }
             // Names are matched exactly; when the table has no match, the input comes back
             // unchanged, so a caller may get a name instead of a code.
-            if (DicProductDepartments.ContainsKey(department)) { return DicProductDepartments[department]; }
+            string code;
+            if (DicProductDepartments.TryGetValue(department, out code)) { return code; }
             return department;
         }
 

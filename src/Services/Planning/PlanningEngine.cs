@@ -240,7 +240,7 @@ namespace PrilaRo.Mes.WebServer.Services.Planning
                     if (limitEquipment == null || string.IsNullOrEmpty(limitEquipment.EQP_RTID))
                         continue;
 
-                    var platformEqpGroup = platformEquipments.Where(p => p.EQP_RTID.StartsWith(limitEquipment.EQP_RTID)).ToList();
+                    var platformEqpGroup = platformEquipments.Where(p => p.EQP_RTID != null && p.EQP_RTID.StartsWith(limitEquipment.EQP_RTID)).ToList();
                     if (platformEqpGroup == null || platformEqpGroup.Count <= 0)
                         continue;
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
 
 namespace PrilaRo.Mes.WebServer.Services.Planning
 {
@@ -135,6 +136,7 @@ namespace PrilaRo.Mes.WebServer.Services.Planning
         /// <param name="transactionID">会话ID，如果已有则为已创建的会话</param>
         /// <param name="planningObjectJson">计划发布对象（序列化的JSON对象）</param>
         /// <returns></returns>
+        [MethodImpl(MethodImplOptions.Synchronized)] // 会话字典只由一个请求同时读写
         public static string CreateTransaction(string transactionID, string planningObjectJson)
         {
             try
@@ -183,6 +185,7 @@ namespace PrilaRo.Mes.WebServer.Services.Planning
         /// </summary>
         /// <param name="transactionID">会话ID</param>
         /// <returns></returns>
+        [MethodImpl(MethodImplOptions.Synchronized)] // 会话字典只由一个请求同时读写
         public static string CancelTransaction(string transactionID)
         {
             try
@@ -208,6 +211,7 @@ namespace PrilaRo.Mes.WebServer.Services.Planning
         /// <param name="planningObject">排产对象</param>
         /// <param name="errorInfo">排产对象</param>
         /// <returns></returns>
+        [MethodImpl(MethodImplOptions.Synchronized)] // 会话字典只由一个请求同时读写
         public static bool VerifyTransaction(string transactionID, PrilaRo.Mes.Planning.Common.Model.PlanningObject planningObject, out string errorInfo)
         {
             errorInfo = string.Empty;

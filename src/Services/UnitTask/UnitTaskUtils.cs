@@ -44,7 +44,7 @@ namespace PrilaRo.Mes.WebServer.Services.UnitTask
                     var existTask = lc.USER_UNIT_TASK.FirstOrDefault(p => p.TASK_NO == task.Task.TASK_NO);
                     if (existTask == null)
                         lc.USER_UNIT_TASK.Add(task.Task);
-                    if (task.TaskPars.Any())
+                    if (task.TaskPars != null && task.TaskPars.Any())
                     {
                         foreach (var taskPar in task.TaskPars)
                         {
@@ -53,7 +53,7 @@ namespace PrilaRo.Mes.WebServer.Services.UnitTask
                                 lc.USER_UNIT_TASK_PAR.Add(taskPar);
                         }
                     }
-                    if (task.TaskFiles.Any())
+                    if (task.TaskFiles != null && task.TaskFiles.Any())
                     {
                         foreach (var taskFile in task.TaskFiles)
                         {
@@ -74,10 +74,10 @@ namespace PrilaRo.Mes.WebServer.Services.UnitTask
                             }
                         }
                     }
-                    var existTaskResult = lc.USER_UNIT_TASK_RESULT.FirstOrDefault(p => p.RST_NO == task.Result.RST_NO);
-                    if (existTaskResult == null)
+                    var existTaskResult = task.Result == null ? null : lc.USER_UNIT_TASK_RESULT.FirstOrDefault(p => p.RST_NO == task.Result.RST_NO);
+                    if (task.Result != null && existTaskResult == null)
                         lc.USER_UNIT_TASK_RESULT.Add(task.Result);
-                    if (task.ResultPars.Any())
+                    if (task.ResultPars != null && task.ResultPars.Any())
                     {
                         foreach (var resultPar in task.ResultPars)
                         {
@@ -86,7 +86,7 @@ namespace PrilaRo.Mes.WebServer.Services.UnitTask
                                 lc.USER_UNIT_TASK_RST_PAR.Add(resultPar);
                         }
                     }
-                    if (task.ResultFiles.Any())
+                    if (task.ResultFiles != null && task.ResultFiles.Any())
                     {
                         foreach (var resultFile in task.ResultFiles)
                         {
@@ -107,7 +107,7 @@ namespace PrilaRo.Mes.WebServer.Services.UnitTask
                             }
                         }
                     }
-                    if (task.OpRecords.Any())
+                    if (task.OpRecords != null && task.OpRecords.Any())
                     {
                         foreach (var OPRecord in task.OpRecords)
                         {

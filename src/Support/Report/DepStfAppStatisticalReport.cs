@@ -357,7 +357,7 @@ namespace PrilaRo.Mes.WebServer.Support.Report
                 if (dicStaff.ContainsKey(ms.Key))
                 {
                     // Name filter by substring of STF_NAME, matched in memory after the union.
-                    if (dicSTAFF[ms.Key].Contains(ConName))
+                    if ((dicSTAFF[ms.Key] ?? string.Empty).Contains(ConName ?? string.Empty))
                     {
                         string dep = GetStaffBelongDepartment(dicStaff[ms.Key], dicDepartmentNode, dicWorkCenter, dicBelong);
                         if (string.IsNullOrEmpty(dep))
@@ -484,7 +484,7 @@ namespace PrilaRo.Mes.WebServer.Support.Report
                 // work centre.
                 if (dicStaff.ContainsKey(ms.Key))
                 {
-                    if (dicSTAFF[ms.Key].Contains(ConName))
+                    if ((dicSTAFF[ms.Key] ?? string.Empty).Contains(ConName ?? string.Empty))
                     {
                         Staff s = new Staff();
                         s.STF_ID = ms.Key;
