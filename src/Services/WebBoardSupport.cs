@@ -231,34 +231,31 @@ namespace PrilaRo.Mes.WebServer.Services
                     model.label = item.type;
                     model.data = new List<BasicChartDataModel>();
 
-                    var model1 = new BasicChartDataModel();
-                    model1.label = "下发";
+                    var releasedModel = new BasicChartDataModel();
+                    releasedModel.label = "下发";
                     if (upModel.ContainsKey(item.type))
                     {
                         // The count is multiplied by 100 as an int before the double division, so
                         // fractions are kept. For example, 1 R order out of 3 gives 33.33.
-                        decimal a = (decimal)((double)(upModel[item.type] * 100) / (double)item.data);
-                        model1.value1 = a;
+                        releasedModel.value1 = (decimal)((double)(upModel[item.type] * 100) / (double)item.data);
                     }
-                    model.data.Add(model1);
+                    model.data.Add(releasedModel);
 
-                    var model2 = new BasicChartDataModel();
-                    model2.label = "执行";
+                    var executingModel = new BasicChartDataModel();
+                    executingModel.label = "执行";
                     if (exModel.ContainsKey(item.type))
                     {
-                        decimal a = (decimal)((double)(exModel[item.type] * 100) / (double)item.data);
-                        model2.value1 = a;
+                        executingModel.value1 = (decimal)((double)(exModel[item.type] * 100) / (double)item.data);
                     }
-                    model.data.Add(model2);
+                    model.data.Add(executingModel);
 
-                    var model3 = new BasicChartDataModel();
-                    model3.label = "完成";
+                    var finishedModel = new BasicChartDataModel();
+                    finishedModel.label = "完成";
                     if (finModel.ContainsKey(item.type))
                     {
-                        decimal a3 = (decimal)((double)(finModel[item.type] * 100) / (double)item.data);
-                        model3.value1 = a3;
+                        finishedModel.value1 = (decimal)((double)(finModel[item.type] * 100) / (double)item.data);
                     }
-                    model.data.Add(model3);
+                    model.data.Add(finishedModel);
 
                     result.Add(model);
                 }
