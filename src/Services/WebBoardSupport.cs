@@ -70,13 +70,13 @@ namespace PrilaRo.Mes.WebServer.Services
                     .Select(p => new { type = p.Key, ct = p.Count() }).ToList();
                 foreach (var item in data)
                 {
-                    var model1 = new BasicChartDataModel();
-                    model1.label = item.type;
+                    var model = new BasicChartDataModel();
+                    model.label = item.type;
                     // Integer arithmetic truncates each share, so the shares need not add up to
                     // 100. For example, 2 of 3 records gives 66 and 1 of 3 gives 33, for a total
                     // of 99.
-                    model1.value1 = item.ct * 100 / totleCount;
-                    list.Add(model1);
+                    model.value1 = item.ct * 100 / totleCount;
+                    list.Add(model);
                 }
                 returnData.data = list;
                 return returnData;
@@ -102,16 +102,16 @@ namespace PrilaRo.Mes.WebServer.Services
             endTime = endTime.AddDays(1);
             using (CustomEntities db = new CustomEntities())
             {
-                var Datas1 = db.PO_DISPATCH_ORDER.Where(p => p.DISP_TIME < endTime && p.DISP_TIME >= startTime && !string.IsNullOrEmpty(p.PO_SEGMENT.WORK_CENTER))
+                var dispatchDatas = db.PO_DISPATCH_ORDER.Where(p => p.DISP_TIME < endTime && p.DISP_TIME >= startTime && !string.IsNullOrEmpty(p.PO_SEGMENT.WORK_CENTER))
                     .GroupBy(p => p.PO_SEGMENT.WORK_CENTER).Select(p => new { Key = p.Key, Sum = p.Sum(g => g.QUANTITY) })
                     .ToDictionary(p => p.Key, p => p.Sum);
-                var Datas2 = db.PP_PRODUCTION_REPORT.Where(p => p.PRA_TIME < endTime && p.PRA_TIME >= startTime && !string.IsNullOrEmpty(p.PO_SEGMENT.WORK_CENTER))
+                var reportDatas = db.PP_PRODUCTION_REPORT.Where(p => p.PRA_TIME < endTime && p.PRA_TIME >= startTime && !string.IsNullOrEmpty(p.PO_SEGMENT.WORK_CENTER))
                     .GroupBy(p => p.PO_SEGMENT.WORK_CENTER).Select(p => new { Key = p.Key, Sum = p.Sum(g => g.PRD_QTY) })
                     .ToDictionary(p => p.Key, p => p.Sum);
                 // The list is the union of work centers that have dispatch or report data. A work
                 // center with only one kind of data still shows, with the other value left at its
                 // default.
-                List<string> alltype = Datas1.Keys.Union(Datas2.Keys).Distinct().ToList();
+                List<string> alltype = dispatchDatas.Keys.Union(reportDatas.Keys).Distinct().ToList();
                 var allDept = db.STF_DEPARTMENT.Where(p => p.EXT_TYPE01 == "Y").Select(p => new { DEPT_ID = p.DEPT_ID, DEPT_NAME = p.DEPT_NAME }).ToList();
                 var allDicCW = new Dictionary<string, string>();
                 // Assigning through the indexer lets a repeated DEPT_ID overwrite the earlier one
@@ -131,15 +131,15 @@ namespace PrilaRo.Mes.WebServer.Services
                     model.label = allDicCW[type];
                     // Sum over a nullable column can return null, so the null check keeps the
                     // default instead.
-                    if (Datas2.ContainsKey(type) && Datas2[type].HasValue)
+                    if (reportDatas.ContainsKey(type) && reportDatas[type].HasValue)
                     {
-                        model.value1 = Datas2[type].Value;
+                        model.value1 = reportDatas[type].Value;
                     }
-                    if (Datas1.ContainsKey(type))
+                    if (dispatchDatas.ContainsKey(type))
                     {
                         // value1 holds the reported production quantity and value2 holds the
                         // dispatched quantity.
-                        model.value2 = Datas1[type];
+                        model.value2 = dispatchDatas[type];
                     }
                     datas.Add(model);
                 }
@@ -291,7 +291,7 @@ namespace PrilaRo.Mes.WebServer.Services
                              .Select(p => new { type = p.Key.WorkCenter, count = p.Sum(g => g.PRD_QTY) })
                              .ToDictionary(p => p.type, p => p.count);
                 //查询工单交接数量
-                var datas3 = (from Item in db.USER_PRD_MAT_HAND_ITEM
+                var handoverDatas = (from Item in db.USER_PRD_MAT_HAND_ITEM
                               join Handover in db.USER_PRD_MAT_HANDOVER.Where(p => p.CREATE_TIME < endTime && p.CREATE_TIME >= startTime) on Item.HDO_NO equals Handover.HDO_NO
                               join Segment in db.PO_SEGMENT.Where(p => p.WORK_CENTER != null)
                               on new { PO_NO = Handover.PO_NO.Value, CODE = Handover.EXT_VALUE01 }
@@ -300,7 +300,7 @@ namespace PrilaRo.Mes.WebServer.Services
                             .Select(p => new { type = p.Key.WorkCenter, count = p.Sum(g => g.Item.SEND_QTY) })
                             .ToDictionary(p => p.type, p => p.count);
                 //查询工单不良数量
-                var datas4 = (from Lot in db.MM_LOT
+                var defectDatas = (from Lot in db.MM_LOT
                               join Segment in db.PO_SEGMENT
                               on Lot.PO_NO equals Segment.PO_NO
                               where (((Lot.CREATE_TIME < endTime) && (Lot.CREATE_TIME >= startTime))
@@ -311,7 +311,7 @@ namespace PrilaRo.Mes.WebServer.Services
                               .ToDictionary(p => p.type, p => p.count);
                 // The union of the three sources keeps a work center that appears in only one of
                 // them.
-                List<string> alltype = sumDatas.Keys.Union(datas3.Keys).Union(datas4.Keys).Distinct().ToList();
+                List<string> alltype = sumDatas.Keys.Union(handoverDatas.Keys).Union(defectDatas.Keys).Distinct().ToList();
                 foreach (var type in alltype)
                 {
                     var model = new BasicChartDataModel();
@@ -326,13 +326,13 @@ namespace PrilaRo.Mes.WebServer.Services
                         // missing source leaves its value at the default.
                         model.value1 = sumDatas[type].Value;
                     }
-                    if (datas3.ContainsKey(type))
+                    if (handoverDatas.ContainsKey(type))
                     {
-                        model.value2 = datas3[type];
+                        model.value2 = handoverDatas[type];
                     }
-                    if (datas4.ContainsKey(type) && datas4[type].HasValue)
+                    if (defectDatas.ContainsKey(type) && defectDatas[type].HasValue)
                     {
-                        model.value3 = datas4[type].Value;
+                        model.value3 = defectDatas[type].Value;
                     }
                     list.Add(model);
                 }
@@ -374,13 +374,13 @@ namespace PrilaRo.Mes.WebServer.Services
                 for (; s < startTime.ToLocalTime(); s = s.AddMonths(1))
                 {
                     var realTime = s.Year + "." + s.Month;
-                    var model1 = new BasicChartDataModel();
-                    model1.label = realTime;
+                    var model = new BasicChartDataModel();
+                    model.label = realTime;
                     if (data.ContainsKey(realTime) && data[realTime].HasValue)
                     {
-                        model1.value1 = data[realTime].Value;
+                        model.value1 = data[realTime].Value;
                     }
-                    result.Add(model1);
+                    result.Add(model);
                 }
                 returnData.data = result;
                 return returnData;
@@ -404,28 +404,28 @@ namespace PrilaRo.Mes.WebServer.Services
             startTime = endTime.AddMonths(-6);
             using (CustomEntities db = new CustomEntities())
             {
-                var data = db.PP_PRODUCTION_REPORT.Where(p => p.PRA_TIME < endTime && p.PRA_TIME >= startTime)
+                var qualifiedQty = db.PP_PRODUCTION_REPORT.Where(p => p.PRA_TIME < endTime && p.PRA_TIME >= startTime)
                     .Sum(p => p.QLY_QTY);
                 // Each ratio item is a raw six-month total, with a null sum shown as 0. The split
                 // into shares is left to the client.
-                var model = new BasicChartDataModel() { label = "合格", value1 = data.HasValue ? data.Value : 0 };
-                returnData.data.Add(model);
+                var qualifiedModel = new BasicChartDataModel() { label = "合格", value1 = qualifiedQty.HasValue ? qualifiedQty.Value : 0 };
+                returnData.data.Add(qualifiedModel);
 
-                var data2 = db.PP_PRODUCTION_REPORT.Where(p => p.PRA_TIME < endTime && p.PRA_TIME >= startTime)
+                var reworkQty = db.PP_PRODUCTION_REPORT.Where(p => p.PRA_TIME < endTime && p.PRA_TIME >= startTime)
                     .Sum(p => p.REWORK_QTY);
-                var model2 = new BasicChartDataModel() { label = "返工", value1 = data2.HasValue ? data2.Value : 0 };
-                returnData.data.Add(model2);
+                var reworkModel = new BasicChartDataModel() { label = "返工", value1 = reworkQty.HasValue ? reworkQty.Value : 0 };
+                returnData.data.Add(reworkModel);
 
-                var data3 = db.PP_PRODUCTION_REPORT.Where(p => p.PRA_TIME < endTime && p.PRA_TIME >= startTime)
+                var scrapQty = db.PP_PRODUCTION_REPORT.Where(p => p.PRA_TIME < endTime && p.PRA_TIME >= startTime)
                     .Sum(p => p.SCRAP_QTY);
-                var model3 = new BasicChartDataModel() { label = "报废", value1 = data3.HasValue ? data3.Value : 0 };
-                returnData.data.Add(model3);
+                var scrapModel = new BasicChartDataModel() { label = "报废", value1 = scrapQty.HasValue ? scrapQty.Value : 0 };
+                returnData.data.Add(scrapModel);
 
-                var data4 = db.PP_PRODUCTION_REPORT.Where(p => p.PRA_TIME < endTime && p.PRA_TIME >= startTime)
+                var downgradeQty = db.PP_PRODUCTION_REPORT.Where(p => p.PRA_TIME < endTime && p.PRA_TIME >= startTime)
                     .Sum(p => p.DGRADE_QTY);
                 // DGRADE_QTY is shown under the label "返修".
-                var model4 = new BasicChartDataModel() { label = "返修", value1 = data4.HasValue ? data4.Value : 0 };
-                returnData.data.Add(model4);
+                var downgradeModel = new BasicChartDataModel() { label = "返修", value1 = downgradeQty.HasValue ? downgradeQty.Value : 0 };
+                returnData.data.Add(downgradeModel);
 
                 return returnData;
 
