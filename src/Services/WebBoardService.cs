@@ -154,16 +154,16 @@ namespace PrilaRo.Mes.WebServer.Services
         /// </summary>
         private double getvalue(int endvalue)
         {
-            var random2 = new Random();
-            var l = random2.Next(0, endvalue);
-            var m = random2.NextDouble();
-            var v = l + m;
-            if (v > 100.00)
+            var random = new Random();
+            var wholePart = random.Next(0, endvalue);
+            var fraction = random.NextDouble();
+            var value = wholePart + fraction;
+            if (value > 100.00)
             {
                 return 100.00;
             }
 
-            return Math.Round(v,1);
+            return Math.Round(value,1);
         }
     }
 }
