@@ -88,8 +88,8 @@ namespace PrilaRo.Mes.WebServer.Services.Interafce
                         // This inner join keeps only the pairs that have at least one unit task. A
                         // pair with several tasks comes back once for each task.
                         query = from lotSegment in query
-                                join exist1 in exist
-                                    on new { LOT_NO = lotSegment.lot.LOT_NO, POS_NO = lotSegment.segment.POS_NO } equals new { LOT_NO = exist1.LOT_NO.Value, POS_NO = exist1.POS_NO.Value }
+                                join unitTask in exist
+                                    on new { LOT_NO = lotSegment.lot.LOT_NO, POS_NO = lotSegment.segment.POS_NO } equals new { LOT_NO = unitTask.LOT_NO.Value, POS_NO = unitTask.POS_NO.Value }
                                 select lotSegment;
                     }
                     else
@@ -98,7 +98,7 @@ namespace PrilaRo.Mes.WebServer.Services.Interafce
                         // Keeps each (lot, segment) pair that has no unit task (the MySQL provider
                         // has no EXCEPT, so this is a NOT EXISTS).
                         query = from lotSegment in query
-                                where !exist.Any(exist1 => exist1.LOT_NO == lotSegment.lot.LOT_NO && exist1.POS_NO == lotSegment.segment.POS_NO)
+                                where !exist.Any(unitTask => unitTask.LOT_NO == lotSegment.lot.LOT_NO && unitTask.POS_NO == lotSegment.segment.POS_NO)
                                 select lotSegment;
                     }
                 }
@@ -113,7 +113,7 @@ namespace PrilaRo.Mes.WebServer.Services.Interafce
                 // Unit tasks for every lot on the page are loaded in one query, so the per-row
                 // status check below runs in memory.
                 var lotList = ce.USER_UNIT_TASK.Where(p => p.LOT_NO.HasValue && lotNos.Contains(p.LOT_NO.Value)).ToList();
-                List<TaskModel> result1 = new List<TaskModel>();
+                List<TaskModel> taskModels = new List<TaskModel>();
                 foreach (var item in list)
                 {
                     TaskModel model = new TaskModel
@@ -141,9 +141,9 @@ namespace PrilaRo.Mes.WebServer.Services.Interafce
                         model.Status = "Y";
                     model.CreateTime = item.lot.CREATE_TIME;
                     model.PosExt = item.segment.EXT_TYPE02;
-                    result1.Add(model);
+                    taskModels.Add(model);
                 }
-                var response = new { rc = true, rows = result1, records = totalNum, message = "" };
+                var response = new { rc = true, rows = taskModels, records = totalNum, message = "" };
                 result = JsonConvert.SerializeObject(response);
             }
             catch (Exception ex)
@@ -301,11 +301,11 @@ namespace PrilaRo.Mes.WebServer.Services.Interafce
                         ce.SaveChanges();
                     }
                     //查询是否有待删除的工单报工记录
-                    var productionReport1 = ce.PP_PRODUCTION_REPORT.Where(p => (p.POS_NO == posNO) && (p.LOT_NO == lotNO)
+                    var reportToDelete = ce.PP_PRODUCTION_REPORT.Where(p => (p.POS_NO == posNO) && (p.LOT_NO == lotNO)
                   && (p.PR_TYPE == "P")).FirstOrDefault();
                     // Only a report of type P for this lot and segment is removed. Other report
                     // types stay in place.
-                    if (productionReport1 != null)
+                    if (reportToDelete != null)
                     {
                         var unitTask = ce.USER_UNIT_TASK.Where(p => p.TASK_NUM == taskNum).FirstOrDefault();
                         if (unitTask != null && unitTask.PR_NO != null)
@@ -318,7 +318,7 @@ namespace PrilaRo.Mes.WebServer.Services.Interafce
                             ce.SingleUpdate(unitTask);
                             ce.SaveChanges();
                         }
-                        ce.SingleDelete(productionReport1);
+                        ce.SingleDelete(reportToDelete);
                         ce.SaveChanges();
                     }
                 }
