@@ -461,7 +461,7 @@ namespace PrilaRo.Mes.WebServer.Services.DataPlatform
             {
                 foreach (InspectOrder inspectOrder in inspectOrders)
                 {
-                    string zipPackageName = string.Format("{0}.zip", (inspectOrder.INSP_ORDER_ID));
+                    string zipPackageName = string.Format("{0}.zip", inspectOrder.INSP_ORDER_ID);
                     string zipPackagePath = Path.Combine(tibcoFileFolder, zipPackageName);
 
                     //如果文件已经存在，表示已经做成过，不需要再打包生成
@@ -492,9 +492,8 @@ namespace PrilaRo.Mes.WebServer.Services.DataPlatform
                     if (!Directory.Exists(zipout)) Directory.CreateDirectory(zipout);
                     foreach (string file in files)
                     {
-                        string sourceFile = file;
-                        string targetFile = Path.Combine(zipout, Path.GetFileName(sourceFile));
-                        File.Copy(sourceFile, targetFile, true);
+                        string targetFile = Path.Combine(zipout, Path.GetFileName(file));
+                        File.Copy(file, targetFile, true);
                     }
 
                     // The zip is created under the same name checked above. Once it exists, later
