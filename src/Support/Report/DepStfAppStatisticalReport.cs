@@ -98,7 +98,7 @@ namespace PrilaRo.Mes.WebServer.Support.Report
                 // lots. For example, two lots with 3 and 5 give 8. Lots with PCK_NO of zero or
                 // less are excluded.
                 Dictionary<string, decimal?> dicPrint = dbContext.MM_LOT.Where(
-                    p => p.UPDATE_TIME <= ConEndTime && p.UPDATE_TIME >= ConStartTime && p.UPDATE_USER != null && p.PCK_NO > (int)0).GroupBy(p => p.UPDATE_USER).Select(g => new { USER_ID = g.Key, CountNum = g.Sum(s=>s.PCK_NO) }).ToDictionary(p => p.USER_ID, p => p.CountNum);//打印
+                    p => p.UPDATE_TIME <= ConEndTime && p.UPDATE_TIME >= ConStartTime && p.UPDATE_USER != null && p.PCK_NO > 0).GroupBy(p => p.UPDATE_USER).Select(g => new { USER_ID = g.Key, CountNum = g.Sum(s=>s.PCK_NO) }).ToDictionary(p => p.USER_ID, p => p.CountNum);//打印
                 Dictionary<string, int> dicIn = dbContext.WM_STORGE_ITEM.Where(p => p.WM_STORGE_ORDER.DRC_TYPE == "I").Where(
                     p => p.STG_USER != null).GroupBy(p => p.STG_USER).Select(g => new { USER_ID = g.Key, CountNum = g.Count() }).ToDictionary(p => p.USER_ID, g => g.CountNum);//入库
                 Dictionary<string, int> dicOut = dbContext.WM_STORGE_ITEM.Where(p => p.WM_STORGE_ORDER.DRC_TYPE == "O").Where(
