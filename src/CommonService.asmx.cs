@@ -79,7 +79,7 @@ namespace PrilaRo.Mes.WebServer
             }
             catch (Exception ex)
             {
-                string response = (string.Format("{0} ---- Error: {1}", traceHeader, ex.ToString()));
+                string response = string.Format("{0} ---- Error: {1}", traceHeader, ex.ToString());
                 errorResult.Message = response;
                 return XmlSerializeUtil.Serializer(typeof(TibcoResult), errorResult);
             }
