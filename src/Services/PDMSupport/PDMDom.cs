@@ -93,12 +93,12 @@ namespace PrilaRo.Mes.WebServer.Services.PDMSupport
         }
 
         /// <summary>
-        ///  物料材料类型
+        ///  物料计量单位
         /// </summary>
         /// <param name="matExtID">物料编号</param>
         /// <param name="memberlinklist">行列表数据</param>
         /// <returns></returns>
-        public static string DomGetMaterialType(string matExtID, List<BomMemberLink> memberlinklist)
+        public static string DomGetMaterialUnit(string matExtID, List<BomMemberLink> memberlinklist)
         {
             // With no BOM rows, or none holding this part, the unit falls back to "个".
             if (memberlinklist == null || memberlinklist.Count <= 0) { return "个"; }

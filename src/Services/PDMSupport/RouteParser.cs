@@ -112,7 +112,7 @@ namespace PrilaRo.Mes.WebServer.Services.PDMSupport
                 def.DEF_TYPE = PDMDom.DomGetMaterialType(part.productcategory);
                 def.PRD_TYPE = part.productcategory;
                 def.STATUS = ToStatus(part.state);
-                def.UOM_ID = PDMDom.DomGetMaterialType(part.number, m_root.memberlinklist);
+                def.UOM_ID = PDMDom.DomGetMaterialUnit(part.number, m_root.memberlinklist);
                 def.DEF_SPEC = part.specification;
                 def.PDW_ID = PDMDom.DomGetProductDepartment(part.productionfactory);
                 def.UPDATE_TIME = ToTime(part.modifytime);
