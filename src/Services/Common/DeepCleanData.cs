@@ -22,7 +22,7 @@ namespace PrilaRo.Mes.WebServer.Services.Common
 
         //DeleteTable根据ID删除表数据
 
-        //DeleteReferenctTable用于删除没有外键引用关系的父表数据
+        //DeleteReferenceTable用于删除没有外键引用关系的父表数据
 
         public static string CleanData(string tableName, string F_PK_Column, decimal No)
         {
@@ -117,7 +117,7 @@ namespace PrilaRo.Mes.WebServer.Services.Common
 
         //删除外键主表
         //参数：主表表名，相关id，数据上下文
-        private static void DeleteReferenctTable(TableClass tableClass, List<decimal> nos, CustomEntities dbEnity)
+        private static void DeleteReferenceTable(TableClass tableClass, List<decimal> nos, CustomEntities dbEnity)
         {
             string sqlnos = GetJoinNos(nos);
 
@@ -168,7 +168,7 @@ namespace PrilaRo.Mes.WebServer.Services.Common
             var resultList = GetReference(tableClass, dbEnity);//获得table信息
             if (resultList == null || resultList.Count == 0)
             {
-                DeleteReferenctTable(tableClass, nos, dbEnity);
+                DeleteReferenceTable(tableClass, nos, dbEnity);
             }
 
             foreach (var result in resultList)
