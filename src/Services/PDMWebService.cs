@@ -54,7 +54,6 @@ namespace PrilaRo.Mes.WebServer.Services
                 //创建消息对象
                 DateTime now = DateTime.Now;
                 string messageId = "ROUTE_" + now.ToString("yyyyMMddHHmmss");
-                string messageContent = notifyData;
                 using (CustomEntities context = new CustomEntities())
                 {
                     IF_PDM_NOTIFY_MESSAGE newMessage = new IF_PDM_NOTIFY_MESSAGE();
@@ -63,7 +62,7 @@ namespace PrilaRo.Mes.WebServer.Services
                     newMessage.MSG_ID = messageId;
                     newMessage.MSG_TYPE = CustomDomUtils.ProductSegmentType.Null;
                     newMessage.MSG_STATUS = CustomDomUtils.IntfMessageStatus.New;
-                    newMessage.CONTENT = messageContent;
+                    newMessage.CONTENT = notifyData;
                     newMessage.PROC_YN = CustomDomUtils.BooleanChar.False;
                     context.IF_PDM_NOTIFY_MESSAGE.Add(newMessage);
                     context.SaveChanges();

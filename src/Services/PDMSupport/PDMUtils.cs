@@ -24,8 +24,7 @@ namespace PrilaRo.Mes.WebServer.Services.PDMSupport
                 string failedFilePath = "D:\\MESProject\\INTF_PDM\\RouteCache";
                 RouteParser xmlParser = new RouteParser(filePath, failedFilePath);
                 // errorMessage is set by the parser and then returned as is.
-                bool isSuccessed = xmlParser.StartProcessRouteFile(out errorMessage);
-                return isSuccessed;
+                return xmlParser.StartProcessRouteFile(out errorMessage);
             }
             catch (Exception ex)
             {
