@@ -9,8 +9,7 @@ namespace PrilaRo.Mes.WebServer.Services.Support
             InterfaceResult interfaceResult = new InterfaceResult();
             interfaceResult.ResultCode = result ? "Y" : "N";
             interfaceResult.Message = message;
-            string backMessage = XmlSerializeUtil.Serializer(typeof(InterfaceResult), interfaceResult);
-            return backMessage;
+            return XmlSerializeUtil.Serializer(typeof(InterfaceResult), interfaceResult);
         }
 
         public static string GenerateInterfaceResult(bool result, string message, string dataArg01, string dataArg02, string dataArg03)
@@ -21,8 +20,7 @@ namespace PrilaRo.Mes.WebServer.Services.Support
             interfaceResult.DataArg01 = dataArg01;
             interfaceResult.DataArg02 = dataArg02;
             interfaceResult.DataArg03 = dataArg03;
-            string backMessage = XmlSerializeUtil.Serializer(typeof(InterfaceResult), interfaceResult);
-            return backMessage;
+            return XmlSerializeUtil.Serializer(typeof(InterfaceResult), interfaceResult);
         }
     }
 }
