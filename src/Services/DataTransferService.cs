@@ -112,8 +112,8 @@ namespace PrilaRo.Mes.WebServer.Services
 
 
 
-                        List<A_PURCHASE_PART_INFO> datas2 = interfaceEntities.A_PURCHASE_PART_INFO.Where(p => p.MESSTATE == null || (p.MESSTATE.HasValue && p.MESSTATE != 1)).ToList();
-                        foreach (var item in datas2)
+                        List<A_PURCHASE_PART_INFO> purchaseDatas = interfaceEntities.A_PURCHASE_PART_INFO.Where(p => p.MESSTATE == null || (p.MESSTATE.HasValue && p.MESSTATE != 1)).ToList();
+                        foreach (var item in purchaseDatas)
                         {
                             MM_DEFINITION def = defs.Where(p => p.DEF_ID == item.PARTNUMBER && p.VERSION == item.VERSION).FirstOrDefault();
                             if (def != null)
