@@ -202,9 +202,9 @@ namespace PrilaRo.Mes.WebServer.Support
                     }
 
                     MM_DEF_FILE mm_Def_File = null;
-                    foreach (MM_DEF_FILE itemMMDefInspStandard in source_mm_Def_File)
+                    foreach (MM_DEF_FILE itemMMDefFile in source_mm_Def_File)
                     {
-                        mm_Def_File = CreateMM_DEF_FILE(itemMMDefInspStandard);
+                        mm_Def_File = CreateMM_DEF_FILE(itemMMDefFile);
                         mm_Def_File.DEF_NO = mm_Definition.DEF_NO;
                         mm_Def_File.FILE_NO = dbEntities.GetSequenceNextValue("MM_SEQ_NO");
                         // Attachment copies are stamped with the requesting user and the current
@@ -214,7 +214,7 @@ namespace PrilaRo.Mes.WebServer.Support
                         mm_Def_File.CREATE_USER = reqJson.USER_ID;
                         mm_Def_File.FILE_ID = Guid.NewGuid().ToString("N");
 
-                        string strSrcFilePathSub = itemMMDefInspStandard.PATH;
+                        string strSrcFilePathSub = itemMMDefFile.PATH;
                         // Only the file name of the stored source path is kept. Its own subfolder
                         // is dropped, and it is placed under the new definition's subfolder.
                         string strDSTFileName = Path.GetFileName(strSrcFilePathSub.Trim());

@@ -135,10 +135,10 @@ REMARK = originItem.REMARK,
             try
             {
                 msg = "复制工序参数(PDM_PS_PARAMETER)信息";
-                var purchaseList = dbEntities.PDM_PS_PARAMETER.Where(p => p.PS_NO == originItem.PS_NO).OrderBy(p => p.PAR_NO).ToList();
-                if (purchaseList.Count() > 0)
+                var parameterList = dbEntities.PDM_PS_PARAMETER.Where(p => p.PS_NO == originItem.PS_NO).OrderBy(p => p.PAR_NO).ToList();
+                if (parameterList.Count() > 0)
                 {
-                    foreach (var item in purchaseList)
+                    foreach (var item in parameterList)
                     {
                         var newItem = CreatePDM_PS_PARAMETER(item);
                         newItem.PS_NO = newPK;

@@ -30,11 +30,11 @@ namespace PrilaRo.Mes.WebServer.Support {
                 // the stage that failed. A new stage needs its own line here or its failures are
                 // reported under the previous stage.
                 errorMessage = "复制标准工序(PM_PROCESS_SEGMENT)信息过程中,";
-                var newOperationPK = CreatePM_PROCESS_SEGMENT(request);
+                var newSegment = CreatePM_PROCESS_SEGMENT(request);
                 // The key must be set before any child is built, because every child below copies
-                // newOperationPK.PS_NO as its parent link.
-                newOperationPK.PS_NO = dbEntities.GetSequenceNextValue("PM_SEQ_NO");
-                dbEntities.PM_PROCESS_SEGMENT.Add(newOperationPK);
+                // newSegment.PS_NO as its parent link.
+                newSegment.PS_NO = dbEntities.GetSequenceNextValue("PM_SEQ_NO");
+                dbEntities.PM_PROCESS_SEGMENT.Add(newSegment);
                 #endregion
 
                 #region PM_PS_PARAMETER
@@ -52,7 +52,7 @@ namespace PrilaRo.Mes.WebServer.Support {
                 if (originPSParameters.Count() > 0) {
                     foreach (var item in originPSParameters) {
                         var parameter = CreatePM_PS_PARAMETER(item);
-                        parameter.PS_NO = newOperationPK.PS_NO;
+                        parameter.PS_NO = newSegment.PS_NO;
                         // All tables draw keys from the same PM_SEQ_NO sequence, one call per
                         // record. Copying a segment with 3 parameters and 2 equipment rows uses at
                         // least 6 values, counting the segment itself.
@@ -72,7 +72,7 @@ namespace PrilaRo.Mes.WebServer.Support {
                 if (originSegementEqps.Count() > 0) {
                     foreach (var item in originSegementEqps) {
                         var newSegementEqp = CreatePM_PS_EQUIPMENT(item);
-                        newSegementEqp.PS_NO = newOperationPK.PS_NO;
+                        newSegementEqp.PS_NO = newSegment.PS_NO;
                         newSegementEqp.PS_EQP_NO = dbEntities.GetSequenceNextValue("PM_SEQ_NO");
                         dbEntities.PM_PS_EQUIPMENT.Add(newSegementEqp);
 
@@ -93,7 +93,7 @@ namespace PrilaRo.Mes.WebServer.Support {
                 if (originSegmentMats.Count() > 0) {
                     foreach (var item in originSegmentMats) {
                         var newSegmentMat = CreatePM_PS_MATERIAL(item);
-                        newSegmentMat.PS_NO = newOperationPK.PS_NO;
+                        newSegmentMat.PS_NO = newSegment.PS_NO;
                         newSegmentMat.PS_MAT_NO = dbEntities.GetSequenceNextValue("PM_SEQ_NO");
                         dbEntities.PM_PS_MATERIAL.Add(newSegmentMat);
 
@@ -114,7 +114,7 @@ namespace PrilaRo.Mes.WebServer.Support {
                 if (originSegmentOps.Count() > 0) {
                     foreach (var item in originSegmentOps) {
                         var newSegmentOp = CreatePM_PS_OPERATION(item);
-                        newSegmentOp.PS_NO = newOperationPK.PS_NO;
+                        newSegmentOp.PS_NO = newSegment.PS_NO;
                         newSegmentOp.PS_OP_NO = dbEntities.GetSequenceNextValue("PM_SEQ_NO");
                         dbEntities.PM_PS_OPERATION.Add(newSegmentOp);
 
@@ -135,7 +135,7 @@ namespace PrilaRo.Mes.WebServer.Support {
                 if (originSegmentRule.Count() > 0) {
                     foreach (var item in originSegmentRule) {
                         var newSegmentRule = CreatePM_PS_RULE(item);
-                        newSegmentRule.PS_NO = newOperationPK.PS_NO;
+                        newSegmentRule.PS_NO = newSegment.PS_NO;
                         newSegmentRule.RL_NO = dbEntities.GetSequenceNextValue("PM_SEQ_NO");
                         dbEntities.PM_PS_RULE.Add(newSegmentRule);
                     }
@@ -152,7 +152,7 @@ namespace PrilaRo.Mes.WebServer.Support {
                 if (originSegmentTst.Count() > 0) {
                     foreach (var item in originSegmentTst) {
                         var newSegmentTst = CreatePM_PS_TST(item);
-                        newSegmentTst.PS_NO = newOperationPK.PS_NO;
+                        newSegmentTst.PS_NO = newSegment.PS_NO;
                         newSegmentTst.PS_TST_NO = dbEntities.GetSequenceNextValue("PM_SEQ_NO");
                         dbEntities.PM_PS_TST.Add(newSegmentTst);
 
@@ -172,7 +172,7 @@ namespace PrilaRo.Mes.WebServer.Support {
                 // ReturnCode 1 means success and ReturnPK holds the new segment key. ReturnCode 0
                 // means failure, and the reason is in ReturnErrorMessage.
                 result.ReturnCode = 1;
-                result.ReturnPK = newOperationPK.PS_NO;
+                result.ReturnPK = newSegment.PS_NO;
                 result.ReturnErrorMessage = string.Empty;
                 var json = JsonConvert.SerializeObject(result);
                 return json;

@@ -294,7 +294,7 @@ namespace PrilaRo.Mes.WebServer.Support
         /// </summary>
         private static PDM_PRODUCTION_ROUTE CreateNewRoute(CopyPDM_PRODUCT_ROUTERequestModel request)
         {
-            PDM_PRODUCTION_ROUTE R2 = new PDM_PRODUCTION_ROUTE()
+            PDM_PRODUCTION_ROUTE route = new PDM_PRODUCTION_ROUTE()
             {
                 PPR_ID = request.PPR_ID,
                 PPR_NAME = request.PPR_NAME,
@@ -342,7 +342,7 @@ namespace PrilaRo.Mes.WebServer.Support
 
 
             };
-            return R2;
+            return route;
         }
 
 
