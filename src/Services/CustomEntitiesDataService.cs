@@ -191,7 +191,7 @@ namespace PrilaRo.Mes.WebServer.Services
             Exception ex = GetRealException(args.Exception);
             if (ex is DataServiceException)
             {
-                args.Exception = (DataServiceException)ex;
+                args.Exception = ex;
             }
             else
             {

@@ -152,7 +152,7 @@ namespace PrilaRo.Mes.WebServer.Services
         {
             Exception realEx = GetRealException(args.Exception);
             if ( realEx is DataServiceException ) {
-                args.Exception = (DataServiceException)realEx;
+                args.Exception = realEx;
             }
             else {
                 args.Exception = new DataServiceException(args.Exception.Message, realEx);
@@ -394,43 +394,37 @@ namespace PrilaRo.Mes.WebServer.Services
         [WebGet]
         public string CopyPDM_PRODUCT_ROUTE(string routeJson)
         {
-            var result = PrilaRo.Mes.WebServer.Support.CopyUtils.CopyPDM_PRODUCT_ROUTE(CurrentDataSource, routeJson);
-            return result;
+            return PrilaRo.Mes.WebServer.Support.CopyUtils.CopyPDM_PRODUCT_ROUTE(CurrentDataSource, routeJson);
         }
 
         [WebGet]
         public string CopyPDM_PRODUCT_SEGMENT(string routeJson)
         {
-            var result = PrilaRo.Mes.WebServer.Support.CopyUtils.CopyPDM_PRODUCT_SEGMENT(CurrentDataSource, routeJson);
-            return result;
+            return PrilaRo.Mes.WebServer.Support.CopyUtils.CopyPDM_PRODUCT_SEGMENT(CurrentDataSource, routeJson);
         }
 
         [WebGet]
         public string CopyMM_DEFINITION(string routeJson)
         {
-            var result = PrilaRo.Mes.WebServer.Support.CopyUtils.CopyMM_DEFINITION(CurrentDataSource, routeJson);
-            return result;
+            return PrilaRo.Mes.WebServer.Support.CopyUtils.CopyMM_DEFINITION(CurrentDataSource, routeJson);
         }
 
         [WebGet]
         public string CopyMM_BOM(string routeJson)
         {
-            var result = PrilaRo.Mes.WebServer.Support.CopyUtils.CopyMM_BOM(CurrentDataSource, routeJson);
-            return result;
+            return PrilaRo.Mes.WebServer.Support.CopyUtils.CopyMM_BOM(CurrentDataSource, routeJson);
         }
 
         [WebGet]
         public string CopyMM_RECIPE(string routeJson)
         {
-            var result = PrilaRo.Mes.WebServer.Support.CopyUtils.CopyMM_RECIPE(CurrentDataSource, routeJson);
-            return result;
+            return PrilaRo.Mes.WebServer.Support.CopyUtils.CopyMM_RECIPE(CurrentDataSource, routeJson);
         }
 
         [WebGet]
         public string CopyPM_PROCESS_SEGMENT(string routeJson)
         {
-            var result = PrilaRo.Mes.WebServer.Support.CopyUtils.CopyPM_PROCESS_SEGMENT(CurrentDataSource, routeJson);
-            return result;
+            return PrilaRo.Mes.WebServer.Support.CopyUtils.CopyPM_PROCESS_SEGMENT(CurrentDataSource, routeJson);
         }
 
         #endregion
