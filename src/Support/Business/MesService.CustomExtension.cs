@@ -78,22 +78,22 @@ namespace PrilaRo.Mes.WebServer.Support.Business {
 		/// quantity member needs a line here to share that default.
 		/// </summary>
 		private void Initialize() {
-			this.TotalQuantity = (decimal)0;
-			this.FinishedQuantity = (decimal)0;
-			this.ProducedQuantity = (decimal)0;
-			this.ProducingQuantity = (decimal)0;
-			this.RemainQuantity = (decimal)0;
-			this.ScrapQuantity = (decimal)0;
-			this.QualifyQuantity = (decimal)0;
-			this.DispatchQuantity = (decimal)0;
-			this.DispatchFirstQuantity = (decimal)0;
-			this.DispatchFirstRemainQuantity = (decimal)0;
-			this.DispatchLastQuantity = (decimal)0;
-			this.DispatchLastRemainQuantity = (decimal)0;
-			this.ReportFirstQuantity = (decimal)0;
-			this.ReportLastQuantity = (decimal)0;
-			this.ReportFirstRemainQuantity = (decimal)0;
-			this.ReportLastRemainQuantity = (decimal)0;
+			this.TotalQuantity = 0;
+			this.FinishedQuantity = 0;
+			this.ProducedQuantity = 0;
+			this.ProducingQuantity = 0;
+			this.RemainQuantity = 0;
+			this.ScrapQuantity = 0;
+			this.QualifyQuantity = 0;
+			this.DispatchQuantity = 0;
+			this.DispatchFirstQuantity = 0;
+			this.DispatchFirstRemainQuantity = 0;
+			this.DispatchLastQuantity = 0;
+			this.DispatchLastRemainQuantity = 0;
+			this.ReportFirstQuantity = 0;
+			this.ReportLastQuantity = 0;
+			this.ReportFirstRemainQuantity = 0;
+			this.ReportLastRemainQuantity = 0;
 		}
 
 		/// <summary>
@@ -385,15 +385,15 @@ namespace PrilaRo.Mes.WebServer.Support.Business {
 		/// Zeroes all nine quantities.
 		/// </summary>
 		private void Initialize() {
-			this.TotalQuantity = (decimal)0;
-			this.FinishedQuantity = (decimal)0;
-			this.RemainQuantity = (decimal)0;
-			this.ScrapQuantity = (decimal)0;
-			this.QualifyQuantity = (decimal)0;
-			this.DispatchQuantity = (decimal)0;
-			this.DispatchRemainQuantity = (decimal)0;
-			this.ReportQuantity = (decimal)0;
-			this.ReportRemainQuantity = (decimal)0;
+			this.TotalQuantity = 0;
+			this.FinishedQuantity = 0;
+			this.RemainQuantity = 0;
+			this.ScrapQuantity = 0;
+			this.QualifyQuantity = 0;
+			this.DispatchQuantity = 0;
+			this.DispatchRemainQuantity = 0;
+			this.ReportQuantity = 0;
+			this.ReportRemainQuantity = 0;
 		}
 
 		[DataMember(IsRequired = false, Order = 1)]
