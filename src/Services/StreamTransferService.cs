@@ -94,8 +94,8 @@ namespace PrilaRo.Mes.WebServer.Services
         private Stream ReadDBBackupFileStream(StreamDownloadRequest fileInfo)
         {
             //现场服务器标记
-            string configCnfig = WebConfigurationManager.AppSettings["DBServerEnable"];
-            if (string.IsNullOrEmpty(configCnfig) || !string.Equals(configCnfig, "true", StringComparison.CurrentCultureIgnoreCase))
+            string dbServerEnable = WebConfigurationManager.AppSettings["DBServerEnable"];
+            if (string.IsNullOrEmpty(dbServerEnable) || !string.Equals(dbServerEnable, "true", StringComparison.CurrentCultureIgnoreCase))
             {
                 //直接读取本地目录的数据备份文件
                 string downloadFilePath = CombineInBaseFolder("D:\\MESProject\\INTF_DB\\DbBackupFile", fileInfo.FileName);

@@ -50,10 +50,10 @@ namespace PrilaRo.Mes.WebServer.Services
             string folderName = null;
             string pathTail = null;
             // The closing '%' is searched from index 1 so the opening one is not matched again.
-            int sslash = input.IndexOf('%', 1);
+            int closingPercent = input.IndexOf('%', 1);
 
             // With no closing '%', the whole remainder is the folder name and nothing follows it.
-            if (sslash == -1)
+            if (closingPercent == -1)
             {
                 folderName = input.Substring(1);
                 pathTail = string.Empty;
@@ -61,8 +61,8 @@ namespace PrilaRo.Mes.WebServer.Services
             else
             {
                 // For "%AppData%\logs" this gives folder "AppData" and tail "\logs".
-                folderName = input.Substring(1, sslash - 1);
-                pathTail = input.Substring(sslash + 1);
+                folderName = input.Substring(1, closingPercent - 1);
+                pathTail = input.Substring(closingPercent + 1);
             }
 
             var path = new StringBuilder();
@@ -290,12 +290,12 @@ namespace PrilaRo.Mes.WebServer.Services
                     if (!fi.Exists)
                     {
                         string cmdName = Environment.GetCommandLineArgs()[0];
-                        var fi2 = new FileInfo(cmdName);
-                        if (fi2.Exists)
+                        var cmdFile = new FileInfo(cmdName);
+                        if (cmdFile.Exists)
                         {
                             // The path is resolved next to the executable named in the first
                             // command-line argument.
-                            fi = new FileInfo(Format("{0}\\{1}", fi2.DirectoryName, filePath));
+                            fi = new FileInfo(Format("{0}\\{1}", cmdFile.DirectoryName, filePath));
                         }
                         if (fi.Exists) return fi.FullName;
 
