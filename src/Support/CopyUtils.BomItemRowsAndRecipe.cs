@@ -24,7 +24,7 @@ namespace PrilaRo.Mes.WebServer.Support
         {
             // The copy takes only descriptive and range fields, so any key or parent field on the
             // new entity stays at its default.
-            MM_BOMI_PROPERTY item = new MM_BOMI_PROPERTY
+            return new MM_BOMI_PROPERTY
             {
                 PAR_ID = originItem.PAR_ID,
                 PAR_POS = originItem.PAR_POS,
@@ -36,8 +36,6 @@ namespace PrilaRo.Mes.WebServer.Support
                 PRP_TYPE = originItem.PRP_TYPE,
                 REMARK = originItem.REMARK
             };
-
-            return item;
         }
 
         /// <summary>
@@ -72,7 +70,7 @@ namespace PrilaRo.Mes.WebServer.Support
         {
             // BOMI_NO and BOMS_NO are left unset here, and CopyBomSubstitude assigns them after
             // creation.
-            MM_BOMI_SUBSTITUDE item = new MM_BOMI_SUBSTITUDE
+            return new MM_BOMI_SUBSTITUDE
             {
                 DEF_NO = originItem.DEF_NO,
                 QUANTITY = originItem.QUANTITY,
@@ -81,8 +79,6 @@ namespace PrilaRo.Mes.WebServer.Support
                 PRIORITY = originItem.PRIORITY,
                 REMARK = originItem.REMARK
             };
-
-            return item;
         }
         #endregion
 
@@ -169,8 +165,7 @@ namespace PrilaRo.Mes.WebServer.Support
                 response.ReturnCode = 1;
                 response.ReturnPK = newOne.RCP_NO;
                 response.ReturnErrorMessage = String.Empty;
-                string result = JsonConvert.SerializeObject(response);
-                return result;
+                return JsonConvert.SerializeObject(response);
             }
             catch (Exception ex)
             {
@@ -178,8 +173,7 @@ namespace PrilaRo.Mes.WebServer.Support
                 // The message joins the step prefix and ex.ToString(), so it carries the full
                 // exception text including the stack trace and any inner exceptions.
                 response.ReturnErrorMessage = step + "发生错误：" + ex.ToString();
-                string result = JsonConvert.SerializeObject(response);
-                return result;
+                return JsonConvert.SerializeObject(response);
             }
         }
 
@@ -192,7 +186,7 @@ namespace PrilaRo.Mes.WebServer.Support
         {
             // Both timestamps use one UTC clock and request.USER_ID is both creator and updater.
             // RCP_NO is left unset for the caller to assign.
-            MM_RECIPE item = new MM_RECIPE
+            return new MM_RECIPE
             {
                 RCP_ID = request.RCP_ID,
                 RCP_NAME = request.RCP_NAME,
@@ -232,8 +226,6 @@ namespace PrilaRo.Mes.WebServer.Support
                 EXT_TIME02 = request.EXT_TIME02,
                 EXT_TIME03 = request.EXT_TIME03
             };
-
-            return item;
         }
 
         /// <summary>
@@ -245,7 +237,7 @@ namespace PrilaRo.Mes.WebServer.Support
         {
             // Only descriptive fields are copied. RCP_NO and PRP_NO are left for the caller to set
             // to the new recipe and a new sequence value.
-            MM_RECIPE_PROPERTY item = new MM_RECIPE_PROPERTY
+            return new MM_RECIPE_PROPERTY
             {
                 PAR_ID = originItem.PAR_ID,
                 PAR_POS = originItem.PAR_POS,
@@ -257,8 +249,6 @@ namespace PrilaRo.Mes.WebServer.Support
                 PRP_TYPE = originItem.PRP_TYPE,
                 REMARK = originItem.REMARK
             };
-
-            return item;
         }
 
         /// <summary>
@@ -270,7 +260,7 @@ namespace PrilaRo.Mes.WebServer.Support
         {
             // RCP_NO and RCPI_NO are not copied, and the caller must set both before adding the
             // entity.
-            MM_RECIPE_ITEM item = new MM_RECIPE_ITEM
+            return new MM_RECIPE_ITEM
             {
                 RCPI_ID = originItem.RCPI_ID,
                 RCPI_NAME = originItem.RCPI_NAME,
@@ -306,8 +296,6 @@ namespace PrilaRo.Mes.WebServer.Support
                 EXT_TIME02 = originItem.EXT_TIME02,
                 EXT_TIME03 = originItem.EXT_TIME03
             };
-
-            return item;
         }
 
         /// <summary>
@@ -342,7 +330,7 @@ namespace PrilaRo.Mes.WebServer.Support
         {
             // RCPI_NO and PRP_NO are not copied, and the caller sets them to the new item key and
             // a new sequence value.
-            MM_RCP_ITEM_PROPERTY item = new MM_RCP_ITEM_PROPERTY
+            return new MM_RCP_ITEM_PROPERTY
             {
                 PAR_ID = originItem.PAR_ID,
                 PAR_POS = originItem.PAR_POS,
@@ -354,8 +342,6 @@ namespace PrilaRo.Mes.WebServer.Support
                 PRP_TYPE = originItem.PRP_TYPE,
                 REMARK = originItem.REMARK
             };
-
-            return item;
         }
         #endregion
 

@@ -230,8 +230,7 @@ namespace PrilaRo.Mes.WebServer.Support
                             // files already copied in earlier iterations stay on disk.
                             resJson.ReturnCode = 0;
                             resJson.ReturnErrorMessage = strMessageTmp + string.Format("复制物料定义附件(MM_DEF_FILE)信息时,保存路径{0}长度超出限制！", strDSTFileName);
-                            string retValue = JsonConvert.SerializeObject(resJson);
-                            return retValue;
+                            return JsonConvert.SerializeObject(resJson);
                         }
 
                         mm_Def_File.PATH = strDSTFileName;
@@ -267,8 +266,7 @@ namespace PrilaRo.Mes.WebServer.Support
                 resJson.ReturnCode = 1;
                 resJson.ReturnPK = mm_Definition.DEF_NO;
                 resJson.ReturnErrorMessage = string.Empty;
-                string retSuccessValue = JsonConvert.SerializeObject(resJson);
-                return retSuccessValue;
+                return JsonConvert.SerializeObject(resJson);
 
             }
             catch (Exception oEx)
@@ -277,8 +275,7 @@ namespace PrilaRo.Mes.WebServer.Support
                 // The full exception text, including the stack trace, is returned in the JSON
                 // message. Failures always come back as ReturnCode 0 and are not rethrown.
                 resJson.ReturnErrorMessage = strMessageTmp + "发生错误：" + oEx.ToString();
-                string retValue = JsonConvert.SerializeObject(resJson);
-                return retValue;
+                return JsonConvert.SerializeObject(resJson);
             }
         }
     }

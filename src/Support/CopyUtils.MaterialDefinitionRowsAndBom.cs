@@ -415,9 +415,8 @@ namespace PrilaRo.Mes.WebServer.Support
                 response.ReturnCode = 1;
                 response.ReturnPK = entity.BOM_NO;
                 response.ReturnErrorMessage = string.Empty;
-                var addString = JsonConvert.SerializeObject(response);
                 //通过.Net框架序列化工作对象为JSON字符串返回给B/S客户端
-                return addString;
+                return JsonConvert.SerializeObject(response);
             }
             catch (Exception ex)
             {
@@ -426,9 +425,8 @@ namespace PrilaRo.Mes.WebServer.Support
                 // client receives the full detail after the progress prefix; ReturnPK is left
                 // unset on this path.
                 response.ReturnErrorMessage = progress + "发生错误：" + ex.ToString();
-                var addErrstring = JsonConvert.SerializeObject(response);
                 //通过.Net框架序列化工作对象为JSON字符串返回给B/S客户端
-                return addErrstring;
+                return JsonConvert.SerializeObject(response);
             }
         }
 

@@ -174,16 +174,14 @@ namespace PrilaRo.Mes.WebServer.Support {
                 result.ReturnCode = 1;
                 result.ReturnPK = newSegment.PS_NO;
                 result.ReturnErrorMessage = string.Empty;
-                var json = JsonConvert.SerializeObject(result);
-                return json;
+                return JsonConvert.SerializeObject(result);
             }
             catch (Exception ex) {
                 result.ReturnCode = 0;
                 // ex.ToString() puts the exception type, message and stack trace into the returned
                 // JSON after the stage text.
                 result.ReturnErrorMessage = errorMessage + "发生错误：" + ex.ToString();
-                var json = JsonConvert.SerializeObject(result);
-                return json;
+                return JsonConvert.SerializeObject(result);
             }
         }
 
@@ -194,7 +192,7 @@ namespace PrilaRo.Mes.WebServer.Support {
         /// decides every header field. The key PS_NO is left unset here and given by the caller.
         /// </summary>
         private static PM_PROCESS_SEGMENT CreatePM_PROCESS_SEGMENT(CopyPM_PROCESS_SEGMENTRequestModel request) {
-            var newObject = new PM_PROCESS_SEGMENT {
+            return new PM_PROCESS_SEGMENT {
                 PS_ID = request.PS_ID,
                 PS_NAME = request.PS_NAME,
                 PS_TYPE = request.PS_TYPE,
@@ -230,8 +228,6 @@ namespace PrilaRo.Mes.WebServer.Support {
                 EXT_TIME03 = request.EXT_TIME03,
 
             };
-
-            return newObject;
         }
         #endregion
 
@@ -241,7 +237,7 @@ namespace PrilaRo.Mes.WebServer.Support {
         /// never shares the origin keys.
         /// </summary>
         private static PM_PS_PARAMETER CreatePM_PS_PARAMETER(PM_PS_PARAMETER originItem) {
-            var newObject = new PM_PS_PARAMETER() {
+            return new PM_PS_PARAMETER() {
                 PAR_ID = originItem.PAR_ID,
                 PAR_POS = originItem.PAR_POS,
                 PAR_TYPE = originItem.PAR_TYPE,
@@ -260,20 +256,16 @@ namespace PrilaRo.Mes.WebServer.Support {
                 REC_RULE = originItem.REC_RULE,
                 REMARK = originItem.REMARK
             };
-
-            return newObject;
         }
         #endregion
 
         #region Copy PM_PS_RULE
         private static PM_PS_RULE CreatePM_PS_RULE(PM_PS_RULE originItem) {
             // Only STATUS and PROGRAM are carried over. RL_NO and PS_NO are set by the caller.
-            var newObject = new PM_PS_RULE() {
+            return new PM_PS_RULE() {
                 STATUS = originItem.STATUS,
                 PROGRAM = originItem.PROGRAM
             };
-
-            return newObject;
         }
         #endregion
 
@@ -282,7 +274,7 @@ namespace PrilaRo.Mes.WebServer.Support {
         /// Copies every field except the keys. PS_EQP_NO and PS_NO are set by the caller.
         /// </summary>
         private static PM_PS_EQUIPMENT CreatePM_PS_EQUIPMENT(PM_PS_EQUIPMENT originItem) {
-            var newObject = new PM_PS_EQUIPMENT() {
+            return new PM_PS_EQUIPMENT() {
                 PS_EQP_ID = originItem.PS_EQP_ID,
                 EQP_NO = originItem.EQP_NO,
                 EQP_CAT_ID = originItem.EQP_CAT_ID,
@@ -309,8 +301,6 @@ namespace PrilaRo.Mes.WebServer.Support {
                 EXT_TIME02 = originItem.EXT_TIME02,
                 EXT_TIME03 = originItem.EXT_TIME03,
             };
-
-            return newObject;
         }
 
         #endregion
@@ -342,7 +332,7 @@ namespace PrilaRo.Mes.WebServer.Support {
         /// Copies every field except the keys. PAR_NO and PS_EQP_NO are set by the caller.
         /// </summary>
         private static PM_PS_EQP_PARAMETER CreatePM_PS_EQP_PARAMETER(PM_PS_EQP_PARAMETER originItem) {
-            var newObject = new PM_PS_EQP_PARAMETER() {
+            return new PM_PS_EQP_PARAMETER() {
                 PAR_ID = originItem.PAR_ID,
                 PAR_POS = originItem.PAR_POS,
                 PAR_TYPE = originItem.PAR_TYPE,
@@ -361,8 +351,6 @@ namespace PrilaRo.Mes.WebServer.Support {
                 REC_RULE = originItem.REC_RULE,
                 REMARK = originItem.REMARK
             };
-
-            return newObject;
         }
         #endregion
     }
