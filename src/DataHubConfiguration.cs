@@ -16,11 +16,9 @@ namespace PrilaRo.Mes.WebServer
                 return Configuration;
             }
 
-            var ServerUri = ConfigurationManager.AppSettings["DataHubServerUri"];
-
-            var config = new OpcUaConnectionConfiguration()
+            Configuration = new OpcUaConnectionConfiguration()
             {
-                ServerUri = ServerUri,
+                ServerUri = ConfigurationManager.AppSettings["DataHubServerUri"],
                 SecurityMode = MessageSecurityMode.None,
                 SecurityPolicyName = "None",
                 UseBinaryEncoding = true,
@@ -32,8 +30,6 @@ namespace PrilaRo.Mes.WebServer
                 KeepAliveErrorThreshold = 3,
                 KeepAliveInterval = 15000
             };
-
-            Configuration = config;
 
             return Configuration;
         }

@@ -101,8 +101,7 @@ namespace PrilaRo.Mes.WebServer.Services
             if (string.IsNullOrEmpty(content))
                 return string.Empty;
             var bytes = System.Text.Encoding.Default.GetBytes(content);
-            var result = Convert.ToBase64String(bytes);
-            return result;
+            return Convert.ToBase64String(bytes);
         }
     }
 }

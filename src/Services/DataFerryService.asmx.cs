@@ -79,8 +79,7 @@ namespace PrilaRo.Mes.WebServer.Services
                     STATUS = false,
                     ERROR_MSG = tmpError
                 };
-                var tmpResponseStr = JsonConvert.SerializeObject(tmpResponseEntity);
-                return tmpResponseStr;
+                return JsonConvert.SerializeObject(tmpResponseEntity);
             }
         }
 
@@ -131,8 +130,7 @@ namespace PrilaRo.Mes.WebServer.Services
                     STATUS = false,
                     ERROR_MSG = tmpError
                 };
-                var tmpResponseStr = JsonConvert.SerializeObject(tmpResponseEntity);
-                return tmpResponseStr;
+                return JsonConvert.SerializeObject(tmpResponseEntity);
             }
         }
     }

@@ -47,13 +47,11 @@ namespace PrilaRo.Mes.WebServer.Services
             }
             catch (Exception ex)
             {
-                StreamDownloadResponse response = new StreamDownloadResponse()
+                return new StreamDownloadResponse()
                 {
                     AResult = false,
                     ErrorMessage = string.Format("服务端文件下载异常，异常原因：{0}", ex.Message)
                 };
-
-                return response;
             }
         }
 
@@ -81,13 +79,11 @@ namespace PrilaRo.Mes.WebServer.Services
             }
             catch (Exception ex)
             {
-                StreamUploadResponse response = new StreamUploadResponse()
+                return new StreamUploadResponse()
                 {
                     Result = false,
                     ErrorMessage = string.Format("服务端接收文件异常，异常原因：{0}", ex.Message)
                 };
-
-                return response;
             }
         }
         #region UploadDownload
@@ -102,8 +98,7 @@ namespace PrilaRo.Mes.WebServer.Services
                 if (!File.Exists(downloadFilePath))
                     throw new FileNotFoundException("服务端下载目标文件缺失.", downloadFilePath);
 
-                FileStream dbBackFileStream = new FileStream(downloadFilePath, FileMode.Open, FileAccess.Read);
-                return dbBackFileStream;
+                return new FileStream(downloadFilePath, FileMode.Open, FileAccess.Read);
             }
             else
             {
@@ -134,8 +129,7 @@ namespace PrilaRo.Mes.WebServer.Services
                     throw new Exception(exceptionMessage);
                 }
 
-                FileStream dbBackFileStream = new FileStream(downloadFilePath, FileMode.Open, FileAccess.Read);
-                return dbBackFileStream;
+                return new FileStream(downloadFilePath, FileMode.Open, FileAccess.Read);
             }
         }
 
