@@ -202,9 +202,9 @@ namespace PrilaRo.Mes.WebServer.Support
                     }
 
                     MM_DEF_FILE mm_Def_File = null;
-                    foreach (MM_DEF_FILE itemMMDefInspStandard in source_mm_Def_File)
+                    foreach (MM_DEF_FILE itemMMDefFile in source_mm_Def_File)
                     {
-                        mm_Def_File = CreateMM_DEF_FILE(itemMMDefInspStandard);
+                        mm_Def_File = CreateMM_DEF_FILE(itemMMDefFile);
                         mm_Def_File.DEF_NO = mm_Definition.DEF_NO;
                         mm_Def_File.FILE_NO = dbEntities.GetSequenceNextValue("MM_SEQ_NO");
                         // Attachment copies are stamped with the requesting user and the current
@@ -214,7 +214,7 @@ namespace PrilaRo.Mes.WebServer.Support
                         mm_Def_File.CREATE_USER = reqJson.USER_ID;
                         mm_Def_File.FILE_ID = Guid.NewGuid().ToString("N");
 
-                        string strSrcFilePathSub = itemMMDefInspStandard.PATH;
+                        string strSrcFilePathSub = itemMMDefFile.PATH;
                         // Only the file name of the stored source path is kept. Its own subfolder
                         // is dropped, and it is placed under the new definition's subfolder.
                         string strDSTFileName = Path.GetFileName(strSrcFilePathSub.Trim());
@@ -230,8 +230,7 @@ namespace PrilaRo.Mes.WebServer.Support
                             // files already copied in earlier iterations stay on disk.
                             resJson.ReturnCode = 0;
                             resJson.ReturnErrorMessage = strMessageTmp + string.Format("复制物料定义附件(MM_DEF_FILE)信息时,保存路径{0}长度超出限制！", strDSTFileName);
-                            string retValue = JsonConvert.SerializeObject(resJson);
-                            return retValue;
+                            return JsonConvert.SerializeObject(resJson);
                         }
 
                         mm_Def_File.PATH = strDSTFileName;
@@ -267,8 +266,7 @@ namespace PrilaRo.Mes.WebServer.Support
                 resJson.ReturnCode = 1;
                 resJson.ReturnPK = mm_Definition.DEF_NO;
                 resJson.ReturnErrorMessage = string.Empty;
-                string retSuccessValue = JsonConvert.SerializeObject(resJson);
-                return retSuccessValue;
+                return JsonConvert.SerializeObject(resJson);
 
             }
             catch (Exception oEx)
@@ -277,8 +275,7 @@ namespace PrilaRo.Mes.WebServer.Support
                 // The full exception text, including the stack trace, is returned in the JSON
                 // message. Failures always come back as ReturnCode 0 and are not rethrown.
                 resJson.ReturnErrorMessage = strMessageTmp + "发生错误：" + oEx.ToString();
-                string retValue = JsonConvert.SerializeObject(resJson);
-                return retValue;
+                return JsonConvert.SerializeObject(resJson);
             }
         }
     }

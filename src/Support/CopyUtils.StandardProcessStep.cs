@@ -30,11 +30,11 @@ namespace PrilaRo.Mes.WebServer.Support {
                 // the stage that failed. A new stage needs its own line here or its failures are
                 // reported under the previous stage.
                 errorMessage = "复制标准工序(PM_PROCESS_SEGMENT)信息过程中,";
-                var newOperationPK = CreatePM_PROCESS_SEGMENT(request);
+                var newSegment = CreatePM_PROCESS_SEGMENT(request);
                 // The key must be set before any child is built, because every child below copies
-                // newOperationPK.PS_NO as its parent link.
-                newOperationPK.PS_NO = dbEntities.GetSequenceNextValue("PM_SEQ_NO");
-                dbEntities.PM_PROCESS_SEGMENT.Add(newOperationPK);
+                // newSegment.PS_NO as its parent link.
+                newSegment.PS_NO = dbEntities.GetSequenceNextValue("PM_SEQ_NO");
+                dbEntities.PM_PROCESS_SEGMENT.Add(newSegment);
                 #endregion
 
                 #region PM_PS_PARAMETER
@@ -52,7 +52,7 @@ namespace PrilaRo.Mes.WebServer.Support {
                 if (originPSParameters.Count() > 0) {
                     foreach (var item in originPSParameters) {
                         var parameter = CreatePM_PS_PARAMETER(item);
-                        parameter.PS_NO = newOperationPK.PS_NO;
+                        parameter.PS_NO = newSegment.PS_NO;
                         // All tables draw keys from the same PM_SEQ_NO sequence, one call per
                         // record. Copying a segment with 3 parameters and 2 equipment rows uses at
                         // least 6 values, counting the segment itself.
@@ -72,7 +72,7 @@ namespace PrilaRo.Mes.WebServer.Support {
                 if (originSegementEqps.Count() > 0) {
                     foreach (var item in originSegementEqps) {
                         var newSegementEqp = CreatePM_PS_EQUIPMENT(item);
-                        newSegementEqp.PS_NO = newOperationPK.PS_NO;
+                        newSegementEqp.PS_NO = newSegment.PS_NO;
                         newSegementEqp.PS_EQP_NO = dbEntities.GetSequenceNextValue("PM_SEQ_NO");
                         dbEntities.PM_PS_EQUIPMENT.Add(newSegementEqp);
 
@@ -93,7 +93,7 @@ namespace PrilaRo.Mes.WebServer.Support {
                 if (originSegmentMats.Count() > 0) {
                     foreach (var item in originSegmentMats) {
                         var newSegmentMat = CreatePM_PS_MATERIAL(item);
-                        newSegmentMat.PS_NO = newOperationPK.PS_NO;
+                        newSegmentMat.PS_NO = newSegment.PS_NO;
                         newSegmentMat.PS_MAT_NO = dbEntities.GetSequenceNextValue("PM_SEQ_NO");
                         dbEntities.PM_PS_MATERIAL.Add(newSegmentMat);
 
@@ -114,7 +114,7 @@ namespace PrilaRo.Mes.WebServer.Support {
                 if (originSegmentOps.Count() > 0) {
                     foreach (var item in originSegmentOps) {
                         var newSegmentOp = CreatePM_PS_OPERATION(item);
-                        newSegmentOp.PS_NO = newOperationPK.PS_NO;
+                        newSegmentOp.PS_NO = newSegment.PS_NO;
                         newSegmentOp.PS_OP_NO = dbEntities.GetSequenceNextValue("PM_SEQ_NO");
                         dbEntities.PM_PS_OPERATION.Add(newSegmentOp);
 
@@ -135,7 +135,7 @@ namespace PrilaRo.Mes.WebServer.Support {
                 if (originSegmentRule.Count() > 0) {
                     foreach (var item in originSegmentRule) {
                         var newSegmentRule = CreatePM_PS_RULE(item);
-                        newSegmentRule.PS_NO = newOperationPK.PS_NO;
+                        newSegmentRule.PS_NO = newSegment.PS_NO;
                         newSegmentRule.RL_NO = dbEntities.GetSequenceNextValue("PM_SEQ_NO");
                         dbEntities.PM_PS_RULE.Add(newSegmentRule);
                     }
@@ -152,7 +152,7 @@ namespace PrilaRo.Mes.WebServer.Support {
                 if (originSegmentTst.Count() > 0) {
                     foreach (var item in originSegmentTst) {
                         var newSegmentTst = CreatePM_PS_TST(item);
-                        newSegmentTst.PS_NO = newOperationPK.PS_NO;
+                        newSegmentTst.PS_NO = newSegment.PS_NO;
                         newSegmentTst.PS_TST_NO = dbEntities.GetSequenceNextValue("PM_SEQ_NO");
                         dbEntities.PM_PS_TST.Add(newSegmentTst);
 
@@ -172,18 +172,16 @@ namespace PrilaRo.Mes.WebServer.Support {
                 // ReturnCode 1 means success and ReturnPK holds the new segment key. ReturnCode 0
                 // means failure, and the reason is in ReturnErrorMessage.
                 result.ReturnCode = 1;
-                result.ReturnPK = newOperationPK.PS_NO;
+                result.ReturnPK = newSegment.PS_NO;
                 result.ReturnErrorMessage = string.Empty;
-                var json = JsonConvert.SerializeObject(result);
-                return json;
+                return JsonConvert.SerializeObject(result);
             }
             catch (Exception ex) {
                 result.ReturnCode = 0;
                 // ex.ToString() puts the exception type, message and stack trace into the returned
                 // JSON after the stage text.
                 result.ReturnErrorMessage = errorMessage + "发生错误：" + ex.ToString();
-                var json = JsonConvert.SerializeObject(result);
-                return json;
+                return JsonConvert.SerializeObject(result);
             }
         }
 
@@ -194,7 +192,7 @@ namespace PrilaRo.Mes.WebServer.Support {
         /// decides every header field. The key PS_NO is left unset here and given by the caller.
         /// </summary>
         private static PM_PROCESS_SEGMENT CreatePM_PROCESS_SEGMENT(CopyPM_PROCESS_SEGMENTRequestModel request) {
-            var newObject = new PM_PROCESS_SEGMENT {
+            return new PM_PROCESS_SEGMENT {
                 PS_ID = request.PS_ID,
                 PS_NAME = request.PS_NAME,
                 PS_TYPE = request.PS_TYPE,
@@ -230,8 +228,6 @@ namespace PrilaRo.Mes.WebServer.Support {
                 EXT_TIME03 = request.EXT_TIME03,
 
             };
-
-            return newObject;
         }
         #endregion
 
@@ -241,7 +237,7 @@ namespace PrilaRo.Mes.WebServer.Support {
         /// never shares the origin keys.
         /// </summary>
         private static PM_PS_PARAMETER CreatePM_PS_PARAMETER(PM_PS_PARAMETER originItem) {
-            var newObject = new PM_PS_PARAMETER() {
+            return new PM_PS_PARAMETER() {
                 PAR_ID = originItem.PAR_ID,
                 PAR_POS = originItem.PAR_POS,
                 PAR_TYPE = originItem.PAR_TYPE,
@@ -260,20 +256,16 @@ namespace PrilaRo.Mes.WebServer.Support {
                 REC_RULE = originItem.REC_RULE,
                 REMARK = originItem.REMARK
             };
-
-            return newObject;
         }
         #endregion
 
         #region Copy PM_PS_RULE
         private static PM_PS_RULE CreatePM_PS_RULE(PM_PS_RULE originItem) {
             // Only STATUS and PROGRAM are carried over. RL_NO and PS_NO are set by the caller.
-            var newObject = new PM_PS_RULE() {
+            return new PM_PS_RULE() {
                 STATUS = originItem.STATUS,
                 PROGRAM = originItem.PROGRAM
             };
-
-            return newObject;
         }
         #endregion
 
@@ -282,7 +274,7 @@ namespace PrilaRo.Mes.WebServer.Support {
         /// Copies every field except the keys. PS_EQP_NO and PS_NO are set by the caller.
         /// </summary>
         private static PM_PS_EQUIPMENT CreatePM_PS_EQUIPMENT(PM_PS_EQUIPMENT originItem) {
-            var newObject = new PM_PS_EQUIPMENT() {
+            return new PM_PS_EQUIPMENT() {
                 PS_EQP_ID = originItem.PS_EQP_ID,
                 EQP_NO = originItem.EQP_NO,
                 EQP_CAT_ID = originItem.EQP_CAT_ID,
@@ -309,8 +301,6 @@ namespace PrilaRo.Mes.WebServer.Support {
                 EXT_TIME02 = originItem.EXT_TIME02,
                 EXT_TIME03 = originItem.EXT_TIME03,
             };
-
-            return newObject;
         }
 
         #endregion
@@ -342,7 +332,7 @@ namespace PrilaRo.Mes.WebServer.Support {
         /// Copies every field except the keys. PAR_NO and PS_EQP_NO are set by the caller.
         /// </summary>
         private static PM_PS_EQP_PARAMETER CreatePM_PS_EQP_PARAMETER(PM_PS_EQP_PARAMETER originItem) {
-            var newObject = new PM_PS_EQP_PARAMETER() {
+            return new PM_PS_EQP_PARAMETER() {
                 PAR_ID = originItem.PAR_ID,
                 PAR_POS = originItem.PAR_POS,
                 PAR_TYPE = originItem.PAR_TYPE,
@@ -361,8 +351,6 @@ namespace PrilaRo.Mes.WebServer.Support {
                 REC_RULE = originItem.REC_RULE,
                 REMARK = originItem.REMARK
             };
-
-            return newObject;
         }
         #endregion
     }
